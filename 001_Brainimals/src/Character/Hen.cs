@@ -1,0 +1,9 @@
+namespace Brainimals.Character
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class Hen
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Brainimals.Character
+{
+    /// <summary>
+    /// Has no members and does nothing.
+    /// </summary>
+    class MessegeBar
+    {
+        public MessegeBar()
+        {
+
+        }
+
+    }
+}

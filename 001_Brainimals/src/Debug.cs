@@ -1,0 +1,9 @@
+namespace Brainimals
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class Debug
+    {
+    }
+}

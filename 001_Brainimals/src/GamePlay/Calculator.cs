@@ -1,0 +1,189 @@
+using System;
+
+namespace Brainimals.GamePlay
+{
+    class Calculator
+    {
+        /// <summary>
+        /// The '#' marks the end of the input and forces the last pending number and operator to be
+        /// applied.
+        /// </summary>
+        public double TextValue(String text)
+        {
+            // Evaluates strictly left to right with a right-recursive split. Anything after + or -
+            // is evaluated as a whole first, so "8-2+1" gives 8-(2+1)=5.
+            return value(text + "#");
+            
+        }
+        private double stringVal(String text)
+        {
+            // An empty number, such as a leading operator, counts as zero.
+            if (text == "")
+            {
+                return 0;
+            } else
+            {
+                return Convert.ToDouble(text);
+            }
+        }
+        private double value(String text)
+        {
+            calcPart currentPart = calcPart.NoPart;
+            calcPart savedPart = calcPart.NoPart;
+            calcPart FirstPart = calcPart.NoPart;
+
+            String saveText = "";
+            Double answer = 0;
+            char currentSlot = ' ';
+            Boolean CalcOver = false;
+            int runner = 0;
+
+            // Characters outside the switch keep the previous currentPart, so a space after a
+            // digit is treated as another digit.
+            while (runner < text.Length && !CalcOver)
+            {
+                currentSlot=text[runner];
+
+                switch (currentSlot)
+                {
+                    case '0': currentPart = calcPart.Number; break;
+                    case '1': currentPart = calcPart.Number; break;
+                    case '2': currentPart = calcPart.Number; break;
+                    case '3': currentPart = calcPart.Number; break;
+                    case '4': currentPart = calcPart.Number; break;
+                    case '5': currentPart = calcPart.Number; break;
+                    case '6': currentPart = calcPart.Number; break;
+                    case '7': currentPart = calcPart.Number; break;
+                    case '8': currentPart = calcPart.Number; break;
+                    case '9': currentPart = calcPart.Number; break;
+                    case '+': currentPart = calcPart.Add; break;
+                    case '-': currentPart = calcPart.Sub; break;
+                    case '*': currentPart = calcPart.Multi; break;
+                    case '/': currentPart = calcPart.Div; break;
+                    case '(': currentPart = calcPart.LParentese; break;
+                    case ')': currentPart = calcPart.RParantese; break;
+                    case '#': currentPart = calcPart.EndLine; break;
+                }
+
+                if (currentPart==calcPart.Number)
+                {
+                    saveText += Convert.ToString(currentSlot);
+                } else
+                {
+                    //It is a calculating sign
+                    if (currentPart != calcPart.NoPart)
+                    {
+                        if (savedPart!=calcPart.NoPart)
+                        {
+                            switch (savedPart)
+                            {
+                                case calcPart.Multi:
+                                    // Multiplication and division are applied when the next
+                                    // operator arrives, once the right-hand operand has been
+                                    // collected.
+                                    answer *= stringVal(saveText);
+                                    saveText = "";
+                                    break;
+                                case calcPart.Div:
+                                    answer /= Convert.ToDouble(saveText);
+                                    saveText = "";
+                                    break;
+                                case calcPart.RParantese:
+                                    answer *= stringVal(saveText);
+                                    saveText = "";
+                                    break;
+                            }
+                        } else
+                        {
+                            if (saveText!="")
+                            {
+                                // Only the first number reaches this branch; it becomes the
+                                // running answer.
+                                answer = Convert.ToDouble(saveText);
+                                saveText = "";
+                            }
+                        }
+
+                        switch (currentPart)
+                        {
+                            case calcPart.Add:
+                            case calcPart.Sub:
+                            case calcPart.LParentese:
+                                double rightText;
+                                String huge = text;
+
+
+                                // The part after the operator is passed to the recursive call. An
+                                // operator in the last position makes the right-hand side evaluate
+                                // as 0.
+                                if (runner>0 && runner <(text.Length-1))
+                                {
+                                    huge=text.Remove(0, runner + 1);
+                                } else
+                                {
+                                    if (runner+1 >=text.Length)
+                                    {
+                                        huge = "0";
+                                    }
+                                }
+                                    
+                                rightText=value(huge);
+   
+                                // The recursion has used the rest of the text, so this level stops
+                                // after combining its answer.
+                                CalcOver = true;
+                                switch (currentPart)
+                                {
+                                    case calcPart.Add:
+                                        answer += rightText;
+                                        break;
+                                    case calcPart.Sub:
+                                        answer -= rightText;
+                                        break;
+                                    case calcPart.LParentese:
+
+                                        // The character just before '(' chooses how the bracketed
+                                        // value is combined; a digit or nothing before it means
+                                        // multiplication. The recursion also takes in everything
+                                        // after the ')'.
+                                        switch(FirstPart)
+                                        {
+                                            case calcPart.Add:
+                                                answer += rightText;
+                                                break;
+                                            case calcPart.Sub:
+                                                answer -= rightText;
+                                                break;
+                                            case calcPart.Div:
+                                                if (rightText==0)
+                                                {
+                                                    // Dividing by a zero bracket value becomes dividing
+                                                    // by 0.01 instead of giving infinity.
+                                                    rightText = 0.01;
+                                                }
+                                                answer /= rightText;
+                                                break;
+                                            default:
+                                                answer *= rightText;
+                                                break;
+                                        }
+
+                                        break;
+                                }
+                                break;
+                            default:
+                                savedPart = currentPart;
+                                break;
+                        }
+
+                    } //end not No part
+                }// end not number
+
+                FirstPart = currentPart;
+                runner++;
+            } //end while
+
+            return answer;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Game1.Graphics
+{
+    /// <summary>
+    /// An empty class with no members.
+    /// </summary>
+    class EmptyGraphic
+    {
+        public EmptyGraphic()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,135 @@
+using System;
+
+namespace Game1.Graphics.Relation
+{
+    /// <summary>Werden die Position, Rotation, Skalierung von cImage/cText oder einer Textbox relativ zu einer bestimmten cImage eingestellt? Dann muss die Objekte child von der Objekt parent sein.</summary>  
+    class Child
+    {
+        #region Fields + Properties
+        cCameraObject childImage;
+        ChildType g;
+        public ChildType Type { get { return g; } set { g = value; } }
+        public Microsoft.Xna.Framework.Vector2 Size_Relative;
+        public Microsoft.Xna.Framework.Vector2 Position_Relative;
+        public float Rotation_Relative;
+        #endregion
+
+        #region init
+        public Child(cCameraObject image, Microsoft.Xna.Framework.Vector2 relPos, Microsoft.Xna.Framework.Vector2 relSize,float rotation, float paintlayer, bool staticCam, ChildType type)
+        {
+            childImage = image;
+            Position_Relative = relPos;
+            Size_Relative = relSize;
+            Rotation_Relative = rotation;
+            childImage.InStaticCam = staticCam;
+            childImage.PaintLayer = paintlayer;
+            Type = type;
+        }
+
+        /// <summary>Wenn man bei den Parents den Hold Parent nicht setzt, kann es sein, dass man diesen/sein child in die locale ins Menschenleben setzt ohne die Childs (MenuButtons)
+        /// Ein True/False ist ein Notbehelf, es wäre eleganter, dass wird auf andere Weise lösen, falls ich es mal machen werden muss, dass ein child von child eines Parents ist.</summary>
+        void HoldParentsy(bool hold)
+        {
+            if (childImage.Type == CamObjType.Parent)
+            {
+                Parent a = (Parent)childImage;
+                a.HoldParentsy = hold;
+            }
+        }
+        #endregion
+
+        #region Get
+
+        public cCameraObject Image
+        {
+            get
+            {
+                return childImage;
+            }
+        }
+
+        public cImage GetAsImage
+        {
+            get
+            {
+                return (cImage)childImage;
+            }
+        }
+
+        public Text GetAsText
+        {
+            get
+            {
+                return (Text)childImage;
+            }
+        }
+        #endregion
+
+        #region Child init after getting parentInfo
+        /// <summary>Wird die Childs angelegt, werden die Informationen der aktuellen Parents abgeholt, daraufhin wird die Child auf der Basis von Parents-Info & die Relationsbasis neu skaliert, etc.</summary>
+        public void GetParentPos(cCameraObject parent)
+        {
+            // Holding is switched on before the child is moved and off again at the end; a child
+            // that is itself a Parent is held for the whole update.
+            HoldParentsy(true);
+            // Position_Relative is a fraction of the parent's size. Example: parent at (100,50)
+            // with size (200,40) and relPos (0.5,0.5) gives (200,70).
+            childImage.Position = parent.Position + parent.Size * Position_Relative;
+            //Rotiert
+            if (parent.Rotation != 0)
+            {
+                Microsoft.Xna.Framework.Vector2 differenz;
+                double pos;
+                differenz = childImage.Position - parent.Position;
+                // A child sitting exactly on the parent's position has no angle to rotate and
+                // keeps its place.
+                if (differenz != new Microsoft.Xna.Framework.Vector2(0,0))
+                {
+                    pos = 0.0f;
+                    // A zero X would divide by zero in Atan, so the angle is set directly to +Pi/2
+                    // or -Pi/2 from the sign of Y.
+                    if (differenz.X == 0)
+                    {
+                        pos = Microsoft.Xna.Framework.MathHelper.PiOver2;
+                        if (differenz.Y < 0)
+                            pos *= -1;
+                    }
+                    else
+                    {
+                        if(differenz.Y != 0)
+                            pos = Math.Atan(differenz.Y / differenz.X);
+                    }
+                    pos += Convert.ToDouble(parent.Rotation);
+                    // Orbit step: the child is placed on a circle around the parent's position
+                    // whose radius is the offset length, at the offset's angle plus the parent's
+                    // rotation. Example: offset (10,0) and rotation Pi/2 put the child at
+                    // parent.Position + (0,10).
+                    childImage.Position = new Microsoft.Xna.Framework.Vector2(parent.Position.X + differenz.Length() * Convert.ToSingle(Math.Cos(pos)), parent.Position.Y + differenz.Length() * Convert.ToSingle(Math.Sin(pos)));
+                    
+                }
+            }
+            //Größe und Drehung, falls zutreffend
+            if (Type != ChildType.PositionOnly && Type != ChildType.PositionRotation && childImage.Type != Game1.Graphics.CamObjType.TextSting)
+                childImage.Size = parent.Size * Size_Relative;
+
+            if (Type == ChildType.PosSizeRotation)
+                childImage.Rotation = parent.Rotation + Rotation_Relative;
+            if (childImage.Type == CamObjType.TextBox)
+            {
+                TextBox t = (TextBox)childImage;
+                // A text box wraps at the parent's width scaled by Size_Relative.X.
+                t.LineWidth = parent.Width * Size_Relative.X;
+            }
+
+            HoldParentsy(false);
+        }
+        #endregion
+
+        public bool Visible { set { childImage.Visible = value; } }
+
+        public void DeleteMe(Game1.GameState.Abs state)
+        {
+            childImage.DeleteMe(state);
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using Game1.GameState;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace Game1.Graphics
+{
+	/// <summary>
+	/// Go through frames.
+	/// </summary>
+    class cImageMotion_Animation : cImageMotion
+    {
+        public void Init_Animation( Abs state, cImage objImage,int RandomFrameAdd,
+            int StartFrame, int EndFrame, bool bContinius, bool BackNforvard,
+            int Time_MsPerStep, bool AddToUpdateList)
+        {
+
+            // A reversed range swaps the bounds and steps by -1, so MinPos.X never exceeds
+            // MaxPos.X.
+            if (StartFrame > EndFrame)
+            {
+
+                MinPos.X = Convert.ToSingle(EndFrame);
+                MaxPos.X = Convert.ToSingle(StartFrame);
+                Stepping.X = -1;
+            }
+            else
+            {
+
+                MinPos.X = Convert.ToSingle(StartFrame);
+                MaxPos.X = Convert.ToSingle(EndFrame);
+                Stepping.X = 1;
+            }
+            TimeStep = Time_MsPerStep;
+
+            bSteppingActions = true;
+
+
+            // Starts at MinPos.X, which is the lower frame number in either direction.
+            CurrentPos.X = MinPos.X;
+
+
+
+        }
+
+        protected override bool UpdateMotion(int DeltaTime_Ms)
+        {
+            cImage newImage = (cImage)imageInMotion;
+
+            // Shows the frame at CurrentPos on every update and always returns false.
+            newImage.NewFrame(CurrentPos);
+
+            return false;
+
+        }
+
+        public override cImageMotion CloneThisMotion(cImage ParticleImage, Abs state)
+        {
+            return null;
+        }
+    }
+}
