@@ -13,7 +13,7 @@ namespace Brainimals
     /// Game class for up to six controls: indices 0 to 3 are gamepads, 4 and 5 are keyboard
     /// players.
     /// </summary>
-    public class Brainimals : Game
+    public class BrainimalsGame : Game
     {
         GraphicsDeviceManager graphics;
         GraphicsDevice Device;
@@ -106,9 +106,11 @@ namespace Brainimals
 
 
 
-        public Brainimals()
+        public BrainimalsGame()
         {
             graphics = new GraphicsDeviceManager(this);
+            graphics.PreferredBackBufferWidth = 800;
+            graphics.PreferredBackBufferHeight = 600;
             Content.RootDirectory = "Content";
         }
 
@@ -296,10 +298,10 @@ namespace Brainimals
                         buttons2DOWN[(int)numBUTTON.BACK] = GamePad.GetState((PlayerIndex)player).Buttons.Back == ButtonState.Pressed;
                         buttons2DOWN[(int)numBUTTON.START] = GamePad.GetState((PlayerIndex)player).Buttons.Start == ButtonState.Pressed
                             ;
-                        buttons2DOWN[(int)numBUTTON.LEFTSHOULDER] = GamePad.GetState((PlayerIndex)player).Buttons.LeftShoulder == ButtonState.Pressed;
-                        buttons2DOWN[(int)numBUTTON.RIGHTSHOULDER] = GamePad.GetState((PlayerIndex)player).Buttons.RightShoulder == ButtonState.Pressed;
-                        buttons2DOWN[(int)numBUTTON.RIGHTTRIGGER] = GamePad.GetState((PlayerIndex)player).Triggers.Right > 0.01f;
-                        buttons2DOWN[(int)numBUTTON.LEFTTRIGGER] = GamePad.GetState((PlayerIndex)player).Triggers.Left > 0.01f;
+                        buttons2DOWN[(int)numBUTTON.LB] = GamePad.GetState((PlayerIndex)player).Buttons.LeftShoulder == ButtonState.Pressed;
+                        buttons2DOWN[(int)numBUTTON.RB] = GamePad.GetState((PlayerIndex)player).Buttons.RightShoulder == ButtonState.Pressed;
+                        buttons2DOWN[(int)numBUTTON.RT] = GamePad.GetState((PlayerIndex)player).Triggers.Right > 0.01f;
+                        buttons2DOWN[(int)numBUTTON.LT] = GamePad.GetState((PlayerIndex)player).Triggers.Left > 0.01f;
                         buttons2DOWN[(int)numBUTTON.BigButton] = GamePad.GetState((PlayerIndex)player).Buttons.BigButton == ButtonState.Pressed;
 
                         // Compares all 12 button slots with the previous frame so that only
@@ -689,7 +691,7 @@ namespace Brainimals
             handler.Draw(spriteBatch);
 
             // The frame-rate counter is drawn last, at the top-left corner, above everything.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
             spriteBatch.DrawString(fontArial, FPS , new Vector2(0, 0), Color.White);
             spriteBatch.End();    
 

@@ -6,7 +6,7 @@ namespace Brainimals
         static void Main(string[] args)
         {
             // Disposing the game after Run returns frees the graphics device and content.
-            using (Brainimals BrainimagesActivity = new Brainimals())
+            using (BrainimalsGame BrainimagesActivity = new BrainimalsGame())
             {
                 BrainimagesActivity.Run();
             }

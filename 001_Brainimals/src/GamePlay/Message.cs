@@ -43,14 +43,14 @@ namespace Brainimals.GamePlay
             // near full width.
             Vector2 size = new Vector2(WIDTH * 0.1f, HEIGHT);
 
-            backg.QuickInit(LoadedTexture.Tiles, pos, size, 29, Vector2.One, state, false, ImageLayers.Background);
+            backg.QuickInit(LoadedTexture.Tiles, pos, size, 29, Vector2.One, state, false, ImageLayers.Background, true);
             backg.Visible = false;
 
             switch (type)
             {
                 case MessageType.BuzzButton:
                     text.InitMe(LoadedFont.TestFontArial, pos, Vector2.One, state,
-                        TextCenter.TopLeft, "view controls", Microsoft.Xna.Framework.Graphics.Color.Black, ImageLayers.MenuText);
+                        TextCenter.TopLeft, "view controls", Microsoft.Xna.Framework.Color.Black, ImageLayers.MenuText);
                     break;
             }
         }
@@ -59,7 +59,7 @@ namespace Brainimals.GamePlay
         {
             cImageMotion size = new cImageMotion();
             size.InitMotion(Graphics.MotionType.SCALE, handler, backg, new Vector2(sizeDiff, 0),
-                Graphics.MotionRepeate.NO_REPEATE,time);
+                Graphics.MotionRepeate.NO_REPEATE,time, true);
 
         }
 

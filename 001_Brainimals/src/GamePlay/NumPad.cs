@@ -16,7 +16,7 @@ namespace Brainimals.GamePlay
         /// <summary>
         /// Holds one button per NumLetter, indexed by its enum value, which pointerPos also uses.
         /// </summary>
-        cImage_Parent[] buttons = new cImage_Parent[(int)NumLetter.NUM_OF_NUM_LETTERS];
+        cImage_Parent[] buttons = new cImage_Parent[(int)NumLetter.NUM];
         cImage pointer = new cImage();
         NumLetter pointerPos = NumLetter.Num5;
         /// <summary>
@@ -39,7 +39,7 @@ namespace Brainimals.GamePlay
             Vector2 tmpSize = Vector2.Zero;
             string txt = "";
           
-            for (int i = 0; i < (int)NumLetter.NUM_OF_NUM_LETTERS; i++)
+            for (int i = 0; i < (int)NumLetter.NUM; i++)
             {
 
 
@@ -114,7 +114,7 @@ namespace Brainimals.GamePlay
                 buttons[i] = btn;
             }
             pointer.QuickInit(LoadedTexture.NumTiles,Vector2.Zero,
-                new Vector2(buttonSize), (int)NumFrames.Pointer, 
+                new Vector2(buttonSize), 2, 
                 Vector2.One, currentState, false, ImageLayers.Pointer, true);
             pointer.ColorAndAlfa = Color.Black;
             updatePointerPos();

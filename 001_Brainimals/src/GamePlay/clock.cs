@@ -105,7 +105,7 @@ namespace Brainimals.GamePlay
                 // timerTime can go below zero; procent is then capped at 1.
                 timerTime -= DeltaTime_Ms;
 
-                Microsoft.Xna.Framework.Graphics.Color Colorpart = Color.Black;
+                Microsoft.Xna.Framework.Color Colorpart = Color.Black;
                 int dotsToDraw = timePart();
                 
                 // Colour goes from green to yellow to red as time runs out. Example: 25% gone

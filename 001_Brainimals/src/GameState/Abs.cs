@@ -236,7 +236,7 @@ namespace Brainimals.GameState
         #region drawing
         public virtual void Draw(SpriteBatch Batch)
         {
-            Batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
+            Batch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
 
             for (int i = 0; i < RenderListStatic.Count; i++)
             {
@@ -298,9 +298,8 @@ namespace Brainimals.GameState
             // testing off, so it is switched back on before the models are drawn.
             if (render3D.Count > 0)
             {
-                Batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
-                graphicsDeviceManager.GraphicsDevice.RenderState.DepthBufferEnable = true;
-                graphicsDeviceManager.GraphicsDevice.RenderState.DepthBufferWriteEnable = true;
+                Batch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
+                graphicsDeviceManager.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
 
                 for (int j = 0; j < render3D.Count; j++)
                 {

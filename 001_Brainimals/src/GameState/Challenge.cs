@@ -16,7 +16,7 @@ namespace Brainimals.GameState
 
         public override void Cheat_Event(int ftagent)
         {
-            handler.Message(MessageType.PressStart, 0);
+            handler.Message(GamePlay.MessageType.PressStart, 0);
         }
 
 

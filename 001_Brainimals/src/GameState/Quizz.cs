@@ -117,7 +117,7 @@ namespace Brainimals.GameState
             ABXY,
             AB
         }
-        public override void Init_GameState(ContentManager Content, Viewport defaultView, GraphicsDeviceManager graphics, Brainimals.StateHandler handlerLink)
+        public override void Init_GameState(ContentManager Content, Viewport defaultView, GraphicsDeviceManager graphics, Brainimals.GameState.StateHandler handlerLink)
         {
             base.Init_GameState(Content, defaultView, graphics, handlerLink);
             DebugText = "Quizz";

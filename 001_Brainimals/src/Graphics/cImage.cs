@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Brainimals.Level_Objects;
 
 namespace Brainimals.Graphics
 {

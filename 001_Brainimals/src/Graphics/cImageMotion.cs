@@ -26,6 +26,13 @@ namespace Brainimals.Graphics
         protected Vector2 MaxPos;
         protected Vector2 originalPose;
 
+        protected bool bActionOmMax = true;
+        protected bool bActionOmMin = true;
+
+        protected Vector2 Steps;
+
+        public bool IsDead = false;
+
 
         public void CommonSettings(MotionRepeate rereateType, bool stepping, Vector2 _CurrentPos,
             Vector2 _MinPos, Vector2 _MaxPos, Vector2 _Stepping, float _TimeRatio, int _TimeStep ,int _AccumulatedTime,
@@ -210,6 +217,21 @@ namespace Brainimals.Graphics
 
             }
             return false;
+        }
+
+        /// <summary>
+        /// returns true if object are dead after motion ep UpdateMotion
+        /// </summary>
+        /// <param name="DeltaTime_Ms"></param>
+        /// <returns></returns>
+        public bool NewPos(int DeltaTime_Ms)
+        {
+           
+            // The image is placed at CurrentPos before UpdateMotion runs.
+            imageInMotion.Position = CurrentPos;
+
+
+            return UpdateMotion(DeltaTime_Ms);
         }
         /// <summary>
         /// The clone continues with the remaining time rather than the original duration, and

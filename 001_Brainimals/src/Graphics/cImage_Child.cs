@@ -174,7 +174,7 @@ namespace Brainimals.Graphics
 
             Size_Relative = new Vector2(1, 1);
             Position_Relative = new Vector2(currentPos, 0);
-            Image = (int)LoadedTexture.Letters;
+            Image = (int)LoadedTexture.MainTiles;
             ColorAndAlfa = textColor;
 
             // The stroke copy uses the rows six further down and sits just behind the fill layer.

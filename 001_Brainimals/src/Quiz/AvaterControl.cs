@@ -81,9 +81,9 @@ namespace Brainimals.Quiz
 
                 number.InitMe(LoadedFont.TestFontArial, Vector2.One, Vector2.One, state, 
                     TextCenter.CenterAll,Convert.ToString(index+1), 
-                    Microsoft.Xna.Framework.Graphics.Color.White, ImageLayers.Pointer);
+                    Microsoft.Xna.Framework.Color.White, ImageLayers.Pointer);
 
-                pointer.AddText(number);
+                pointer.AddText(number, true);
 
                 pointerChilds.Add(number);
 
@@ -92,7 +92,7 @@ namespace Brainimals.Quiz
 
             ready.InitMe(LoadedFont.TestFontArial, Vector2.One,
             Vector2.One, state, TextCenter.TopLeft, "Ready!", 
-            Microsoft.Xna.Framework.Graphics.Color.White, ImageLayers.TopLayer);
+            Microsoft.Xna.Framework.Color.White, ImageLayers.TopLayer);
 
             ready.Rotation = 0.1f;
 
@@ -158,11 +158,11 @@ namespace Brainimals.Quiz
 
             cImageMotion start = new cImageMotion();
             start.InitMotion(Graphics.MotionType.MOVE, state, frame, slide,
-                Graphics.MotionRepeate.NO_REPEATE, time);
+                Graphics.MotionRepeate.NO_REPEATE, time, true);
 
             cImageMotion start2 = new cImageMotion();
             start2.InitMotion(Graphics.MotionType.MOVE, state, pointer, slide,
-                Graphics.MotionRepeate.NO_REPEATE, time);
+                Graphics.MotionRepeate.NO_REPEATE, time, true);
         }
     }
 }

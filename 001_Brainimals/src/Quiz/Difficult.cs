@@ -73,7 +73,7 @@ namespace Brainimals.Quiz
 
                     cImageMotion move = new cImageMotion();
                     move.InitMotion(Graphics.MotionType.MOVE, state, star, offscreen,
-                        Graphics.MotionRepeate.NO_REPEATE, slideSpeed);
+                        Graphics.MotionRepeate.NO_REPEATE, slideSpeed, true);
                 }
             }
         }

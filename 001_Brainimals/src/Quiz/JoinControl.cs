@@ -36,9 +36,9 @@ namespace Brainimals.Quiz
             image.QuickInit(LoadedTexture.Tiles, pos, size, 0, Vector2.One, state, true, ImageLayers.Pointer, true);
             nameText.InitMe(LoadedFont.TestFontArial, pos + new Vector2(-size.X * 0.5f, -size.Y * 0.7f), new Vector2(size.X * 0.02f), state, Graphics.TextCenter.CenterAll, "", Color.DarkGreen, ImageLayers.MenuText);
 
-            int Button1 = (int)TilePos_Tiles.SmBut_Blue;
-            int Button2 = (int)TilePos_Tiles.SmBut_Red;
-            int Button3 = (int)TilePos_Tiles.SmBut_Yellow;
+            int Button1 = (int)TilePos_Tiles.X;
+            int Button2 = (int)TilePos_Tiles.B;
+            int Button3 = (int)TilePos_Tiles.Y;
             float buttonSize = size.X * 0.5f;
             float plassHor = buttonSize;
             // Buttons start left of and below the panel centre, scaled by size so the layout keeps
@@ -48,11 +48,11 @@ namespace Brainimals.Quiz
             Vector2 buttonOffs = new Vector2(buttonSize * 0.5f, 0);
             // Keyboard players use keyboard tiles, and the sign-in button becomes a name-change
             // button.
-            if (Index == (int)Player.LocalKeyboard || Index == (int)Player.NetworKeyboard)
+            if (Index == PublicConstants.PLAYER_KEYBOARD || Index == PublicConstants.PLAYER_NUMPAD)
             {
-                Button1 = (int)TilePos_Keyboard.Button_Green;
-                Button2 = (int)TilePos_Keyboard.Button_Red;
-                Button3 = (int)TilePos_Keyboard.Button_Green;
+                Button1 = (int)TilePos_Tiles.Key_Empty;
+                Button2 = (int)TilePos_Tiles.Key_Win;
+                Button3 = (int)TilePos_Tiles.Key_Empty;
                 buttonText = "Change Name";
             }
 
@@ -74,7 +74,7 @@ namespace Brainimals.Quiz
 
             // Keyboard players get key labels on the join and start buttons, "1" on join and "0"
             // on start.
-            if (Index == (int)Player.LocalKeyboard || Index == (int)Player.NetworKeyboard)
+            if (Index == PublicConstants.PLAYER_KEYBOARD || Index == PublicConstants.PLAYER_NUMPAD)
             {
                 Vector2 textscale = new Vector2(0.6f, 0.6f);
                 Graphics.Text_Child pnlNamePlayer1 = new Graphics.Text_Child();
@@ -131,7 +131,7 @@ namespace Brainimals.Quiz
             bool startButton = false;
             // A keyboard index wins over bigButtonPad, so a keyboard player never shows the big
             // button picture.
-            if ((Index == (int)Player.LocalKeyboard || Index == (int)Player.NetworKeyboard))
+            if ((Index == PublicConstants.PLAYER_KEYBOARD || Index == PublicConstants.PLAYER_NUMPAD))
             {
                 thisPadShowing = TilePos_Tiles.Keyboard;
             }
