@@ -554,10 +554,10 @@ namespace Game1
                         newInput[(int)numBUTTON.Y] = GamePad.GetState(i).Buttons.Y == ButtonState.Pressed;
                         newInput[(int)numBUTTON.BACK] = GamePad.GetState(i).Buttons.Back == ButtonState.Pressed;
                         newInput[(int)numBUTTON.START] = GamePad.GetState(i).Buttons.Start == ButtonState.Pressed;
-                        newInput[(int)numBUTTON.LBUMPER] = GamePad.GetState(i).Buttons.LeftShoulder == ButtonState.Pressed;
-                        newInput[(int)numBUTTON.RBUMPER] = GamePad.GetState(i).Buttons.RightShoulder == ButtonState.Pressed;
-                        newInput[(int)numBUTTON.TRIGRIGHT] = GamePad.GetState(i).Triggers.Right > 0.01f;
-                        newInput[(int)numBUTTON.TRIGLEFT] = GamePad.GetState(i).Triggers.Left > 0.01f;
+                        newInput[(int)numBUTTON.LB] = GamePad.GetState(i).Buttons.LeftShoulder == ButtonState.Pressed;
+                        newInput[(int)numBUTTON.RB] = GamePad.GetState(i).Buttons.RightShoulder == ButtonState.Pressed;
+                        newInput[(int)numBUTTON.RT] = GamePad.GetState(i).Triggers.Right > 0.01f;
+                        newInput[(int)numBUTTON.LT] = GamePad.GetState(i).Triggers.Left > 0.01f;
                         newInput[(int)numBUTTON.BigButton] = GamePad.GetState(i).Buttons.BigButton == ButtonState.Pressed;
 
 

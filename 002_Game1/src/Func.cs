@@ -148,25 +148,25 @@ namespace Game1
         /// Maps each button to the colour of that button on the pad. Any button without a case
         /// returns white.
         /// </summary>
-        public Microsoft.Xna.Framework.Graphics.Color ButtonColor(numBUTTON button)
+        public Microsoft.Xna.Framework.Color ButtonColor(numBUTTON button)
         {
-            Microsoft.Xna.Framework.Graphics.Color c = Microsoft.Xna.Framework.Graphics.Color.White;
+            Microsoft.Xna.Framework.Color c = Microsoft.Xna.Framework.Color.White;
             switch (button)
             {
                 case numBUTTON.A:
-                    c = Microsoft.Xna.Framework.Graphics.Color.Green;
+                    c = Microsoft.Xna.Framework.Color.Green;
                     break;
                 case numBUTTON.B:
-                    c = Microsoft.Xna.Framework.Graphics.Color.Red;
+                    c = Microsoft.Xna.Framework.Color.Red;
                     break;
                 case numBUTTON.X:
-                    c = Microsoft.Xna.Framework.Graphics.Color.Blue;
+                    c = Microsoft.Xna.Framework.Color.Blue;
                     break;
                 case numBUTTON.Y:
-                    c = Microsoft.Xna.Framework.Graphics.Color.Yellow;
+                    c = Microsoft.Xna.Framework.Color.Yellow;
                     break;
                 case numBUTTON.BigButton:
-                    c = Microsoft.Xna.Framework.Graphics.Color.White;
+                    c = Microsoft.Xna.Framework.Color.White;
                     break;
             }
             return c;
@@ -174,28 +174,28 @@ namespace Game1
         /// <summary>
         /// Gives each of the six player slots its own colour. Any other index returns white.
         /// </summary>
-        public Microsoft.Xna.Framework.Graphics.Color PlayerColor(int index)
+        public Microsoft.Xna.Framework.Color PlayerColor(int index)
         {
-            Microsoft.Xna.Framework.Graphics.Color c = Microsoft.Xna.Framework.Graphics.Color.White;
+            Microsoft.Xna.Framework.Color c = Microsoft.Xna.Framework.Color.White;
             switch (index)
             {
                 case 0:
-                    c = Microsoft.Xna.Framework.Graphics.Color.Green;
+                    c = Microsoft.Xna.Framework.Color.Green;
                     break;
                 case 1:
-                    c = Microsoft.Xna.Framework.Graphics.Color.Red;
+                    c = Microsoft.Xna.Framework.Color.Red;
                     break;
                 case 2:
-                    c = Microsoft.Xna.Framework.Graphics.Color.Blue;
+                    c = Microsoft.Xna.Framework.Color.Blue;
                     break;
                 case 3:
-                    c = Microsoft.Xna.Framework.Graphics.Color.Yellow;
+                    c = Microsoft.Xna.Framework.Color.Yellow;
                     break;
                 case 4:
-                    c = Microsoft.Xna.Framework.Graphics.Color.DarkGray;
+                    c = Microsoft.Xna.Framework.Color.DarkGray;
                     break;
                 case 5:
-                    c = Microsoft.Xna.Framework.Graphics.Color.DarkBlue;
+                    c = Microsoft.Xna.Framework.Color.DarkBlue;
                     break;
             }
             return c;

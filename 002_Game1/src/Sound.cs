@@ -3,10 +3,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 
 namespace Game1 {
-    enum LoadedSound { Click, Swoop, AnswerRight, AnswerWrong, BreakLoop, TimesUp, 
-        Anim_Cat, Anim_Cow, Anim_Dog, Anim_Duck, Anim_Fox, Anim_Goat, Anim_Hen, Anim_Horse, Anim_Mouse, Anim_Pig, Anim_Rat, Anim_Sheep 
-    }
-    enum LoadedSong { Mumble, ChickenRace, FarmJingle, Start, WaitLoop, Winner1, Winner2 }
 
     static class Sound {
 
@@ -75,7 +71,7 @@ namespace Game1 {
              }
              else {
                  SoundEffect play = sounds[(int)whichSound];
-                 play.Play(volume, 0f, pan, false);
+                 play.Play(volume, 0f, pan);
                  return (int)play.Duration.TotalMilliseconds;
              }
          }

@@ -21,11 +21,11 @@ namespace Game1.Character
         public ControlImage(GameState.Abs state, Microsoft.Xna.Framework.Vector2 pos, float sz, bool staticCam)
         {
             control = new cImage();
-            control.QuickInit(Graphics.LoadedTexture.Tiles, pos, functions.V2(sz), 0, Microsoft.Xna.Framework.Vector2.One, state, true, ImageLayers.Lay7, staticCam);
+            control.QuickInit(LoadedTexture.Tiles, pos, functions.V2(sz), 0, Microsoft.Xna.Framework.Vector2.One, state, true, ImageLayers.Lay7, staticCam);
             InitParent(control);
 
-            bigPad.ChildInit(Graphics.LoadedTexture.Tiles, (int)TilePos_Tiles.BigButtonPad, Microsoft.Xna.Framework.Vector2.One, state, true);
-            bigPadCol.ChildInit(Graphics.LoadedTexture.Tiles, (int)TilePos_Tiles.BigButtonPadCol, Microsoft.Xna.Framework.Vector2.One, state, true);
+            bigPad.ChildInit(LoadedTexture.Tiles, (int)TilePos_Tiles.BigButtonPad, Microsoft.Xna.Framework.Vector2.One, state, true);
+            bigPadCol.ChildInit(LoadedTexture.Tiles, (int)TilePos_Tiles.BigButtonPad_Col, Microsoft.Xna.Framework.Vector2.One, state, true);
 
             // The last numbers are the child layer offsets, which set the drawing order: the pad
             // is on layer 3 above its colour on layer 2, and the arrow back is on layer -1 above
@@ -36,8 +36,8 @@ namespace Game1.Character
 
             guideBack = new cImage();
             guideCol = new cImage();
-            guideBack.ChildInit(Graphics.LoadedTexture.Tiles, (int)TilePos_Tiles.ArrowOn, Microsoft.Xna.Framework.Vector2.One, state, true);
-            guideCol.ChildInit(Graphics.LoadedTexture.Tiles, (int)TilePos_Tiles.ArrowOff, Microsoft.Xna.Framework.Vector2.One, state, true);
+            guideBack.ChildInit(LoadedTexture.Tiles, (int)TilePos_Tiles.PlayerIx_Backg, Microsoft.Xna.Framework.Vector2.One, state, true);
+            guideCol.ChildInit(LoadedTexture.Tiles, (int)TilePos_Tiles.PlayerIx_Light, Microsoft.Xna.Framework.Vector2.One, state, true);
             Microsoft.Xna.Framework.Vector2 guidePos = new Microsoft.Xna.Framework.Vector2(0f, 0f);
             Microsoft.Xna.Framework.Vector2 guideSz = functions.V2(0.6f);
             this.AddChild(guideBack, guidePos, guideSz, 0f, -1, ChildType.PositionSize);
@@ -94,7 +94,7 @@ namespace Game1.Character
                 if (bigButtonPad)
                 {
                     bigPadCol.ColorAndAlfa = functions.PlayerColor(playerIx);
-                    bigPad.ColorAndAlfa = Microsoft.Xna.Framework.Graphics.Color.White;
+                    bigPad.ColorAndAlfa = Microsoft.Xna.Framework.Color.White;
                     bigPadCol.Visible = true;
                     bigPad.Visible = true;
                 }
@@ -103,7 +103,7 @@ namespace Game1.Character
                     // The colours are set even while the overlay is hidden, so they are already
                     // right when the pad is shown.
                     bigPadCol.ColorAndAlfa = functions.PlayerColor(playerIx);
-                    bigPad.ColorAndAlfa = Microsoft.Xna.Framework.Graphics.Color.Gray;
+                    bigPad.ColorAndAlfa = Microsoft.Xna.Framework.Color.Gray;
                     bigPadCol.Visible = false;
                     bigPad.Visible = false;
                     
@@ -116,14 +116,14 @@ namespace Game1.Character
             // with its arrow.
             if (connected)
             {
-                control.ColorAndAlfa = Microsoft.Xna.Framework.Graphics.Color.White;
+                control.ColorAndAlfa = Microsoft.Xna.Framework.Color.White;
                 control.Transparensy = 1.0f;
                 guideCol.Transparensy = 1.0f;
                 guideBack.Transparensy = 1.0f;
             }
             else
             {
-                control.ColorAndAlfa = Microsoft.Xna.Framework.Graphics.Color.Gray;
+                control.ColorAndAlfa = Microsoft.Xna.Framework.Color.Gray;
                 control.Transparensy = 0.5f;
                 guideCol.Transparensy = 0.5f;
                 guideBack.Transparensy = 0.5f;

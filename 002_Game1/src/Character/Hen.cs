@@ -30,7 +30,7 @@ namespace Game1.Character
             groundLevel = Ypos+ layerAdd*-5 ;
             // The start X is random within bounds[0]..bounds[1], and the start Y is the hen's
             // ground level.
-            image.QuickInit(LoadedTexture.MainTiles, new Vector2(bounds[0]+(bounds[1]-bounds[0])*(float)rnd.NextDouble(),groundLevel) , new Vector2(scale, scale*2), (int)LoadedTexture.MainTilesPos.HenStanding, new Vector2(1, 2), state, true, layer, true);
+            image.QuickInit(LoadedTexture.MainTiles, new Vector2(bounds[0]+(bounds[1]-bounds[0])*(float)rnd.NextDouble(),groundLevel) , new Vector2(scale, scale*2), (int)TilePos_Main.Hen, new Vector2(1, 2), state, true, layer, true);
             // Nudges the paint layer by 0.001 per layerAdd so hens sharing a layer draw in a fixed
             // order.
             image.PaintLayer += layerAdd * 0.001f;
@@ -70,7 +70,7 @@ namespace Game1.Character
                 if (image.Ypos >= groundLevel)
                 {
                     jump = Vector2.Zero;
-                    image.NewFrame(new Vector2((int)LoadedTexture.MainTilesPos.HenStanding, 0));
+                    image.NewFrame(new Vector2((int)TilePos_Main.Hen, 0));
                 }
             }
             else
@@ -90,25 +90,25 @@ namespace Game1.Character
                             s = rnd.Next(2) + 1;
                             for (int i = 0; i < s; i++)
                             {
-                                henPositions.Add((int)LoadedTexture.MainTilesPos.HenStanding);
+                                henPositions.Add((int)TilePos_Main.Hen);
                                 henPositionDelays.Add(50);
-                                henPositions.Add((int)LoadedTexture.MainTilesPos.HenEyesClosed);
+                                henPositions.Add((int)TilePos_Main.HenBlink);
                                 henPositionDelays.Add(500);
                             }
-                            henPositions.Add((int)LoadedTexture.MainTilesPos.HenStanding);
+                            henPositions.Add((int)TilePos_Main.Hen);
                             henPositionDelays.Add(30);
                             break;
 
                         case henMode.StandingStill:
-                            image.NewFrame(new Vector2((int)LoadedTexture.MainTilesPos.HenStanding, 0));
-                            henPositions.Add((int)LoadedTexture.MainTilesPos.HenStanding);
+                            image.NewFrame(new Vector2((int)TilePos_Main.Hen, 0));
+                            henPositions.Add((int)TilePos_Main.Hen);
                             henPositionDelays.Add(1000);
                             break;
 
                         case henMode.ChangeDir:
                             flipHen();
-                            image.NewFrame(new Vector2((int)LoadedTexture.MainTilesPos.HenStanding, 0));
-                            henPositions.Add((int)LoadedTexture.MainTilesPos.HenStanding);
+                            image.NewFrame(new Vector2((int)TilePos_Main.Hen, 0));
+                            henPositions.Add((int)TilePos_Main.Hen);
                             henPositionDelays.Add(1000);
                             break;
 
@@ -116,12 +116,12 @@ namespace Game1.Character
                             s = rnd.Next(3) + 1;
                             for (int i = 0; i < s; i++)
                             {
-                                henPositions.Add((int)LoadedTexture.MainTilesPos.HenStanding);
+                                henPositions.Add((int)TilePos_Main.Hen);
                                 henPositionDelays.Add(200);
-                                henPositions.Add((int)LoadedTexture.MainTilesPos.HenTalking);
+                                henPositions.Add((int)TilePos_Main.HenSpeak);
                                 henPositionDelays.Add(150);
                             }
-                            henPositions.Add((int)LoadedTexture.MainTilesPos.HenStanding);
+                            henPositions.Add((int)TilePos_Main.Hen);
                             henPositionDelays.Add(600);
                             break;
 
@@ -141,19 +141,19 @@ namespace Game1.Character
                             }
                             if (!faceLeft)
                                 jump.X = -jump.X;
-                            image.NewFrame(new Vector2((int)LoadedTexture.MainTilesPos.HenJumping, 0));
+                            image.NewFrame(new Vector2((int)TilePos_Main.HenJump, 0));
                             break;
 
                         case henMode.Picking:
                             s = rnd.Next(4)+1;
                             for (int i = 0; i < s; i++)
                             {
-                                henPositions.Add((int)LoadedTexture.MainTilesPos.HenPickingUp);
+                                henPositions.Add((int)TilePos_Main.HenPickUp);
                                 henPositionDelays.Add(70);
-                                henPositions.Add((int)LoadedTexture.MainTilesPos.HenPickingDown);
+                                henPositions.Add((int)TilePos_Main.HenPickDown);
                                 henPositionDelays.Add(300);
                             }
-                            henPositions.Add((int)LoadedTexture.MainTilesPos.HenPickingUp);
+                            henPositions.Add((int)TilePos_Main.HenPickUp);
                             henPositionDelays.Add(400);
                             break;
 

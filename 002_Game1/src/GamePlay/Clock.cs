@@ -214,7 +214,7 @@ namespace Game1.GamePlay
         {
             timer = false;
             Sound.StopMusic();
-            Sound.PlaySterioSound(LoadedSound.BreakLoop, 2);
+            Sound.PlaySterioSound(LoadedSound.BreakLoop, 1, 0);
         }
 
         public bool Time_Update(int DeltaTime_Ms)

@@ -32,14 +32,14 @@ namespace Game1.GamePlay
             // for the text, which appears to take the remaining width.
             helpDoc.addTable(1, Align.Left);
             helpDoc.addCell(0.1f, Align.Left);
-            helpDoc.addImage(Graphics.LoadedTexture.Tiles, 0.1f, (int)TilePos_Tiles.LS, Microsoft.Xna.Framework.Vector2.One, Align.Left);
+            helpDoc.addImage(LoadedTexture.Tiles, 0.1f, (int)TilePos_Tiles.LS, Microsoft.Xna.Framework.Vector2.One, Align.Left);
             helpDoc.addCell(0.0f, Align.Left);
             helpDoc.addText(SCROLL_TEXT, Align.Left, TextStyle.Body);
             helpDoc.EndTable();
 
             helpDoc.addTable(1, Align.Left);
             helpDoc.addCell(0.1f, Align.Left);
-            helpDoc.addImage(Graphics.LoadedTexture.Tiles, 0.1f, (int)TilePos_Tiles.Start, Microsoft.Xna.Framework.Vector2.One, Align.Left);
+            helpDoc.addImage(LoadedTexture.Tiles, 0.1f, (int)TilePos_Tiles.Start, Microsoft.Xna.Framework.Vector2.One, Align.Left);
             helpDoc.addCell(0.0f, Align.Left);
             helpDoc.addText("Leave the Help Menu", Align.Left, TextStyle.Body);
             helpDoc.EndTable();
@@ -143,7 +143,7 @@ namespace Game1.GamePlay
                     // take 0.1.
                     helpDoc.addTable(1.0f,Align.Left);
                     helpDoc.addCell(0.1f, Align.Left);
-                    helpDoc.addImage(Graphics.LoadedTexture.Tiles, 0.1f, (int)TilePos_Tiles.AnswerButton, Microsoft.Xna.Framework.Vector2.One, Align.Left);
+                    helpDoc.addImage(LoadedTexture.Tiles, 0.1f, (int)TilePos_Tiles.fruitA, Microsoft.Xna.Framework.Vector2.One, Align.Left);
                     helpDoc.addCell(0.1f, Align.Left);
                     helpDoc.addText("Options", Align.Left, TextStyle.HeadSmall);
                     helpDoc.EndTable();
@@ -175,13 +175,13 @@ namespace Game1.GamePlay
         {
             helpDoc.addTable(1, Align.Left);
             helpDoc.addCell(0.1f, Align.Left);
-            helpDoc.addImage(Graphics.LoadedTexture.Tiles, 0.1f, (int)TilePos_Tiles.BigButtonX, Microsoft.Xna.Framework.Vector2.One, Align.Left);
+            helpDoc.addImage(LoadedTexture.Tiles, 0.1f, (int)TilePos_Tiles.X, Microsoft.Xna.Framework.Vector2.One, Align.Left);
 
             helpDoc.addCell(0.1f, Align.Left);
             helpDoc.addText("and", Align.Left, TextStyle.Body);
 
             helpDoc.addCell(0.1f, Align.Left);
-            helpDoc.addImage(Graphics.LoadedTexture.Tiles, 0.1f, (int)TilePos_Tiles.BigButtonY, Microsoft.Xna.Framework.Vector2.One, Align.Left);
+            helpDoc.addImage(LoadedTexture.Tiles, 0.1f, (int)TilePos_Tiles.Y, Microsoft.Xna.Framework.Vector2.One, Align.Left);
             helpDoc.addCell(0.0f, Align.Left);
             helpDoc.addText(text, Align.Left, TextStyle.Body);
             helpDoc.EndTable();
@@ -195,7 +195,7 @@ namespace Game1.GamePlay
         {
             helpDoc.addTable(1, Align.Left);
             helpDoc.addCell(0.1f, Align.Left);
-            helpDoc.addImage(Graphics.LoadedTexture.Tiles, 0.1f, (int)tile, Microsoft.Xna.Framework.Vector2.One, Align.Left);
+            helpDoc.addImage(LoadedTexture.Tiles, 0.1f, (int)tile, Microsoft.Xna.Framework.Vector2.One, Align.Left);
             helpDoc.addCell(0.0f, Align.Left);
             helpDoc.addText(text, Align.Left, TextStyle.Body);
             helpDoc.EndTable();
@@ -227,7 +227,7 @@ namespace Game1.GamePlay
             }
             helpDoc.addTable(1, Align.Left);
             helpDoc.addCell(0.1f, Align.Left);
-            helpDoc.addImage(Graphics.LoadedTexture.Tiles, 0.1f, (int)cont, Microsoft.Xna.Framework.Vector2.One, Align.Left);
+            helpDoc.addImage(LoadedTexture.Tiles, 0.1f, (int)cont, Microsoft.Xna.Framework.Vector2.One, Align.Left);
             helpDoc.addCell(0.0f, Align.Left);
             helpDoc.addText(cTxt, Align.Left, TextStyle.HeadSmall);
             helpDoc.EndTable();

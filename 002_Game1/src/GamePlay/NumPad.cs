@@ -488,11 +488,11 @@ namespace Game1.GamePlay
 
                     if (MoveValue.X < 0)
                     {
-                        movePointer(GamePlay.FacingDir.WEST, true);
+                        movePointer(FacingDir.WEST, true);
                     }
                     else if (MoveValue.X > 0)
                     {
-                        movePointer(GamePlay.FacingDir.EAST, true);
+                        movePointer(FacingDir.EAST, true);
                     }
                 }
 
@@ -500,11 +500,11 @@ namespace Game1.GamePlay
                 {
                     if (MoveValue.Y < 0)
                     {
-                        movePointer(GamePlay.FacingDir.NORTH, true);
+                        movePointer(FacingDir.NORTH, true);
                     }
                     else if (MoveValue.Y > 0)
                     {
-                        movePointer(GamePlay.FacingDir.SOUTH, true);
+                        movePointer(FacingDir.SOUTH, true);
                     }
                                 }
             }

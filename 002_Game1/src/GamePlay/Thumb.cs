@@ -19,7 +19,7 @@ namespace Game1.GamePlay
     {
         public Thumb(Abs state, float scale, Vector2 pos)
         {
-            QuickInit(LoadedTexture.Tiles, pos, functions.V2(100), (int)TilePos_Tiles.Thumb_up, Vector2.One, state, true, ImageLayers.Lay2, true);
+            QuickInit(LoadedTexture.Tiles, pos, functions.V2(100), (int)TilePos_Tiles.Thumb, Vector2.One, state, true, ImageLayers.Lay2, true);
             
         }
         /// <summary>

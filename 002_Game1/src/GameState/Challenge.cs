@@ -43,8 +43,8 @@ namespace Game1.GameState
 
                 // No scroller is created, so MoveScroller does nothing for this text.
                 doc.InitDoc(this, new Vector2(ScreenWidth * 0.25f, ScreenHeight * 0.11f), new Vector2(ScreenWidth * 0.6f, ScreenHeight * 0.78f), false, ImageLayers.Lay9);
-                doc.addText("The Challenge", Graphics.Relation.Align.CenterX, TextStyle.HeadMed);
-                doc.addText("Answer a row of questions as fast as possible. Wrong answers will give you a time punishment.", Graphics.Relation.Align.Left, TextStyle.ImageText);
+                doc.addText("The Challenge", Align.CenterX, TextStyle.HeadMed);
+                doc.addText("Answer a row of questions as fast as possible. Wrong answers will give you a time punishment.", Align.Left, TextStyle.ImageText);
                 buttons.button(ref doc, TilePos_Tiles.A, "Start the challenge");
                 buttons.button(ref doc, TilePos_Tiles.LS,  "Change difficulty");
                 doc.GenerateDocument();

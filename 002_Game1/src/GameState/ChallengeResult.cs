@@ -65,11 +65,11 @@ namespace Game1.GameState
             handler.Challenge = true;
 
             cImage background = new cImage();
-            background.QuickInit(LoadedTexture.Tiles, Vector2.Zero, new Vector2(ScreenWidth, ScreenHeight), (int)TilePos_Tiles.Denim_Blue, Vector2.One, this, false, ImageLayers.Background, true);
+            background.QuickInit(LoadedTexture.Tiles, Vector2.Zero, new Vector2(ScreenWidth, ScreenHeight), (int)TilePos_Tiles.skygradient, Vector2.One, this, false, ImageLayers.Background, true);
 
             happyMouse = new cImage();
             float width = ScreenWidth * 0.15f;
-            happyMouse.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.1f, ScreenHeight * 0.15f), functions.V2(width), (int)TilePos_Tiles.Mouse_Happy, functions.V2(2), this, false, ImageLayers.Lay9, true);
+            happyMouse.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.1f, ScreenHeight * 0.15f), functions.V2(width), (int)TilePos_Tiles.MouseHappy, functions.V2(2), this, false, ImageLayers.Lay9, true);
 
             hartTimer.Set(100);
             stateTimer.Set(MOVE_TIME);
@@ -108,7 +108,7 @@ namespace Game1.GameState
             // 805. The on-screen count in addScore must add up to this same total, so both
             // formulas have to change together.
             realScore = START_SCORE - seconds + handler.Difficulty * 100 - missed * 100;
-            Sound.PlayMusic(LoadedSong.Winner1, 1);
+            Sound.PlayMusic(LoadedSong.Winner1, 1, false);
         }
 
         public override void Button_Event(numBUTTON Button, bool bPressed, int ContolIx)
@@ -328,7 +328,7 @@ namespace Game1.GameState
             {
 
                 cImage hart = new cImage();
-                hart.QuickInit(LoadedTexture.Tiles, happyMouse.Position + new Vector2(happyMouse.Width * 0.6f * (float)RND.NextDouble() + 20, 30 * (float)RND.NextDouble()), functions.V2(happyMouse.Width * (0.2f + 0.3f * (float)RND.NextDouble())), (int)TilePos_Tiles.Hart, Vector2.One, this, true, ImageLayers.Backg2, true);
+                hart.QuickInit(LoadedTexture.Tiles, happyMouse.Position + new Vector2(happyMouse.Width * 0.6f * (float)RND.NextDouble() + 20, 30 * (float)RND.NextDouble()), functions.V2(happyMouse.Width * (0.2f + 0.3f * (float)RND.NextDouble())), (int)TilePos_Tiles.heart, Vector2.One, this, true, ImageLayers.Backg2, true);
 
                 switch (RND.Next(6))
                 {

@@ -485,7 +485,7 @@ namespace Game1.GameState
             {
                 if (handler.Challenge)
                 {
-                    handler.ChallengeTime.TimeUpdate(DeltaTime_Ms);
+                    handler.ChallengeTime.TimeUpdate(DeltaTime_Ms, false);
                 }
 
                 if (!handler.Paused)

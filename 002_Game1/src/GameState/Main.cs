@@ -209,7 +209,7 @@ namespace Game1.GameState
 					this,
 					j * 150,
 					j * (690 + table_vert) + background.Ypos,
-					ImageLayers.Lay10,
+					ImageLayers.Lay9,
 					i,
 					new int[]{
 						100,
@@ -579,7 +579,7 @@ namespace Game1.GameState
 
 		MainState mainState = MainState.SwingSign;
 		MainSelection mainSel = MainSelection.Quizz;
-		PracticeSelection practiceSel = PracticeSelection.Add;
+		GamePlay.PracticeSelection practiceSel = GamePlay.PracticeSelection.Add;
 		cImage background;
 		cImage practiceMenu = new cImage();
 		cImage arrow = new cImage();

@@ -179,11 +179,11 @@ namespace Game1.GameState
 
                 Text txt = new Text();
                 txt.InitMe(
-                    LoadedFont.MiddelSegoe,
+                    LoadedFont.TestFontArial,
                     new Vector2(pos.X, pos.Y + i * drop),
                     functions.V2(textSize),
                     this,
-                    ObjCenter.Max,
+                    ObjCenter.TopLeft,
                     (i + 1) + ". " + temp.PlayerScore + "p - " + handler.Player(temp.PlayerIx).PublicName(),
                     Color.White,
                     ImageLayers.Lay2);

@@ -19,7 +19,7 @@ using Game1.Timer;
 using Game1.Graphics.Relation;
 using Game1.Quiz;
 
-using HM = Game1.GamePlay.HandlerMessage;
+using HM = Game1.HandlerMessage;
 namespace Game1.GameState
 {
     class StateHandler : Abs
@@ -881,7 +881,7 @@ namespace Game1.GameState
             // For example, "Music: " followed by the on/off text.
             return val + ": " + functions.OnOffText(on);
         }
-        public void Message(MessageType type, int underType)
+        public void Message(GamePlay.MessageType type, int underType)
         {
             Message m = new Message(type, underType, this);
             // Messages run one at a time in arrival order; Time_Update starts the next one only

@@ -37,7 +37,7 @@ namespace Game1.GameState
         protected Rectangle safeAreaHigh;
 
         protected Viewport defaulViewport;
-        protected List<TreeD.Object> render3D = new List<TreeD.Object>();
+        protected List<Graphics.TreeD.Object> render3D = new List<Graphics.TreeD.Object>();
         protected List<cImage> RenderListStatic = new List<cImage>();
         protected List<Text> renderListText = new List<Text>();
         protected List<cImage> RenderListViewport = new List<cImage>();
@@ -110,9 +110,9 @@ namespace Game1.GameState
             // font added to the enum needs a larger array.
             fontList = new SpriteFont[6];
             fontList[(int)LoadedFont.Digital] = Content.Load<SpriteFont>("Font//digital");
-            fontList[(int)LoadedFont.Arial] = Content.Load<SpriteFont>("Font//TestFont_Arial");
-            fontList[(int)LoadedFont.TimesLarge] = Content.Load<SpriteFont>("Font//timesLarge");
-            fontList[(int)LoadedFont.TimesSmall] = Content.Load<SpriteFont>("Font//timesSmall");
+            fontList[(int)LoadedFont.TestFontArial] = Content.Load<SpriteFont>("Font//TestFont_Arial");
+            fontList[(int)LoadedFont.TimesL] = Content.Load<SpriteFont>("Font//timesLarge");
+            fontList[(int)LoadedFont.TimesS] = Content.Load<SpriteFont>("Font//timesSmall");
             fontList[(int)LoadedFont.Comic] = Content.Load<SpriteFont>("Font//comic");
             fontList[(int)LoadedFont.TimesBold] = Content.Load<SpriteFont>("Font//timesBold");
             // For example, 1280 wide counts as high resolution and 1024 does not.
@@ -249,7 +249,7 @@ namespace Game1.GameState
         {
             // Throws if effectList is unset or the index is out of range.
             SoundEffect e = effectList[(int)whichSound];
-            e.Play(volume);
+            e.Play(volume, 0f, 0f);
             return (int)e.Duration.TotalMilliseconds;
         }
         
@@ -340,7 +340,7 @@ namespace Game1.GameState
         /// <summary>
         /// Adds or removes a 3Dobject
         /// </summary>
-        public void AddObjectToRenderList(TreeD.Object obj, bool add)
+        public void AddObjectToRenderList(Graphics.TreeD.Object obj, bool add)
         {
             if (add)
             {
@@ -382,7 +382,7 @@ namespace Game1.GameState
 
             // BackToFront sorts by PaintLayer, where 1 is furthest back and 0 is in front. The
             // order of the list does not decide overlap.
-            Batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
+            Batch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
 
             for (int i = 0; i < RenderListStatic.Count; i++)
             {
@@ -443,10 +443,9 @@ namespace Game1.GameState
             // because SaveStateMode.None leaves earlier render state in place.
             if (render3D.Count > 0)
             {
-                Batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
-                graphicsDeviceManager.GraphicsDevice.RenderState.DepthBufferEnable = true;
-                graphicsDeviceManager.GraphicsDevice.RenderState.DepthBufferWriteEnable = true;
-                foreach (TreeD.Object obj in render3D)
+                Batch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
+                graphicsDeviceManager.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+                foreach (Graphics.TreeD.Object obj in render3D)
                 {
                     obj.Draw(Batch, cameraProjectionMatrix, cameraViewMatrix);
                 }

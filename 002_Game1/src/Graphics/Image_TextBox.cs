@@ -6,16 +6,12 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using M = Game1.GameState.MovementHandling;
 
 using Game1.GameState;
 
-using gMan = Game1.GUI_Marker.guiMarker;
-using Tuto = Game1.GameInformation.iTutorial;
 
 namespace Game1.Graphics
 {

@@ -5,16 +5,13 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using Motion = Game1.GameState.MovementHandling.cMotion;
 
 using Game1.GameState;
 
 using MovingTexture = Game1.LoadedTexture;
-using M = Game1.GameState.MovementHandling;
 
 namespace Game1.Graphics
 {
@@ -28,7 +25,7 @@ namespace Game1.Graphics
         public override CamObjType Type { get { return CamObjType.Sprite; } }
 
         public enum numIMAGE_TILETYPE { STANDARD, WhiteBox, Background, RaceBakg, res640_480 };
-        public numIMAGE_TILETYPE TileType = numIMAGE_TILETYPE.STANDARD;
+        public Graphics.numIMAGE_TILETYPE TileType = Graphics.numIMAGE_TILETYPE.STANDARD;
         protected int MasterImage_SquareW = 1;
         protected int MasterImage_SquareH = 1;
         protected int MasterIMage_TotalTileWidth = 0;
@@ -99,10 +96,10 @@ namespace Game1.Graphics
         }
 
 
-        public void InitWhiteBox(Abs state, Vector2 ImagePos, Vector2 ImageSize, Game1.GameState.ImageLayers layer)
+        public void InitWhiteBox(Abs state, Vector2 ImagePos, Vector2 ImageSize, ImageLayers layer)
         {
             // TileType must be set before GetTileSize, which reads it.
-            TileType = numIMAGE_TILETYPE.WhiteBox;
+            TileType = Graphics.numIMAGE_TILETYPE.WhiteBox;
             Image = 11;
             Position = ImagePos;
             Size = ImageSize;
@@ -114,7 +111,7 @@ namespace Game1.Graphics
             Layer = layer;
         }
 
-        public void QuickInit(MovingTexture image, Vector2 ImagePos, Vector2 ImageSize, int tilePos, Vector2 SourceSize, Abs state, Boolean centerMidpoint, Game1.GameState.ImageLayers layer, Boolean addToStaticCam)
+        public void QuickInit(MovingTexture image, Vector2 ImagePos, Vector2 ImageSize, int tilePos, Vector2 SourceSize, Abs state, Boolean centerMidpoint, ImageLayers layer, Boolean addToStaticCam = true)
         {
             Image = (int)image;
             Position = ImagePos;
@@ -199,27 +196,27 @@ namespace Game1.Graphics
         {
             switch (TileType)
             {
-                case numIMAGE_TILETYPE.STANDARD:
+                case Graphics.numIMAGE_TILETYPE.STANDARD:
                     MasterImage_SquareW = 128;
                     MasterImage_SquareH = 128;
                     MasterIMage_TotalTileWidth = 10;
                     break;
-                case numIMAGE_TILETYPE.WhiteBox:
+                case Graphics.numIMAGE_TILETYPE.WhiteBox:
                     MasterImage_SquareW = 800;
                     MasterImage_SquareH = 800;
                     MasterIMage_TotalTileWidth = 1;
                     break;
-                case numIMAGE_TILETYPE.Background:
+                case Graphics.numIMAGE_TILETYPE.Background:
                     MasterImage_SquareW = 1024;
                     MasterImage_SquareH = 768;
                     MasterIMage_TotalTileWidth = 1;
                     break;
-                case numIMAGE_TILETYPE.RaceBakg:
+                case Graphics.numIMAGE_TILETYPE.RaceBakg:
                     MasterImage_SquareW = 800;
                     MasterImage_SquareH = 656;
                     MasterIMage_TotalTileWidth = 5;
                     break;
-                case numIMAGE_TILETYPE.res640_480:
+                case Graphics.numIMAGE_TILETYPE.res640_480:
                     MasterImage_SquareW = 640;
                     MasterImage_SquareH = 480;
                     MasterIMage_TotalTileWidth = 1;

@@ -6,11 +6,9 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Game1.GameState;
 
-using Game1.GameProgressMarker.PlayerInformation;
 
 
 namespace Game1.Graphics
@@ -297,7 +295,7 @@ namespace Game1.Graphics
         }
 
 
-        public void Child_QuickInit(cImage_Parent parent, Vector2 relSize, Vector2 relPos, float relRotation, MovingTexture image, int tilePos, Vector2 SourceSize, Abs state, Boolean centerMidpoint)
+        public void Child_QuickInit(cImage_Parent parent, Vector2 relSize, Vector2 relPos, float relRotation, LoadedTexture image, int tilePos, Vector2 SourceSize, Abs state, Boolean centerMidpoint)
         {
             Image = (int)image;
             GetTileSize(centerMidpoint, SourceSize);
@@ -307,7 +305,7 @@ namespace Game1.Graphics
             NewTilePos(tilePos);
             NewFrameSize(SourceSize);
 
-            if (image != MovingTexture.NO_TEXTURE)
+            if (image != LoadedTexture.NO_TEXTURE)
                 state.AddImageToRenderList(this, true);
 
             // Drawn just in front of or behind the parent by 0.001 of depth, depending on the sort

@@ -45,16 +45,16 @@ namespace Game1.Quiz
 
         
         private GameState.Quizz currentState;
-        private Relation.Parent pod = new Relation.Parent();
-        private Relation.Child avatarChild;
+        private Graphics.Relation.Parent pod = new Graphics.Relation.Parent();
+        private Graphics.Relation.Child avatarChild;
         private Text_Child score = new Text_Child();
         private cImage lamp = new cImage();
         private cImage_Parent buttonSign = new cImage_Parent();
         private GamePlay.Thumb signCheck;
-        private Relation.Parent answerSignGroup = new Relation.Parent();
+        private Graphics.Relation.Parent answerSignGroup = new Graphics.Relation.Parent();
         private cImage answerSignChoice = new cImage();
         private bool answerSignVisible = false;
-        Relation.Child optionSign;
+        Graphics.Relation.Child optionSign;
         private cParticle emotionParticle = new cParticle();
         private cParticleEmitter emotionEmitter = new cParticleEmitter();
         private numBUTTON pressed = numBUTTON.UNNOWN;

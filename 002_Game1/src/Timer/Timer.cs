@@ -1,5 +1,4 @@
 using Game1.Graphics;
-using Game1.Obj;
 using Game1.GameState;
 
 namespace Game1.Timer
