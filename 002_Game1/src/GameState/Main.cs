@@ -15,7 +15,8 @@ namespace Game1.GameState
 	{
 		enum MainSelection
 		{
-			Quizz = 0,
+			Practice = 0,
+			Quizz,
 			Challenge,
 			Trophy,
 			Exit,
@@ -182,7 +183,8 @@ namespace Game1.GameState
 				switch (i)
 				{
 					// Quizz and Trophy get a lock icon, matching selectOption, which refuses those
-					// two choices in trial mode. Challenge and Exit stay open.
+					// two choices in trial mode. Practice, Challenge and Exit stay open.
+					case (int)MainSelection.Practice: frame = 0; showLock = false; break;
 					case (int)MainSelection.Quizz: frame = 2; break;
 					case (int)MainSelection.Challenge: frame = 1; showLock = false; break;
 					case (int)MainSelection.Trophy: frame = 3; break;
@@ -311,6 +313,7 @@ namespace Game1.GameState
 			string name = "";
 			switch (mainSel)
 			{
+				case MainSelection.Practice: name = "Practice"; break;
 				case MainSelection.Quizz: name = "The Quiz (2-6p)"; break;
 				case MainSelection.Challenge: name = "Challenge (1p)"; break;
 				case MainSelection.Trophy: name = "Trophy Room"; break;
@@ -506,10 +509,13 @@ namespace Game1.GameState
 		{
 			if (mainState == MainState.Main)
 			{
-				// The sound is panned by the selection index across the range 0..3.
-				Sound.PlaySterioSound(LoadedSound.Click, 1, Sound.PositionToPan((int)mainSel, 0, 3));
+				// The sound is panned by the selection index across the range 0..NUM-1.
+				Sound.PlaySterioSound(LoadedSound.Click, 1, Sound.PositionToPan((int)mainSel, 0, (int)MainSelection.NUM - 1));
 				switch (mainSel)
 				{
+					case MainSelection.Practice:
+						ChangeGameState = Types.Practise;
+						break;
 					case MainSelection.Challenge:
 						ChangeGameState = Types.Challenge;
 						break;
@@ -565,9 +571,9 @@ namespace Game1.GameState
 
 		void moveArrow(int dir)
 		{
-			Sound.PlaySterioSound(LoadedSound.Swoop, 0.7f, Sound.PositionToPan((int)mainSel, 0, 3));
-			// The selection wraps around, so moving right from Exit lands on Quizz and moving left
-			// from Quizz lands on Exit.
+			Sound.PlaySterioSound(LoadedSound.Swoop, 0.7f, Sound.PositionToPan((int)mainSel, 0, (int)MainSelection.NUM - 1));
+			// The selection wraps around, so moving right from Exit lands on Practice and moving left
+			// from Practice lands on Exit.
 			mainSel = (MainSelection)functions.SetBoundsRollover((float)mainSel + dir, 0, (float)(MainSelection.NUM - 1));
 			setArrowPos(true);
 		}
