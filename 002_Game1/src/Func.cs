@@ -232,7 +232,7 @@ namespace Game1
         /// </summary>
         public double UnsafeTextVal(string text)
         {
-            if (text == "") return 0;
+            if (text == "" || text == "-") return 0;
             int val = 0;
             double d2 = 0;
             foreach (char c in text)
