@@ -590,7 +590,13 @@ namespace Brainimals
 
             CurrentState.Time_Update(DeltaTime);
 
-            
+            // A change asked for by the handler, such as Back to Classroom, is made for the
+            // current state.
+            if (handler.mChangeGameState != GameState.Types.NO_CHANGE)
+            {
+                CurrentState.mChangeGameState = handler.mChangeGameState;
+                handler.mChangeGameState = GameState.Types.NO_CHANGE;
+            }
 
             // A state asks to change by setting mChangeGameState; the new state is built and
             // initialized before it replaces the old one.
@@ -654,12 +660,12 @@ namespace Brainimals
             // time any of its keys changes.
             if (currentKeyState.IsKeyDown(key) != previousKeyboardState.IsKeyDown(key))
             {
-                eventHandler.Button_Event(button, currentKeyState.IsKeyDown(key), pIndex);
                 if (isConnected[pIndex] == false)
                 {
                     isConnected[pIndex] = true;
                     handler.AddControl(true, false, pIndex);
                 }
+                eventHandler.Button_Event(button, currentKeyState.IsKeyDown(key), pIndex);
             }
         
         }

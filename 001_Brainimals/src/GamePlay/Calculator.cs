@@ -73,7 +73,7 @@ namespace Brainimals.GamePlay
                     //It is a calculating sign
                     if (currentPart != calcPart.NoPart)
                     {
-                        if (savedPart!=calcPart.NoPart)
+                        if (savedPart!=calcPart.NoPart && saveText!="")
                         {
                             switch (savedPart)
                             {

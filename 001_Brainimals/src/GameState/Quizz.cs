@@ -554,7 +554,7 @@ SectionPart.ResetButtons
             }
         }
         /// <summary>
-        /// Slides a button by moveAwayL right to show and left to hide; the flag stops a repeated
+        /// Slides a button by moveAwayL left to show and right to hide; the flag stops a repeated
         /// call from stacking a second move.
         /// </summary>
         void showButton(bool show, int button)
@@ -562,10 +562,10 @@ SectionPart.ResetButtons
             if (show != showingButton[button])
             {
                 showingButton[button] = show;
-                int moveTo = moveAwayL;
+                int moveTo = -moveAwayL;
                 if(!show)
                 {
-                    moveTo = -moveAwayL;
+                    moveTo = moveAwayL;
                 }
                 cImageMotion moveButton = new cImageMotion();
                 moveButton.InitMotion(MotionType.MOVE, this, options[button], new Vector2(moveTo, 0), MotionRepeate.NO_REPEATE, 200, true);
@@ -581,10 +581,10 @@ SectionPart.ResetButtons
             if (show != showingBoard)
             {
                 showingBoard = show;
-                int moveTo = -moveAwayL;
+                int moveTo = moveAwayL;
                 if (!show)
                 {
-                    moveTo = moveAwayL;
+                    moveTo = -moveAwayL;
                 }
                 cImageMotion moveButton = new cImageMotion();
                 moveButton.InitMotion(MotionType.MOVE, this, blackBoard, new Vector2(moveTo, 0), MotionRepeate.NO_REPEATE, 200, true);

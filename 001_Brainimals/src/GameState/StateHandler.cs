@@ -310,6 +310,11 @@ namespace Brainimals.GameState
                 case PauseChoise.Resume:
                     PauseGame();
                     break;
+                case PauseChoise.ExitMain:
+                    // Brainimals.Update hands this request on to the current state.
+                    PauseGame();
+                    mChangeGameState = Types.HeadMenu;
+                    break;
                 case PauseChoise.ExitGame:
                     dialog(DialogeType.ExitGame);
                     break;

@@ -79,8 +79,8 @@ namespace Brainimals.Graphics
 
         public virtual float Width { get { return size.X; } set { size.X = value; } }
         public virtual float Height { get { return size.Y; } set { size.Y = value; } }
-        public virtual float Xpos { get { return position.X; } set { position.X = value; } }
-        public virtual float Ypos { get { return position.Y; } set { position.Y = value; } }
+        public virtual float Xpos { get { return position.X; } set { Position = new Vector2(value, position.Y); } }
+        public virtual float Ypos { get { return position.Y; } set { Position = new Vector2(position.X, value); } }
 
         /// <summary>
         /// Convert.ToInt16 rounds to the nearest even number and throws OverflowException outside

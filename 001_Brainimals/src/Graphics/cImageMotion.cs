@@ -87,6 +87,9 @@ namespace Brainimals.Graphics
                                 Stepping.X = -Stepping.X;
                                 Stepping.Y = -Stepping.Y;
                                 break;
+                            case MotionRepeate.LOOP:
+                                timeLeft = timeLeftSave;
+                                break;
                         }
                     }
                     else
