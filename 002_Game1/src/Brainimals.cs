@@ -246,9 +246,10 @@ namespace Game1
                         // Existence is checked before opening, because OpenOrCreate makes an empty
                         // file that would fail to deserialise.
                         bool gamedata = File.Exists(filename);
-                        // Open the file, creating it if necessary
+                        // Open the file, creating it if necessary; a save empties it first, so a
+                        // shorter save leaves no tail of the old file behind.
 
-                        FileStream stream = File.Open(filename, FileMode.OpenOrCreate);
+                        FileStream stream = File.Open(filename, save ? FileMode.Create : FileMode.OpenOrCreate);
 
 
                         XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
@@ -283,9 +284,9 @@ namespace Game1
                     string filename = Path.Combine(container.Path, "PlayerSettings");
 
                     bool gamedata = File.Exists(filename);
-                    // Open the file, creating it if necessary
+                    // Open the file, creating it if necessary (emptied first for a save)
 
-                    FileStream stream = File.Open(filename, FileMode.OpenOrCreate);
+                    FileStream stream = File.Open(filename, save ? FileMode.Create : FileMode.OpenOrCreate);
 
 
                     XmlSerializer serializer = new XmlSerializer(typeof(SavePlayerSetting));
