@@ -17,6 +17,8 @@ namespace Tests
         const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         static readonly MethodInfo update = typeof(Game).GetMethod("Update", All);
         static readonly MethodInfo draw = typeof(Game).GetMethod("Draw", All);
+        static readonly MethodInfo beginDraw = typeof(Game).GetMethod("BeginDraw", All);
+        static readonly MethodInfo endDraw = typeof(Game).GetMethod("EndDraw", All);
 
         public readonly Game Game;
         TimeSpan total;
@@ -34,7 +36,7 @@ namespace Tests
             get { return (List<Keys>)typeof(Keyboard).GetField("_keys", All).GetValue(null); }
         }
 
-        // Runs n frames of ms milliseconds each; every fourth frame is drawn.
+        // Runs n frames of ms milliseconds each; every fourth frame is drawn and presented.
         public void Frames(int n, int ms = 40)
         {
             for (int i = 0; i < n; i++)
@@ -42,8 +44,11 @@ namespace Tests
                 total += TimeSpan.FromMilliseconds(ms);
                 GameTime time = new GameTime(total, TimeSpan.FromMilliseconds(ms));
                 Invoke(update, time);
-                if (++frame % 4 == 0)
+                if (++frame % 4 == 0 && (bool)beginDraw.Invoke(Game, null))
+                {
                     Invoke(draw, time);
+                    endDraw.Invoke(Game, null);
+                }
             }
         }
 
