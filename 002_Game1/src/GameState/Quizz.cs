@@ -997,11 +997,13 @@ namespace Game1.GameState
 
         public override void Button_Event(numBUTTON Button, bool bPressed, int ContolIx)
         {
-            if (Button == numBUTTON.START && bPressed)
+            // Start and Back act on release: once the menu is open the handler takes the
+            // controls, and a menu opened on the press would be closed by the same release.
+            if (Button == numBUTTON.START && !bPressed)
             {
                 handler.PauseGame();
             }
-            else if (Button == numBUTTON.BACK && bPressed)
+            else if (Button == numBUTTON.BACK && !bPressed)
             {
                 handler.ShowHelp();
             }
