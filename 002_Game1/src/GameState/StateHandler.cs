@@ -63,6 +63,7 @@ namespace Game1.GameState
         public Vector2 Zoom;
 
         DialogeType currentDialog = DialogeType.NoDialog;
+        bool dialogFromPause = false;
         Message currentMessage = null;
         List<Message> messageQue = new List<Message>();
         Player[] players = new Player[6];
@@ -913,7 +914,8 @@ namespace Game1.GameState
             string label="";
             // Closing the pause menu here also restores the volume before the dialog takes over
             // the message state.
-            if (activeMessage == MessageType.PauseMeny)
+            dialogFromPause = activeMessage == MessageType.PauseMeny;
+            if (dialogFromPause)
                 PauseGame();
             activeMessage = MessageType.DialogeBox;
 
@@ -1089,8 +1091,11 @@ namespace Game1.GameState
                                     EndGame = true;
                                 else if (Button == numBUTTON.B)
                                 {
+                                    // No goes back to the pause menu only if the dialog was
+                                    // opened from there, not from the main menu's Exit Game.
                                     endDialog();
-                                    PauseGame();
+                                    if (dialogFromPause)
+                                        PauseGame();
                                 }
                                 break;
                             case DialogeType.ExitMain:
