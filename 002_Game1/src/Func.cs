@@ -293,7 +293,9 @@ namespace Game1
                         hasHaddedComma = true;
                     }
                 }
-                if(c == '0' || 
+                // A leading '-' is the sign the calculator keeps with the number.
+                if ((c == '-' && safeValue == "") ||
+                    c == '0' || 
                     c == '1' || 
                     c == '2' || 
                     c == '3' || 
