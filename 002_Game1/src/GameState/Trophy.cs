@@ -74,8 +74,9 @@ namespace Game1.GameState {
                         break;
                     case numBUTTON.Y:
                         // The send option is offered only when a challenge score exists, matching
-                        // the prompt shown in the text.
-                        if (handler.HaveChallengeScore()) {
+                        // the prompt shown in the text. Like START, it checks for a handler: while
+                        // the Guide is showing, input goes to a Trophy that was never initialised.
+                        if (handler != null && handler.HaveChallengeScore()) {
                             handler.BragToFriend();
                         }
                         break;                        
