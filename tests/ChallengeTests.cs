@@ -23,9 +23,8 @@ namespace Tests
     {
         static readonly Keys[] abxy = { Keys.Space, Keys.D2, Keys.D3, Keys.D4 };
 
-        // GameDriver draws every fourth frame and never presents, so software GL queues the work
-        // and a later texture load stalls until all of it is rendered. These runs draw (and
-        // present) once a game second.
+        // Draws only once a game second, as software GL renders slowly, and presents what it
+        // draws: GL work left queued stalls a later texture load until all of it is rendered.
         static void Run(GameDriver d, int frames)
         {
             for (int i = 1; i <= frames; i++)
