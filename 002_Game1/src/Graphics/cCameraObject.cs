@@ -57,8 +57,8 @@ namespace Game1.Graphics
         public virtual float Rotation
         {
             get { return rotation; }
-            // Goes through SetBoundsRollover with the bounds 0 and 2π, not through a clamp.
-            set { rotation = functions.SetBoundsRollover(value, 0, 2 * (float)Math.PI); }
+            // Wrapped into 0..2π by whole turns, not clamped, so -0.1 stays the same tilt.
+            set { rotation = value - 2 * (float)Math.PI * (float)Math.Floor(value / (2 * Math.PI)); }
         }
         public FacingDir Facing
         {
