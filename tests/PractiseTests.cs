@@ -58,15 +58,6 @@ namespace Tests
             return bonus;
         }
 
-        // The name prompt of a keyboard player's first practice high score runs on the keyboard
-        // stand-in's worker thread; the game steps on until it has closed and done is true.
-        static void WaitForKeyboard(GameDriver d, Func<bool> done)
-        {
-            for (int i = 0; i < 250 && (Guide.IsVisible || (bool)GameDriver.Get(Handler(d), "waitingKeyInput") || !done()); i++)
-                d.Frames(1);
-            Assert.False(Guide.IsVisible);
-        }
-
         [Fact]
         public void MenuPracticeStartsPractiseAndAnswersScoreByTheConstants()
         {
@@ -84,7 +75,7 @@ namespace Tests
                     int bonus = Enter(d, p, Answer(p).ToString());
                     Assert.Equal(1 + (int)(0.01f * bonus), Score(p));
                     Assert.Equal("Highscore!", Message(p));
-                    WaitForKeyboard(d, () => true);
+                    QuizTests.WaitForKeyboard(d, () => true);
                     Assert.True(FirstTry(p));
 
                     // First wrong: the bonus is halved, the score stays, the entry is kept.
@@ -128,7 +119,7 @@ namespace Tests
                 {
                     Practise p = StartPractise(d);
                     Enter(d, p, Answer(p).ToString());
-                    WaitForKeyboard(d, () => Handler(d).Player(4).Nick == "Anna");
+                    QuizTests.WaitForKeyboard(d, () => Handler(d).Player(4).Nick == "Anna");
                     Assert.Equal("Anna", Handler(d).Player(4).Nick);
                     SaveLoad table = Handler(d).Files[0];
                     Assert.Equal(0, table.data.Scores[0]);

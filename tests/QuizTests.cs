@@ -136,7 +136,7 @@ namespace Tests
 
         // Steps the game while the keyboard stand-in reads its line on a worker thread (the thread
         // pool may take a while to start it).
-        static void WaitForKeyboard(GameDriver d, Func<bool> done)
+        internal static void WaitForKeyboard(GameDriver d, Func<bool> done)
         {
             for (int i = 0; i < 5000 && (Guide.IsVisible || (bool)GameDriver.Get(Handler(d), "waitingKeyInput") || !done()); i++)
                 d.Frames(1);
