@@ -254,11 +254,21 @@ namespace Tests
                 Assert.IsType<ChickenRace>(d.State);
                 Assert.True(h.podiums[1].PlayerScore > h.podiums[0].PlayerScore);
 
-                // Chicken race: player 5 buzzes on every true sum, player 4 never.
+                // Chicken race: player 5 buzzes on every true sum, player 4 never. Once it has won,
+                // its chicken is put further over the line, as a long last hop leaves it: the
+                // winner is scored and saved once, not again while it dances back over the line.
+                bool over = false;
                 for (int i = 0; i < 2000 && d.State is ChickenRace; i++)
                 {
-                    if (((IList)Field(d, "parts"))[(int)Field(d, "currentPart")].ToString() == "WaitForOne" && (bool)Field(d, "correctQuestion"))
+                    string part = ((IList)Field(d, "parts"))[(int)Field(d, "currentPart")].ToString();
+                    if (part == "WaitForOne" && (bool)Field(d, "correctQuestion"))
                         Tap(d, P5[0]);
+                    else if (part == "Winner" && !over)
+                    {
+                        object winner = ((IList)Field(d, "chickens"))[1];
+                        GameDriver.Set(winner, "Xpos", (float)GameDriver.Get(winner, "Xpos") + 200);
+                        over = true;
+                    }
                     else
                         d.Frames(5);
                 }

@@ -564,11 +564,12 @@ namespace Game1.GameState
 
                 foreach (var chick in chickens)
                 {
-                    if (chick.TimeUpdate(DeltaTime_Ms))
+                    if (chick.TimeUpdate(DeltaTime_Ms) && !parts.Contains(Part.Winner))
                     {
                         // A finished chicken resets the script to hide the question, show the
                         // winner and end; currentPart 0 then nextPart starts at Winner, and
-                        // HideQuestion is never run.
+                        // HideQuestion is never run. Only once: the winner still over the line
+                        // while it dances would be scored and saved again.
                         currentPart = 0;
                         //Winner!!
 
