@@ -23,16 +23,14 @@ namespace Tests
     {
         static readonly Keys[] abxy = { Keys.Space, Keys.D2, Keys.D3, Keys.D4 };
 
-        // Draws only once a game second, as software GL renders slowly, and presents what it
-        // draws: GL work left queued stalls a later texture load until all of it is rendered.
+        // Draws only once a game second, as software GL renders slowly (the driver presents
+        // what it draws).
         static void Run(GameDriver d, int frames)
         {
             for (int i = 1; i <= frames; i++)
             {
                 GameDriver.Set(d, "frame", i % 25 == 0 ? 3 : 0);
                 d.Frames(1);
-                if (i % 25 == 0)
-                    d.Game.GraphicsDevice.Present();
             }
         }
 
