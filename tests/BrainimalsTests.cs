@@ -197,6 +197,35 @@ namespace Tests
             }
         }
 
+        // The quiz's own question builder, seeded: for a negative answer the four options are
+        // distinct and ascending, with the right one at rightAnswer.
+        [Fact]
+        public void Quizz_NegativeAnswer_OptionsAscendDistinct_RightOneAtItsIndex()
+        {
+            using (GameDriver d = Start())
+            {
+                d.Press(Keys.F1);
+                object quizz = d.State;
+                GameDriver.Set(quizz, "rnd", new Random(1));
+                MethodInfo add = quizz.GetType().GetMethod("addQuestion2", BindingFlags.NonPublic | BindingFlags.Instance);
+                object[] mash = { Enum.Parse(add.GetParameters()[0].ParameterType, "ButtonMash") };
+                int negative = 0;
+                for (int i = 0; i < 200; i++)
+                {
+                    add.Invoke(quizz, mash);
+                    string question = Str(quizz, "question");
+                    if (!question.EndsWith("=?") || TextValue(question.Replace("=?", "")) >= 0)
+                        continue;
+                    negative++;
+                    double[] options = Array.ConvertAll((string[])Get(quizz, "answers"), double.Parse);
+                    Assert.Equal(TextValue(question.Replace("=?", "")), options[(int)Get(quizz, "rightAnswer")], 3);
+                    for (int o = 1; o < 4; o++)
+                        Assert.True(options[o - 1] < options[o], question + ": " + string.Join(" ", options));
+                }
+                Assert.True(negative > 10);
+            }
+        }
+
         [Fact]
         public void PauseMenu_Resume_BackToClassroom_ExitGameNoThenYes()
         {

@@ -1029,13 +1029,13 @@ SectionPart.ResetButtons
         /// </summary>
         void answerDiff(ref double wrongAnswer, double answer, int add)
         {
-            double diff = RND.NextDouble() * answer;
+            double diff = RND.NextDouble() * Math.Abs(answer);
             if (functions.HasDecimal(diff) && !functions.HasDecimal(answer))
             {
                 diff = Convert.ToDouble((int)diff);
             }
             // A zero step would make a wrong option equal to its neighbour, so the step is at
-            // least 1. For a negative answer the step is negative, which reverses the direction.
+            // least 1.
             if (diff == 0)
             {
                 diff = 1;
