@@ -151,6 +151,34 @@ namespace Tests
             }
         }
 
+        // A keyboard player who renamed first ([ on the terminal) has the first high score
+        // stored at once under the new name, and the keyboard is not shown again.
+        [Fact]
+        public void RenamedKeyboardPlayerHasTheFirstHighScoreStoredAtOnce()
+        {
+            TextReader stdin = Console.In;
+            Console.SetIn(new StringReader("Anna\n"));
+            try
+            {
+                using (GameDriver d = new GameDriver(new Game1.Brainimals()))
+                {
+                    Practise p = StartPractise(d);
+                    d.Press(Keys.OemOpenBrackets);
+                    QuizTests.WaitForKeyboard(d, () => Handler(d).Player(4).Nick == "Anna");
+                    Enter(d, p, Answer(p).ToString());
+                    Assert.Equal("Highscore!", Message(p));
+                    Assert.False(Guide.IsVisible);
+                    SaveLoad table = Handler(d).Files[0];
+                    Assert.Equal(Score(p), table.data.Scores[0]);
+                    Assert.Equal("Anna", table.data.Names[0]);
+                }
+            }
+            finally
+            {
+                Console.SetIn(stdin);
+            }
+        }
+
         // The number pad's rules, as the keyboard player types (digits, '-' ',' '.' and
         // Backspace through Key_Event; the arrows move the pointer) and as a pad player presses.
         [Fact]

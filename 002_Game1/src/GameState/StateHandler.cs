@@ -374,6 +374,7 @@ namespace Game1.GameState
             // ActivePlayer was set by ChangeName, so the reply goes to the player who asked for
             // the rename.
             players[ActivePlayer].Nick = value;
+            players[ActivePlayer].ChangedName = true;
             // The practice high score asked for this name, so later scores are stored under it.
             practiseScoreName = players[ActivePlayer].PublicName();
         }
