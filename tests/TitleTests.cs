@@ -25,5 +25,22 @@ namespace Tests
                 Assert.Equal("The Quiz (2-6p)", GameDriver.Get(GameDriver.Get(d.State, "describtion"), "TextString"));
             }
         }
+
+        // A held arrow repeats: the press moves the menu once, and then a step follows about
+        // every 0.35 s (nine 40 ms frames) while it stays down.
+        [Fact]
+        public void Game1HeldArrowRepeatsOnTheMainMenu()
+        {
+            using (GameDriver d = new GameDriver(new Game1.Brainimals()))
+            {
+                d.Frames(10);
+                d.Press(Keys.Space);
+                d.Seconds(3);
+                d.Hold(Keys.Right, true);
+                d.Frames(29);
+                d.Hold(Keys.Right, false);
+                Assert.Equal("Practice", GameDriver.Get(GameDriver.Get(d.State, "describtion"), "TextString"));
+            }
+        }
     }
 }

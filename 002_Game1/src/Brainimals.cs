@@ -64,10 +64,10 @@ namespace Game1
         /// </summary>
         Vector2[,] stepTickBuffert = new Vector2[3, 6];
         /// <summary>
-        /// Every entry starts at zero, so stepTick never accumulates and never reports a step until
-        /// these are set.
+        /// Per-player repeat sensitivity; every entry starts at 1, the normal sensitivity that
+        /// stepTick's timing assumes.
         /// </summary>
-        float[] controlSensibility = new float[6];
+        float[] controlSensibility = { 1, 1, 1, 1, 1, 1 };
         
 
         
@@ -249,7 +249,7 @@ namespace Game1
                         // Open the file, creating it if necessary; a save empties it first, so a
                         // shorter save leaves no tail of the old file behind.
 
-                        FileStream stream = File.Open(filename, save ? FileMode.Create : FileMode.OpenOrCreate);
+                        using FileStream stream = File.Open(filename, save ? FileMode.Create : FileMode.OpenOrCreate);
 
 
                         XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
@@ -286,7 +286,7 @@ namespace Game1
                     bool gamedata = File.Exists(filename);
                     // Open the file, creating it if necessary (emptied first for a save)
 
-                    FileStream stream = File.Open(filename, save ? FileMode.Create : FileMode.OpenOrCreate);
+                    using FileStream stream = File.Open(filename, save ? FileMode.Create : FileMode.OpenOrCreate);
 
 
                     XmlSerializer serializer = new XmlSerializer(typeof(SavePlayerSetting));

@@ -561,9 +561,9 @@ namespace Game1.GameState
 
 		public override void Dpad_Event(Microsoft.Xna.Framework.Vector2 MoveValue, int ContolIx, bool keyDownEvent, bool[] steppingTick)
 		{
-			if (keyDownEvent || steppingTick[0])
+			if ((keyDownEvent || steppingTick[0]) && MoveValue.X != 0)
 			{
-				// Any X that is not positive moves the arrow left.
+				// Only a horizontal press moves the arrow; a negative X moves it left.
 				int dir = MoveValue.X > 0 ? +1 : -1;
 				moveArrow(dir);
 			}
