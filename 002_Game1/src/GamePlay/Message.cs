@@ -91,6 +91,8 @@ namespace Game1.GamePlay
 
                     case stages.Exit:
                         this.backg.DeleteMe(this.handler);
+                        foreach (cCameraObject c in this.infoCollection)
+                            c.DeleteMe(this.handler);
                         break;
                 }
             }

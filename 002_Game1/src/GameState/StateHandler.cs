@@ -104,6 +104,7 @@ namespace Game1.GameState
         bool music = true;
         public ChallengeTimer ChallengeTime = new ChallengeTimer();
         bool waitingKeyInput = false;
+        PlayerIndex keyInputPlayer = PlayerIndex.One;
         string[] keyInputValues = new string[3];
 
         Vector2 bakgSize = new Vector2(600, 400);
@@ -129,8 +130,7 @@ namespace Game1.GameState
         public bool LostControl()
         {
             // Once the pause menu has been closed while a podium's controller was disconnected,
-            // this override suppresses the lost-control check for the rest of the handler's life;
-            // nothing shown resets it.
+            // this override suppresses the lost-control check until a controller connects again.
             if (missingControlOverride) return false;
             if (podiums != null)
             {   
@@ -226,6 +226,7 @@ namespace Game1.GameState
         public override void BeginKeyBoardInput(PlayerIndex player, string titel, string description, string startVal)
         {
             waitingKeyInput = true;
+            keyInputPlayer = player;
             keyInputValues[0] = titel;
             keyInputValues[1] = description;
             keyInputValues[2] = startVal;
@@ -236,8 +237,8 @@ namespace Game1.GameState
         {
             get
             {
-                // The help menu counts as paused too, so ChangeState closes either one through
-                // PauseGame.
+                // The help menu counts as paused too; ChangeState closes it through ShowHelp and
+                // the pause menu through PauseGame.
                 return (activeMessage == MessageType.PauseMeny || activeMessage == MessageType.HelpMeny);
             }
         }
@@ -537,6 +538,8 @@ namespace Game1.GameState
         public void AddControl(bool add, int index)
         {
             players[index].Connected = add;
+            if (add)
+                missingControlOverride = false;
             // Same all-four rule as bigButtonPadConnect, but here only slots 0 to 3 are updated.
             bool connected = players[0].Connected && players[1].Connected && players[2].Connected && players[3].Connected;
             for (int i = 0; i < 4; i++)
@@ -580,7 +583,9 @@ namespace Game1.GameState
         {
             // Closes any open pause or help menu first, so its overlay does not carry into the new
             // state.
-            if (Paused)
+            if (activeMessage == MessageType.HelpMeny)
+                ShowHelp();
+            else if (Paused)
                 PauseGame();
             // The help panel slides out after 1500 ms, or after 5000 ms on the head menu.
             int timeEv = 1500;
@@ -733,7 +738,7 @@ namespace Game1.GameState
             {
                 if (!MainGame.GuideIsVisible())
                 {
-                    MainGame.BeginKeyBoardInput(PlayerIndex.One, keyInputValues[0], keyInputValues[1], keyInputValues[2]);
+                    MainGame.BeginKeyBoardInput(keyInputPlayer, keyInputValues[0], keyInputValues[1], keyInputValues[2]);
                     waitingKeyInput = false;
                 }
             }
