@@ -129,28 +129,30 @@ namespace Game1.GameState
         public virtual void Time_Update(int DeltaTime_Ms)
         {
             #region motions
-            // A motion whose TimeUpdate returns true is finished and leaves the list.
+            // A motion whose TimeUpdate returns true is finished and leaves the list; the index
+            // steps back so the motion that moves into its place is still updated this frame.
             for (int i = 0; i < listImageMotions.Count; i++)
             {
                 if (listImageMotions[i].TimeUpdate(DeltaTime_Ms))
-                    listImageMotions.Remove(listImageMotions[i]);
+                    listImageMotions.Remove(listImageMotions[i--]);
             }
 
             for (int i = 0; i < listEmitters.Count; i++)
             {
                 if (listEmitters[i].TimeUpdate(DeltaTime_Ms))
-                    listEmitters.Remove(listEmitters[i]);
+                    listEmitters.Remove(listEmitters[i--]);
 
             }
 
             #endregion
 
             #region Time Grejer
-            // A timer whose Time_Update returns true is finished and is dropped from the list.
+            // A timer whose Time_Update returns true is finished and is dropped from the list,
+            // without skipping the timer after it.
             for (int i = 0; i < timersList.Count; i++)
             {
                 if (timersList[i].Time_Update(DeltaTime_Ms))
-                    timersList.Remove(timersList[i]);
+                    timersList.Remove(timersList[i--]);
             }
             #endregion
         }
@@ -237,7 +239,10 @@ namespace Game1.GameState
             // A song that is already playing is left alone. The requested song's duration is still
             // returned even when it did not start.
             if (MediaPlayer.State != MediaState.Playing)
+            {
+                MediaPlayer.Volume = volume;
                 MediaPlayer.Play(song);
+            }
             return (int)song.Duration.TotalMilliseconds;
         }
 
