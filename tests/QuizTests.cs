@@ -334,6 +334,30 @@ namespace Tests
             }
         }
 
+        // Practice's pause menu switches the control type three times, each switch saving the
+        // settings; the last save ("true" for "false") is shorter than the file it replaces, and
+        // after a new start the settings still load.
+        [Fact]
+        public void ControlTypeSwitchedInPracticeIsKeptAfterARestart()
+        {
+            Guide.IsTrialMode = false;
+            using (GameDriver d = new GameDriver(new Game1.Brainimals()))
+            {
+                Menu(d, "Practice");
+                Assert.IsType<Practise>(d.State);
+                Tap(d, Keys.Escape);
+                Tap(d, Keys.Down); Tap(d, Keys.Down); Tap(d, Keys.Down);
+                Tap(d, Keys.Space); Tap(d, Keys.Space); Tap(d, Keys.Space);
+                Assert.True(Handler(d).AdvancedControl);
+            }
+            using (GameDriver d = new GameDriver(new Game1.Brainimals()))
+            {
+                Menu(d, "Trophy Room");
+                Assert.True(Handler(d).PlayerSettings.StandardPractiseCtrl);
+                Assert.Equal(new[] { "Player5" }, Handler(d).PlayerSettings.Player);
+            }
+        }
+
         // A terminal on which each line is typed only once the test lets it.
         sealed class Terminal : StringReader
         {
