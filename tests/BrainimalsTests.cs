@@ -4,9 +4,11 @@
 using System;
 using System.Collections;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -273,6 +275,13 @@ namespace Tests
         [InlineData("10/(3-2)", 10)]
         [InlineData("10/(2-2)", 1000)]
         [InlineData("3/0", double.PositiveInfinity)]
+        [InlineData("(3+2)*4", 20)]
+        [InlineData("-5+3", -2)]
+        [InlineData("12-9+4", 7)]
+        [InlineData("20-5-3", 12)]
+        [InlineData("5*(3+2)-1", 24)]
+        [InlineData("2*(3+4)*2", 28)]
+        [InlineData("8/(2+2)/2", 1)]
         public void Calculator_EvaluatesTheQuestionExpressions(string text, double value)
         {
             Assert.Equal(value, TextValue(text), 6);
@@ -282,6 +291,97 @@ namespace Tests
         public void Calculator_LetterAfterADigit_IsNoNumber()
         {
             Assert.Throws<FormatException>(() => TextValue("5a+1"));
+        }
+
+        [Theory]
+        [InlineData(3.14159, 3, 3.141)]
+        [InlineData(12.345, 2, 12.34)]
+        public void TrimmDecimal_KeepsTheDecimalsAsked(double number, int decimals, double trimmed)
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            Assert.Equal(trimmed, new Brainimals.Func().TrimmDecimal(number, decimals));
+        }
+
+        // The equation forms of a hard quiz, seeded: each question has one '='.
+        [Fact]
+        public void Quizz_EquationQuestions_HaveOneEqualsSign()
+        {
+            using (GameDriver d = Start())
+            {
+                d.Press(Keys.F1);
+                object quizz = d.State;
+                GameDriver.Set(quizz, "rnd", new Random(1));
+                GameDriver.Set(Handler(d), "Difficulty", 8);
+                MethodInfo add = quizz.GetType().GetMethod("addQuestion2", BindingFlags.NonPublic | BindingFlags.Instance);
+                object[] mash = { Enum.Parse(add.GetParameters()[0].ParameterType, "ButtonMash") };
+                for (int i = 0; i < 300; i++)
+                {
+                    add.Invoke(quizz, mash);
+                    Assert.True(Str(quizz, "question").Split('=').Length == 2, Str(quizz, "question"));
+                }
+            }
+        }
+
+        [Fact]
+        public void Message_AtItsEnd_TakesItsTextOffTheScreen()
+        {
+            using (GameDriver d = Start())
+            {
+                Brainimals.GameState.StateHandler handler = (Brainimals.GameState.StateHandler)Handler(d);
+                handler.Message(Brainimals.GamePlay.MessageType.BuzzButton, 0);
+                d.Frames(2);
+                Func<bool> shown = () => ((IList)Get(handler, "renderListText")).Cast<object>().Any(t => Str(t, "TextString") == "view controls");
+                Assert.True(shown());
+                d.Seconds(6);
+                Assert.False(shown());
+            }
+        }
+
+        // In full game, a pause in a state other than the title or the lobby still has its menu.
+        [Fact]
+        public void PauseMenu_InPractise_OffersResume()
+        {
+            Guide.IsTrialMode = false;
+            try
+            {
+                using (GameDriver d = Start())
+                {
+                    Go(d, "Practise");
+                    ((Brainimals.GameState.StateHandler)Handler(d)).PauseGame();
+                    Assert.Equal("Resume", Str(At(Handler(d), "pauseTexts", 0), "TextString"));
+                }
+            }
+            finally
+            {
+                Guide.IsTrialMode = true;
+            }
+        }
+
+        // The number pad belongs to the player who dismissed the title; the stick steps between 9,
+        // Enter and 6 like the D-pad.
+        [Fact]
+        public void NumPad_OwnersDpadOnly_StickReachesAndLeavesEnter()
+        {
+            using (GameDriver d = Start())
+            {
+                SignAway(d);
+                Go(d, "Practise");
+                object numPad = Get(d.State, "numPad");
+                Brainimals.GameState.Abs practise = (Brainimals.GameState.Abs)d.State;
+                Action<float, int> stick = (x, n) => { for (int i = 0; i < n; i++) practise.Pad_Event(new Vector2(x, 0), true, 4, i == 0, new bool[3]); };
+                d.Press(Keys.NumPad6);
+                Assert.Equal("Num5", Str(numPad, "pointerPos"));
+                d.Press(Keys.Down);
+                d.Press(Keys.Right);
+                Assert.Equal("Num9", Str(numPad, "pointerPos"));
+                // The stick's first event moves at once (9 to 8); later ones go through its buffer.
+                practise.Pad_Event(new Vector2(-1, 0), true, 4, true, new bool[3]);
+                d.Press(Keys.Right);
+                stick(1, 11);
+                Assert.Equal("Enter", Str(numPad, "pointerPos"));
+                stick(-1, 13);
+                Assert.Equal("Num6", Str(numPad, "pointerPos"));
+            }
         }
 
         static double TextValue(string text)

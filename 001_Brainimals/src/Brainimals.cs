@@ -281,7 +281,7 @@ namespace Brainimals
                                         if (Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers[(int)player] == null && signedIn[intPindex] == true)
                                         {
                                             signedIn[intPindex] = false;
-                                            handler.AddName(false, Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers[(int)player].Gamertag, 0, intPindex);
+                                            handler.AddName(false, "", 0, intPindex);
                                         }
 
                                 }

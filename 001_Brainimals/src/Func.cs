@@ -261,13 +261,13 @@ namespace Brainimals
                     }
                     txtPos++;
                 }
-                // txtPos + decimals keeps the separator plus decimals-1 digits: 3.14159 with
-                // decimals 3 has txtPos 1, keeps "3.1" and returns 3.1.
-                if (nr.Length > decimals + txtPos)
+                // txtPos + 1 + decimals keeps the separator plus decimals digits: 3.14159 with
+                // decimals 3 has txtPos 1, keeps "3.141" and returns 3.141.
+                if (nr.Length > txtPos + 1 + decimals)
                 {
                     // Converting back uses the same culture as the text, so the separator read
                     // here matches the one written.
-                    return Convert.ToDouble(nr.Remove(txtPos + decimals, nr.Length - (txtPos + decimals)));
+                    return Convert.ToDouble(nr.Remove(txtPos + 1 + decimals, nr.Length - (txtPos + 1 + decimals)));
                 }
             }
             return number;

@@ -5,14 +5,20 @@ namespace Brainimals.GamePlay
     class Calculator
     {
         /// <summary>
+        /// Where the last call of value stopped in its text: at the ')' that closes the bracket it
+        /// was called for, or at the '#'.
+        /// </summary>
+        int stop;
+
+        /// <summary>
         /// The '#' marks the end of the input and forces the last pending number and operator to be
         /// applied.
         /// </summary>
         public double TextValue(String text)
         {
-            // Evaluates strictly left to right with a right-recursive split. Anything after + or -
-            // is evaluated as a whole first, so "8-2+1" gives 8-(2+1)=5.
-            return value(text + "#");
+            // Evaluates with a right-recursive split. Anything after + or - is evaluated as a
+            // whole, its first term negated after a -, so "8-2+1" gives 8+(-2+1)=7.
+            return value(text + "#", false);
             
         }
         private double stringVal(String text)
@@ -26,7 +32,7 @@ namespace Brainimals.GamePlay
                 return Convert.ToDouble(text);
             }
         }
-        private double value(String text)
+        private double value(String text, Boolean negate)
         {
             calcPart currentPart = calcPart.NoPart;
             calcPart savedPart = calcPart.NoPart;
@@ -98,8 +104,8 @@ namespace Brainimals.GamePlay
                             if (saveText!="")
                             {
                                 // Only the first number reaches this branch; it becomes the
-                                // running answer.
-                                answer = Convert.ToDouble(saveText);
+                                // running answer, negated when the text follows a -.
+                                answer = negate ? -Convert.ToDouble(saveText) : Convert.ToDouble(saveText);
                                 saveText = "";
                             }
                         }
@@ -116,7 +122,7 @@ namespace Brainimals.GamePlay
                                 // The part after the operator is passed to the recursive call. An
                                 // operator in the last position makes the right-hand side evaluate
                                 // as 0.
-                                if (runner>0 && runner <(text.Length-1))
+                                if (runner <(text.Length-1))
                                 {
                                     huge=text.Remove(0, runner + 1);
                                 } else
@@ -127,25 +133,28 @@ namespace Brainimals.GamePlay
                                     }
                                 }
                                     
-                                rightText=value(huge);
+                                rightText=value(huge, currentPart == calcPart.Sub);
+                                stop += runner + 1;
    
-                                // The recursion has used the rest of the text, so this level stops
-                                // after combining its answer.
-                                CalcOver = true;
+                                // The recursion has used the rest of the text up to the ')' that
+                                // closes this level, or the end, so after + or - this level stops
+                                // after combining its answer; after '(' it goes on past the ')'.
+                                CalcOver = currentPart != calcPart.LParentese;
                                 switch (currentPart)
                                 {
                                     case calcPart.Add:
                                         answer += rightText;
                                         break;
                                     case calcPart.Sub:
-                                        answer -= rightText;
+                                        // The recursion has negated its first term.
+                                        answer += rightText;
                                         break;
                                     case calcPart.LParentese:
 
                                         // The character just before '(' chooses how the bracketed
-                                        // value is combined; a digit or nothing before it means
-                                        // multiplication. The recursion also takes in everything
-                                        // after the ')'.
+                                        // value is combined; a '*', a digit or a ')' before it
+                                        // means multiplication, and with nothing before it the
+                                        // bracket is the first number.
                                         switch(FirstPart)
                                         {
                                             case calcPart.Add:
@@ -163,15 +172,29 @@ namespace Brainimals.GamePlay
                                                 }
                                                 answer /= rightText;
                                                 break;
+                                            case calcPart.NoPart:
+                                                answer = negate ? -rightText : rightText;
+                                                break;
                                             default:
                                                 answer *= rightText;
                                                 break;
                                         }
+                                        // Goes on after the ')', where a number multiplies the
+                                        // bracket.
+                                        runner = stop;
+                                        currentPart = calcPart.RParantese;
+                                        savedPart = currentPart;
 
                                         break;
                                 }
                                 break;
                             default:
+                                if (currentSlot == ')' || currentSlot == '#')
+                                {
+                                    // A ')' closes the bracket this text was opened for.
+                                    stop = runner;
+                                    CalcOver = true;
+                                }
                                 savedPart = currentPart;
                                 break;
                         }

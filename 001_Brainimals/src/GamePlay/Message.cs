@@ -91,10 +91,14 @@ namespace Brainimals.GamePlay
                         slide(-1*(WIDTH - 30), TIME_CLOSE);
                         break;
 
-                    // Returning false here tells the owner to drop the message. The text object is
-                    // not deleted here.
+                    // Returning false here tells the owner to drop the message, so its text goes
+                    // with the background.
                     case stages.Exit:
                         backg.DeleteMe(handler);
+                        foreach (cCameraObject item in infoCollection)
+                        {
+                            item.DeleteMe(handler);
+                        }
                         break;
                 }
             }

@@ -20,6 +20,10 @@ namespace Brainimals.GamePlay
         cImage pointer = new cImage();
         NumLetter pointerPos = NumLetter.Num5;
         /// <summary>
+        /// The key A went down on, which its release lets up and sends.
+        /// </summary>
+        NumLetter pressedPos = NumLetter.Num5;
+        /// <summary>
         /// Collects analog stick movement until it crosses one step in either direction.
         /// </summary>
         Vector2 moveBuffert = Vector2.Zero;
@@ -139,19 +143,20 @@ namespace Brainimals.GamePlay
             switch (pointerPos)
             {
                 case NumLetter.Enter:
-                    wrap = true;
                     switch (dir)
                     { 
                         case FacingDir.WEST:
                             pointerPos = NumLetter.Num6;
                             break;
                         case FacingDir.EAST:
+                            wrap = true;
                             pointerPos = NumLetter.Num4;
                             break;
                         case FacingDir.NORTH:
                             pointerPos = NumLetter.Back;
                             break;
                         case FacingDir.SOUTH:
+                            wrap = true;
                             pointerPos = NumLetter.Back;
                             break;
                     }
@@ -366,7 +371,6 @@ namespace Brainimals.GamePlay
                             pointerPos = NumLetter.Num8;
                             break;
                         case FacingDir.EAST:
-                            wrap = true;
                             pointerPos = NumLetter.Enter;
                             break;
                         case FacingDir.NORTH:
@@ -405,11 +409,14 @@ namespace Brainimals.GamePlay
                     case numBUTTON.A:
                         // Pressing shows the key as held, and the key is sent only on release.
                         if (bPressed)
-                            buttons[(int)pointerPos].AddFrame(1);
+                        {
+                            pressedPos = pointerPos;
+                            buttons[(int)pressedPos].AddFrame(1);
+                        }
                         else
                         {
-                            buttons[(int)pointerPos].AddFrame(-1);
-                            AddLetter(pointerPos);
+                            buttons[(int)pressedPos].AddFrame(-1);
+                            AddLetter(pressedPos);
                         }
                         break;
                     default:
@@ -463,21 +470,23 @@ namespace Brainimals.GamePlay
             }
         }
         /// <summary>
-        /// Unlike the pad path this does not check ContolIx, so every NumPad reacts to any D-pad
-        /// event.
+        /// Like the pad path, events for other players are ignored.
         /// </summary>
         public void Dpad_Event(Vector2 MoveValue, int ContolIx, bool keyDownEvent, bool[] steppingTick)
         {
-            // A diagonal moves horizontally first and then vertically, so two keys are passed in
-            // one event.
-            if (MoveValue.X < 0)
-                movePointer(FacingDir.WEST, true);
-            else if (MoveValue.X > 0)
-                movePointer(FacingDir.EAST, true);
-            if (MoveValue.Y < 0)
-                movePointer(FacingDir.NORTH, true);
-            else if (MoveValue.Y > 0)
-                movePointer(FacingDir.SOUTH, true);
+            if (ContolIx == PlayerIx)
+            {
+                // A diagonal moves horizontally first and then vertically, so two keys are passed
+                // in one event.
+                if (MoveValue.X < 0)
+                    movePointer(FacingDir.WEST, true);
+                else if (MoveValue.X > 0)
+                    movePointer(FacingDir.EAST, true);
+                if (MoveValue.Y < 0)
+                    movePointer(FacingDir.NORTH, true);
+                else if (MoveValue.Y > 0)
+                    movePointer(FacingDir.SOUTH, true);
+            }
         }
     }
 }

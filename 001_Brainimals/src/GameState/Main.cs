@@ -103,8 +103,9 @@ namespace Brainimals.GameState
         private void setArrowPos(bool animate)
         {
             Vector2 position = new Vector2(0, 163);
-            // SwingSign shares the main menu layout, since the menu is shown behind the sign.
-            if ((mainState == MainState.Main) || (mainState == MainState.SwingSign))
+            // SwingSign and RemoveSign share the main menu layout, since the menu is shown behind
+            // the sign.
+            if ((mainState == MainState.Main) || (mainState == MainState.SwingSign) || (mainState == MainState.RemoveSign))
             {
                 switch (mainSel)
                 {
@@ -230,6 +231,8 @@ namespace Brainimals.GameState
                             // removing of sign
                             if (mainState == MainState.SwingSign)
                             {
+                                // As with START, this controller becomes the active player.
+                                handler.ActivePlayer = ContolIx;
                                 mainState = MainState.RemoveSign;
                                 // The first A press only dismisses the sign and does not select a
                                 // menu item.
@@ -352,8 +355,8 @@ namespace Brainimals.GameState
             // KEYDOWN events except keyDown only last
             if ((keyDownEvent || (steppingTick[0])))
             {
-                // Any non-positive X, including zero, moves left.
-                int dir = (MoveValue.X > 0) ? 1 : -1;
+                // Only a horizontal press moves; zero X leaves the selection.
+                int dir = (MoveValue.X > 0) ? 1 : (MoveValue.X < 0) ? -1 : 0;
                 moveArrow(dir);
             }
         }

@@ -979,10 +979,10 @@ SectionPart.ResetButtons
                                 question = strSecoundAddX + "X+" + strSimpelAddX + "=" + Convert.ToString(rightx * secoundAddX + simpelAddX);
                                 break;
                             case 5:
-                                question = strfirstAddBefX +"X=+"+ strSecoundAddX + "X=" + Convert.ToString(rightx * firstAddBefX + rightx * secoundAddX);
+                                question = strfirstAddBefX +"X+"+ strSecoundAddX + "X=" + Convert.ToString(rightx * firstAddBefX + rightx * secoundAddX);
                                 break;
                             case 6:
-                                question = strfirstAddBefX + "X=-" + strSecoundAddX + "X=" + Convert.ToString(rightx * firstAddBefX - rightx * secoundAddX);
+                                question = strfirstAddBefX + "X-" + strSecoundAddX + "X=" + Convert.ToString(rightx * firstAddBefX - rightx * secoundAddX);
                                 break;
                             case 7:
                                 question = strSecoundAddX + "(X+" + strfirstAddBefX + ")=" + Convert.ToString(secoundAddX * (rightx + firstAddBefX));

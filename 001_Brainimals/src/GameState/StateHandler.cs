@@ -282,14 +282,14 @@ namespace Brainimals.GameState
         private List<PauseChoise> pauseChoises()
         {
             List<PauseChoise> choises = new List<PauseChoise>();
-            // Any other state gets an empty list, or just BuyGame in trial mode. An empty menu
-            // then makes the index in pauseChoiseEvent throw.
+            // Any other state gets the quiz lobby's list, so the menu is never empty.
             switch (currentStateType)
             {
                 case Types.HeadMenu:
                     choises = new List<PauseChoise> { PauseChoise.Resume, PauseChoise.ExitGame };
                     break;
                 case Types.QuizzLobby:
+                default:
                     choises = new List<PauseChoise> { PauseChoise.Resume, PauseChoise.ExitMain, PauseChoise.ExitGame };
                     break;
             }
