@@ -76,10 +76,12 @@ namespace Game1.Character
 
                 guideCol.Visible = true;
                 guideBack.Visible = true;
-                // Index 0 has no case, so it keeps whatever rotation was set before. That is 0
-                // only if this icon has never been shown for another index.
+                // The arrow colour and its back turn together; index 0 points the default way.
                 switch (playerIx)
                 {
+                    case 0:
+                        guideCol.Rotation = 0;
+                        break;
                     case 1:
                         guideCol.Rotation = 1.57079633f;
                         break;
@@ -90,6 +92,7 @@ namespace Game1.Character
                         guideCol.Rotation = 3.14159265f;
                         break;
                 }
+                guideBack.Rotation = guideCol.Rotation;
 
                 if (bigButtonPad)
                 {

@@ -59,12 +59,12 @@ namespace Game1.Graphics
 
                 if (stopPoint)
                 {
-                    if (state.MesureString(currentLine + chunk, Font).X * Size.X >= lineWidth)
+                    if (currentLine.Length > 0 && state.MesureString(currentLine + chunk, Font).X * Size.X >= lineWidth)
                     {
-                        // On a break, the delimiter character c is dropped. A single word wider
-                        // than lineWidth still ends up on its own line.
+                        // On a break, the word and its delimiter c start the next line. A single
+                        // word wider than lineWidth still ends up on its own line.
                         addTextLine(currentLine, state);
-                        currentLine = chunk;
+                        currentLine = chunk + c;
                     }
                     else
                     {

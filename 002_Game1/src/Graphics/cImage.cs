@@ -354,7 +354,7 @@ namespace Game1.Graphics
             basicCloning(ref clonedObject);
 
             if (clone.Image != 0)
-                state.AddImageToRenderList(this, true);
+                state.AddImageToRenderList(clone, true);
             return clone;
 
         }

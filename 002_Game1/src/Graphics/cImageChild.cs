@@ -60,7 +60,7 @@ namespace Game1.Graphics
             clone = (cImage_Child)basicCloning_old(clone);
 
             if (clone.Image != 0)
-                state.AddImageToRenderList(this, true);
+                state.AddImageToRenderList(clone, true);
 
             clone.Size_Relative = this.Size_Relative;
             clone.Position_Relative = this.Position_Relative;
@@ -568,7 +568,7 @@ namespace Game1.Graphics
             clone = (cImage_Parent)basicCloning_old(clone);
 
             if (clone.Image != 0)
-                state.AddImageToRenderList(this, true);
+                state.AddImageToRenderList(clone, true);
 
             // Children are cloned recursively and attached through AddImage, so they are placed
             // relative to the clone.

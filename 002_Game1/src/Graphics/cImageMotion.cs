@@ -93,6 +93,27 @@ namespace Game1.Graphics
                             case MotionRepeate.LOOP:
                                 timeLeft = timeLeftSave;
                                 break;
+                            case MotionRepeate.BACK_TO_START:
+                                // The image goes back to the pose saved at init and the motion ends.
+                                switch (myType)
+                                {
+                                    case MotionType.MOVE:
+                                        imageInMotion.Position = originalPose;
+                                        break;
+                                    case MotionType.SCALE:
+                                        imageInMotion.Size = originalPose;
+                                        break;
+                                    case MotionType.ROTATE:
+                                        imageInMotion.Rotation = originalPose.X;
+                                        break;
+                                    case MotionType.TRANSPARENSY:
+                                        imageInMotion.Transparensy = originalPose.X;
+                                        break;
+                                    default:
+                                        break;
+                                }
+                                delete = true;
+                                break;
                             default:
                                 break;
                         }
@@ -208,10 +229,12 @@ namespace Game1.Graphics
 
         public virtual cImageMotion CloneThisMotion(cImage ParticleImage, GameState.Abs state)
         {
-            // The clone is given the time still left on this motion, not the full duration.
+            // The clone is given the time still left on this motion, not the full duration, and
+            // repeats with the full duration.
             cImageMotion newMotion = new cImageMotion();
             newMotion.InitClonedMotion(myType, state, ParticleImage,
                                     Stepping, repeate, timeLeft);
+            newMotion.timeLeftSave = timeLeftSave;
             return newMotion;
         }
         public void startDelay(GameState.Abs state, int delayMS)

@@ -15,6 +15,11 @@ namespace Game1.Graphics
             int StartFrame, int EndFrame, bool bContinius, bool BackNforvard,
             int Time_MsPerStep, bool AddToUpdateList)
         {
+            imageInMotion = objImage;
+            if (AddToUpdateList)
+            {
+                state.listImageMotions.Add(this);
+            }
 
             // A reversed range swaps the bounds and steps by -1, so MinPos.X never exceeds
             // MaxPos.X.

@@ -17,6 +17,7 @@ namespace Game1.Graphics
 
         private bool bLimitedLife = false;
         private int TimeLeftOver = 0;
+        private int TimeNotEmitted = 0;
 
         List<cImageMotion> listParticleMotions = new List<cImageMotion>();
         private int Particle_Life = 0;
@@ -138,8 +139,9 @@ namespace Game1.Graphics
 
         public void ResetMe(int time)
         {
-            TimeLeftOver = 4000;
-            currentState.listEmitters.Add(this);
+            TimeLeftOver = time;
+            if (!currentState.listEmitters.Contains(this))
+                currentState.listEmitters.Add(this);
         }
 
         /// <summary>
@@ -192,18 +194,18 @@ namespace Game1.Graphics
             }
 
             //Create particles
-            int newParticles = Convert.ToInt16((ParticleQty + Convert.ToSingle(currentState.RND.NextDouble()) * ParticleQty_Add) * (DeltaTime_Ms + TimeLeftOver));
+            int newParticles = Convert.ToInt16((ParticleQty + Convert.ToSingle(currentState.RND.NextDouble()) * ParticleQty_Add) * (DeltaTime_Ms + TimeNotEmitted));
             // Convert.ToInt16 rounds to nearest and throws OverflowException above 32767. A zero
             // count carries the elapsed time forward: at a steady 0.01 per ms and 16 ms updates,
-            // 0.16, 0.32 and 0.48 round to zero, then 0.64 gives one. For a limited emitter
-            // TimeLeftOver is also its remaining life, so the first non-zero count uses all of it.
+            // 0.16, 0.32 and 0.48 round to zero, then 0.64 gives one. The carried time is kept
+            // apart from TimeLeftOver, a limited emitter's remaining life.
             if (newParticles == 0)
             {
-                TimeLeftOver += DeltaTime_Ms;
+                TimeNotEmitted += DeltaTime_Ms;
             }
             else if ((bLimitedLife == false) || (TimeLeftOver > 0))
             {
-                TimeLeftOver = 0;
+                TimeNotEmitted = 0;
                 //Particle emiting
                 for (int i = 0; i < newParticles; i++)
                 {

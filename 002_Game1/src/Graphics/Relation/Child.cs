@@ -86,8 +86,7 @@ namespace Game1.Graphics.Relation
                 if (differenz != new Microsoft.Xna.Framework.Vector2(0,0))
                 {
                     pos = 0.0f;
-                    // A zero X would divide by zero in Atan, so the angle is set directly to +Pi/2
-                    // or -Pi/2 from the sign of Y.
+                    // A zero X sets the angle directly to +Pi/2 or -Pi/2 from the sign of Y.
                     if (differenz.X == 0)
                     {
                         pos = Microsoft.Xna.Framework.MathHelper.PiOver2;
@@ -96,8 +95,8 @@ namespace Game1.Graphics.Relation
                     }
                     else
                     {
-                        if(differenz.Y != 0)
-                            pos = Math.Atan(differenz.Y / differenz.X);
+                        // Atan2 keeps the quadrant, so a child left of the parent stays on its side.
+                        pos = Math.Atan2(differenz.Y, differenz.X);
                     }
                     pos += Convert.ToDouble(parent.Rotation);
                     // Orbit step: the child is placed on a circle around the parent's position

@@ -59,7 +59,7 @@ namespace Game1.Graphics.Relation
         /// <summary>
         /// Zoom is kept between 0.4 and 2, and any change rebuilds all generated objects.
         /// </summary>
-        public float TextZoom { get { return zoom; } set { zoom = functions.SetBounds(value, 0.4f, 2f); GenerateDocument(); } }
+        public float TextZoom { get { return zoom; } set { zoom = functions.SetBounds(value, 0.4f, 2f); style = TextStyle.NUM; GenerateDocument(); } }
 
         int SCROLLER_W = 8;
 
@@ -186,8 +186,8 @@ namespace Game1.Graphics.Relation
 
         public void ChangeStyle(TextStyle newstyle)
         {
-            // Font and size change only when the style changes, so a zoom change alone does not
-            // rescale until another style is applied.
+            // Font and size change only when the style changes; TextZoom forgets the last style so
+            // that the rebuild rescales it.
             if (style != newstyle)
             {
                 style = newstyle;
@@ -265,6 +265,7 @@ namespace Game1.Graphics.Relation
             {
                 obj.DeleteMe(currentState);
             }
+            generatedObjects.Clear();
             scrollVal = 0;
             scrollY = 0;
             autoScroll = false;
@@ -326,12 +327,12 @@ namespace Game1.Graphics.Relation
                         switch ((Align)file.Alignments[i])
                         {
                             case Align.CenterX:
-                                // This X is measured from the document's left edge without adding
-                                // Xpos, unlike Left alignment.
-                                xp = (Width - newWidth) * 0.5f;
+                                // Like Left alignment, X is measured from the document's left edge
+                                // at Xpos.
+                                xp = Xpos + (Width - newWidth) * 0.5f;
                                 break;
                             case Align.Right:
-                                xp = Width - newWidth;
+                                xp = Xpos + Width - newWidth;
                                 break;
 
                         }
@@ -445,8 +446,8 @@ namespace Game1.Graphics.Relation
         void scroll()
         {
             // Content moves by the overflow times the scroll fraction: with 1000 tall content in a
-            // 600 view, 0.5 gives -200.
-            float YVal = (documentHeight - (Height)) * -scrollVal;
+            // 600 view, 0.5 gives -200. Content shorter than the view has no overflow and stays.
+            float YVal = Math.Max(documentHeight - (Height), 0) * -scrollVal;
 
             // Objects are moved by the change since the last scroll, not set absolutely, so
             // scrollY must match their real offset.

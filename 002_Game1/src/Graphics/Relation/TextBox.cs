@@ -96,8 +96,8 @@ namespace Game1.Graphics.Relation
                     {
                         // Wraps before the pending word when adding it would reach lineWidth; the
                         // word starts the next line, so a single word wider than the line is never
-                        // split.
-                        if (longstring(previous + temp))
+                        // split. A first word has no line before it to end.
+                        if (previous.Length > 0 && longstring(previous + temp))
                         {
                             addTextLine(previous);
                             previous = temp + t;
@@ -117,7 +117,7 @@ namespace Game1.Graphics.Relation
 
                 // Flushes the tail after the last breakpoint with the same width test; if it
                 // overflows, it becomes its own line.
-                if (longstring(previous + temp))
+                if (previous.Length > 0 && longstring(previous + temp))
                 {
                     addTextLine(previous);
                     addTextLine(temp);
@@ -194,7 +194,7 @@ namespace Game1.Graphics.Relation
         public override void ViewArea(Vector2 pos, Vector2 sz)
         {   
             Text tbox = (Text)parentImage;
-            float lheight = currentState.MesureString("WH", tbox.Font).Y;
+            float lheight = currentState.MesureString("WH", tbox.Font).Y * Size.Y;
 
             Text t = null;
             for (int i = 0; i < children.Count; i++)

@@ -10,7 +10,7 @@ namespace Game1.Graphics.Relation.Doc
         public override void ViewArea(Microsoft.Xna.Framework.Vector2 pos, Microsoft.Xna.Framework.Vector2 sz)
         {
             Game1.Graphics.Text tbox = (Game1.Graphics.Text)parentImage;
-            float lheight = currentState.MesureString("WH", tbox.Font).Y;
+            float lheight = currentState.MesureString("WH", tbox.Font).Y * Size.Y;
 
             Game1.Graphics.Text t = null;
             for (int i = 0; i < children.Count; i++)
