@@ -90,11 +90,12 @@ namespace Brainimals.GameState
         {
             for (int i = 0; i < listImageMotions.Count; i++)
             {
-                // Removing at i shifts the next item into slot i, and the loop then skips it this
-                // frame. It is updated on the next call.
+                // Removing at i shifts the next item into slot i, so i steps back to update it this
+                // frame too.
                 if (listImageMotions[i].TimeUpdate(DeltaTime_Ms))//if object has died;
                 {
                     listImageMotions.Remove(listImageMotions[i]);
+                    i--;
                 }
             }
             for (int i = 0; i < listEmitters.Count; i++)
@@ -102,6 +103,7 @@ namespace Brainimals.GameState
                 if (listEmitters[i].TimeUpdate(DeltaTime_Ms))//if object has died;
                 {
                     listEmitters.Remove(listEmitters[i]);
+                    i--;
                 }
             }
             // Timer.abs.Time_Update returns true once the timer has run out, and the timer is then
@@ -111,6 +113,7 @@ namespace Brainimals.GameState
                 if (timersList[i].Time_Update(DeltaTime_Ms))//Time is up
                 {
                     timersList.Remove(timersList[i]);
+                    i--;
                 }
             }
         }
@@ -283,10 +286,10 @@ namespace Brainimals.GameState
                     }
                     else
                     {
-                        // The camera offset is added here but subtracted for images, so world text
-                        // and images move opposite ways when camX or camY change.
-                        textPos.X = (float)(item.Xpos) * tileSize + camX;
-                        textPos.Y = (float)(item.Ypos) * tileSize + camY;
+                        // The camera offset is subtracted, as for images, so world text and images
+                        // move together when camX or camY change.
+                        textPos.X = (float)(item.Xpos) * tileSize - camX;
+                        textPos.Y = (float)(item.Ypos) * tileSize - camY;
                         Batch.DrawString(fontList[(int)item.Font], item.TextString, textPos, item.ColorAndAlfa, item.Rotation, item.Center, textSize * item.Size, SpriteEffects.None, item.PaintLayer);    
                     }
                 }

@@ -22,7 +22,7 @@ namespace Brainimals.Graphics
         }
 
         /// <summary>
-        /// Streckt den Text so, dass er genau in einen Bereich passt.
+        /// Skaliert den Text gleichmäßig, so dass er in einen Bereich passt.
         /// </summary>
         public void FitIntoArea(Vector2 area, GameState.Abs state)
         {
@@ -35,7 +35,7 @@ namespace Brainimals.Graphics
             if (b < a)
                 a = b;
             this.size.X = this.size.X*a;
-            this.size.Y = this.size.Y*b;
+            this.size.Y = this.size.Y*a;
         }
 
         public Vector2 MesureText(GameState.Abs state)

@@ -53,9 +53,15 @@ namespace Brainimals.Graphics
                 }
             }
 
-            // The last word is added without a width check, so the final line can exceed
-            // lineWidth.
-            line = line + word;
+            // The last word gets the same width check, so it wraps onto a line of its own when it
+            // would make the final line wider than lineWidth.
+            if ((state.MesureString((line + word), Font).X * Size.X) >= lineWidth)
+            {
+                addTextLine(line, state);
+                line = word;
+            }
+            else
+                line = line + word;
             if (line.Length > 0)
                 addTextLine(line, state);
         }

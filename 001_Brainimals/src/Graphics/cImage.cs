@@ -227,6 +227,9 @@ namespace Brainimals.Graphics
             clone.center = center;
             clone.Position = Position;
             clone.Size = Size;
+            clone.Rotation = Rotation;
+            clone.FlipImage = FlipImage;
+            clone.ChangeMotion = ChangeMotion;
             clone.Max1tileSize = max1tileSize;
             clone.inStaticCam = inStaticCam;
             clone.MasterImage_SquareW = MasterImage_SquareW;

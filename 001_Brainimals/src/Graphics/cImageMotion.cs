@@ -18,7 +18,7 @@ namespace Brainimals.Graphics
         protected int AccumulatedTime = 0;
         protected int timeLeft = 0;
         protected int timeLeftSave = 0;
-        private MotionRepeate repeate = MotionRepeate.NO_REPEATE;
+        protected MotionRepeate repeate = MotionRepeate.NO_REPEATE;
 
         protected cCameraObject imageInMotion;
         protected Vector2 CurrentPos;
@@ -38,6 +38,7 @@ namespace Brainimals.Graphics
             Vector2 _MinPos, Vector2 _MaxPos, Vector2 _Stepping, float _TimeRatio, int _TimeStep ,int _AccumulatedTime,
             cImage objNewImage)
         {
+            repeate = rereateType;
             bSteppingActions = stepping;
             CurrentPos = _CurrentPos;
             MinPos = _MinPos;
@@ -90,6 +91,25 @@ namespace Brainimals.Graphics
                             case MotionRepeate.LOOP:
                                 timeLeft = timeLeftSave;
                                 break;
+                            // Puts the image back as it was at the start and ends the motion.
+                            case MotionRepeate.BACK_TO_START:
+                                switch (myType)
+                                {
+                                    case MotionType.MOVE:
+                                        imageInMotion.Position = originalPose;
+                                        break;
+                                    case MotionType.SCALE:
+                                        imageInMotion.Size = originalPose;
+                                        break;
+                                    case MotionType.ROTATE:
+                                        imageInMotion.Rotation = originalPose.X;
+                                        break;
+                                    case MotionType.TRANSPARENSY:
+                                        imageInMotion.Transparensy = originalPose.X;
+                                        break;
+                                }
+                                bTerminateMe = true;
+                                break;
                         }
                     }
                     else
@@ -109,6 +129,30 @@ namespace Brainimals.Graphics
                     CurrentPos.X += Stepping.X;
                     bStepped = true;
                 }
+                if (bStepped)
+                {
+                    // Past either end of MinPos.X..MaxPos.X, LOOP wraps to the other end,
+                    // BACK_N_FORWARD turns back, and any other type stays on the last frame and
+                    // ends.
+                    if ((CurrentPos.X > MaxPos.X) || (CurrentPos.X < MinPos.X))
+                    {
+                        switch (repeate)
+                        {
+                            case MotionRepeate.LOOP:
+                                CurrentPos.X = (Stepping.X > 0) ? MinPos.X : MaxPos.X;
+                                break;
+                            case MotionRepeate.BACK_N_FORWARD:
+                                Stepping.X = -Stepping.X;
+                                CurrentPos.X += 2 * Stepping.X;
+                                break;
+                            default:
+                                CurrentPos.X -= Stepping.X;
+                                bTerminateMe = true;
+                                break;
+                        }
+                    }
+                    UpdateMotion(DeltaTime_Ms);
+                }
             }
 
 
@@ -117,8 +161,7 @@ namespace Brainimals.Graphics
 
         /// <summary>
         /// Unlike InitMotion, valueStepping is already a per-millisecond rate and timeLeftSave is
-        /// not set, so a cloned BACK_N_FORWARD motion restarts each period with whatever
-        /// timeLeftSave already holds.
+        /// not set here; CloneThisMotion copies it.
         /// </summary>
         public void InitClonedMotion(MotionType type, GameState.Abs state, cCameraObject objImage, Vector2 valueStepping, MotionRepeate repeateType, int timeMS)
         {
@@ -238,12 +281,13 @@ namespace Brainimals.Graphics
         }
         /// <summary>
         /// The clone continues with the remaining time rather than the original duration, and
-        /// registers itself with the state.
+        /// registers itself with the state. A repeat restarts with the original duration.
         /// </summary>
         public virtual cImageMotion CloneThisMotion(cImage ParticleImage, GameState.Abs state)
         {
             cImageMotion newMotion = new cImageMotion();
             newMotion.InitClonedMotion(myType, state, ParticleImage, Stepping, repeate, timeLeft);
+            newMotion.timeLeftSave = timeLeftSave;
             return newMotion;
         }
         public void DeleteMe(GameState.Abs state)

@@ -15,7 +15,8 @@ namespace Brainimals.Graphics
 
         /// <summary>
         /// Frames are stored as a range from MinPos.X to MaxPos.X, with Stepping.X set to -1 when
-        /// StartFrame is greater than EndFrame.
+        /// StartFrame is greater than EndFrame. Without bContinius the frames run once;
+        /// BackNforvard turns at each end instead.
         /// </summary>
         public void Init_Animation(GameState.Abs state, cImage objImage, int RandomFrameAdd, int StartFrame, int EndFrame, bool bContinius, bool BackNforvard,int Time_MsPerStep, bool AddToUpdateList)
         {
@@ -36,10 +37,16 @@ namespace Brainimals.Graphics
             TimeStep = Time_MsPerStep;
 
             bSteppingActions = true;
+            imageInMotion = objImage;
+            if (BackNforvard)
+                repeate = MotionRepeate.BACK_N_FORWARD;
+            else if (bContinius)
+                repeate = MotionRepeate.LOOP;
+            if (AddToUpdateList)
+                state.listImageMotions.Add(this);
 
-
-            // Starts at the lower frame even when stepping backward.
-            CurrentPos.X = MinPos.X;
+            // Starts at StartFrame, the upper frame when stepping backward.
+            CurrentPos.X = Convert.ToSingle(StartFrame);
         }
 
 

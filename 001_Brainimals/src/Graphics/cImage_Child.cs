@@ -181,12 +181,12 @@ namespace Brainimals.Graphics
             // It does not advance currentPos, so the fill drawn next lands on the same spot.
             if (textStroke)
             {
-                this.layer = (int)layer/20 + 0.0001f ;
+                this.layer = (int)layer/20f + 0.0001f ;
                 Row += 6;
             }
             else
             {
-                this.layer = (int)layer/20;
+                this.layer = (int)layer/20f;
                 currentPos += deltaX;
             }
 
@@ -252,6 +252,9 @@ namespace Brainimals.Graphics
                         if (vOfRelPos.Y != 0)
                             parntTeta = Math.Atan(vOfRelPos.Y / vOfRelPos.X);         //Angle of vectoe in start position
                     }
+                    // Atan only covers -pi/2..pi/2, so a negative X adds pi.
+                    if (vOfRelPos.X < 0)
+                        parntTeta += Math.PI;
                     parntTeta += Convert.ToDouble(parentPosition.Rotation);                     //angle is parnet Angle + child Angle
                     Position = new Vector2(parentPosition.Position.X + vOfRelPos.Length() * Convert.ToSingle(Math.Cos(parntTeta)),
                         parentPosition.Position.Y + vOfRelPos.Length() * Convert.ToSingle(Math.Sin(parntTeta)));

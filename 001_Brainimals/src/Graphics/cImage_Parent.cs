@@ -113,6 +113,9 @@ namespace Brainimals.Graphics
             {
                 state.AddImageToRenderList(clonedImage, true);
             }
+            clonedImage.Size_Relative = Size_Relative;
+            clonedImage.Position_Relative = Position_Relative;
+            clonedImage.Rotation_Relative = Rotation_Relative;
             // Each child is cloned separately and added to the new parent, so the clone owns its
             // own child images.
             foreach (cImage_Child child in childImages)

@@ -18,6 +18,7 @@ namespace Brainimals.Graphics
         Abs currentState;
         bool bLimitedLife = false;
         int TimeLeftOver = 0;
+        int TimeNotEmitted = 0;
         float ParticleQty = 0.0f;
         float ParticleQty_Add = 0.0f;
         int RandomFrameAdding = 0;
@@ -127,12 +128,13 @@ namespace Brainimals.Graphics
 
         /// <summary>
         /// The time argument is not used; the emitter always gets 4000 ms more emitting time and is
-        /// added back to the state's emitter list.
+        /// added back to the state's emitter list, unless it is still in it.
         /// </summary>
         public void ResetMe(int time)
         {
             TimeLeftOver = 4000;
-            currentState.listEmitters.Add(this);
+            if (!currentState.listEmitters.Contains(this))
+                currentState.listEmitters.Add(this);
         }
 
         /// <summary>
@@ -185,27 +187,25 @@ namespace Brainimals.Graphics
 
             int CountParts;
 
-            // TimeLeftOver also carries milliseconds not yet used for emission, so low rates still
+            // TimeNotEmitted carries milliseconds not yet used for emission, so low rates still
             // add up. For example, a rate of 0.001 per ms over 16 ms frames rounds to zero until
             // about 500 ms have gathered. The result is rounded and must fit an Int16.
             CountParts = Convert.ToInt16((ParticleQty +
                 Convert.ToSingle(currentState.RND.NextDouble()) * ParticleQty_Add) *
-                (DeltaTime_Ms + TimeLeftOver));
+                (DeltaTime_Ms + TimeNotEmitted));
 
-            // When nothing is spawned, this frame's time is saved for the next frame. With a
-            // limited life, the time was already subtracted above, so the two changes cancel out.
+            // When nothing is spawned, this frame's time is saved for the next frame.
             if (CountParts == 0)
             {
-                TimeLeftOver+= DeltaTime_Ms;
+                TimeNotEmitted+= DeltaTime_Ms;
             }
             else
             {
                 //Es sollen Particle erzeugt werden
                 if (!bLimitedLife || TimeLeftOver > 0)
                 {
-                    // The carried time has now been used, so it is cleared. For limited emitters
-                    // this also ends emission after the first burst.
-                    TimeLeftOver = 0;
+                    // The carried time has now been used, so it is cleared.
+                    TimeNotEmitted = 0;
                     Vector2 newSpeed = Vector2.Zero;
 
                     for (int i = 0; i < CountParts; i++)
