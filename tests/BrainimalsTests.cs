@@ -196,6 +196,12 @@ namespace Tests
                 Assert.Equal("EndSection", Part(quizz));
                 Assert.True(Score(At(quizz, "podiums", 0)) > 0);
                 Assert.Equal(0, Score(At(quizz, "podiums", 1)));
+                // Each right answer's floating score leaves after its 5 s; the podiums' scores stay.
+                d.Seconds(6);
+                object[] scores = { Get(At(quizz, "podiums", 0), "score"), Get(At(quizz, "podiums", 1), "score") };
+                foreach (object text in (IList)Get(quizz, "renderListText"))
+                    if (!(bool)Get(text, "InStaticCam"))
+                        Assert.Contains(text, scores);
             }
         }
 

@@ -127,12 +127,12 @@ namespace Brainimals.Graphics
     
 
         /// <summary>
-        /// The time argument is not used; the emitter always gets 4000 ms more emitting time and is
-        /// added back to the state's emitter list, unless it is still in it.
+        /// The emitter gets the given time of emitting and is added back to the state's emitter
+        /// list, unless it is still in it.
         /// </summary>
         public void ResetMe(int time)
         {
-            TimeLeftOver = 4000;
+            TimeLeftOver = time;
             if (!currentState.listEmitters.Contains(this))
                 currentState.listEmitters.Add(this);
         }

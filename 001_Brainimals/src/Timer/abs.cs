@@ -1,7 +1,8 @@
 namespace Brainimals.Timer
 {
     /// <summary>
-    /// Countdown timer base: subclasses set the lifetime through baseInit and react in timeTrigger.
+    /// Countdown timer base: subclasses set the lifetime through baseInit, which registers the timer
+    /// with the state, and react in timeTrigger.
     /// </summary>
     abstract class abs
     {
@@ -32,6 +33,7 @@ namespace Brainimals.Timer
         protected void baseInit(int lifeTime, GameState.Abs state)
         {
             time = lifeTime;
+            state.AddTimer(this, true);
         }
 
     }
