@@ -100,6 +100,8 @@ namespace Tests
                 string[] lines = ((List<Text>)Get(area, "strings")).Select(t => t.TextString).ToArray();
                 Assert.True(lines.Length > 1);
                 Assert.Equal(text, string.Concat(lines));
+                TextArea tail = new TextArea(LoadedFont.TestFontArial, Vector2.Zero, Vector2.One, state, "one two three", Color.White, ImageLayers.Lay3, state.MesureString("one two", LoadedFont.TestFontArial).X + 1);
+                Assert.Equal(new[] { "one two ", "three" }, ((List<Text>)Get(tail, "strings")).Select(t => t.TextString));
             }
         }
 

@@ -39,9 +39,9 @@ namespace Brainimals.Graphics
                 else
                 {
                     
-                    // Checks the scaled width of the line plus the new word against lineWidth. If
-                    // the first word is already too wide, an empty line is emitted before it.
-                    if ((state.MesureString((line + word), Font).X * Size.X) >= lineWidth)
+                    // Checks the scaled width of the line plus the new word against lineWidth. A
+                    // first word that is already too wide has no line before it to end.
+                    if (line.Length > 0 && (state.MesureString((line + word), Font).X * Size.X) >= lineWidth)
                     {
                         addTextLine(line, state);
                         line = word + " ";
@@ -55,7 +55,7 @@ namespace Brainimals.Graphics
 
             // The last word gets the same width check, so it wraps onto a line of its own when it
             // would make the final line wider than lineWidth.
-            if ((state.MesureString((line + word), Font).X * Size.X) >= lineWidth)
+            if (line.Length > 0 && (state.MesureString((line + word), Font).X * Size.X) >= lineWidth)
             {
                 addTextLine(line, state);
                 line = word;

@@ -78,8 +78,14 @@ namespace Game1.Graphics
                     chunk += c;
                 }
             }
-            // This flushes the tail so the last word is never lost. An empty text creates no
-            // lines.
+            // This flushes the tail so the last word is never lost; it gets the same width check,
+            // so it wraps onto a line of its own when it would make the last line too wide. An
+            // empty text creates no lines.
+            if (currentLine.Length > 0 && state.MesureString(currentLine + chunk, Font).X * Size.X >= lineWidth)
+            {
+                addTextLine(currentLine, state);
+                currentLine = "";
+            }
             if (currentLine.Length > 0 || chunk.Length > 0)
                 addTextLine(currentLine + chunk, state);
         }
