@@ -5,6 +5,8 @@ namespace Game1.GamePlay
     class Calculator
     {
         Func functions = new Func();
+        // How many characters the last value call read, up to and with its ')' or '#'.
+        int read = 0;
 
         public double TextValue(string text)
         {
@@ -34,8 +36,10 @@ namespace Game1.GamePlay
             int index = 0;
 
 
-            // Parsing goes left to right. On '+', '-' or '(', the rest of the text is evaluated
-            // recursively and parsing stops, so "5-2+1" evaluates as 5-(2+1) = 2.
+            // Parsing goes left to right. On '+' or '-', the rest of the text is evaluated
+            // recursively and added, and parsing stops; a '-' stays on the rest as the sign of its
+            // first number, so "5-2+1" evaluates as 5+(-2+1) = 4. On '(', the bracket is evaluated
+            // up to its ')', which ends that call, and parsing goes on after it.
             while (index < text.Length && !end)//1+2*(3+4)
             {
                 ch = text[index];
@@ -81,8 +85,9 @@ namespace Game1.GamePlay
                         part = calcPart.Add;
                         break;
                     case '-':
-                        // A '-' with no digits collected yet is read as a sign.
-                        if (stringNumber == "")
+                        // A '-' with no digits collected yet is read as a sign, unless it follows a
+                        // bracket.
+                        if (stringNumber == "" && lastPart != calcPart.RParantese)
                         {
                             part = calcPart.Number;
                         }
@@ -99,6 +104,11 @@ namespace Game1.GamePlay
                         break;
                     case '(':
                         part = calcPart.LParentese;
+                        // A sign before a bracket negates it: -1 times the bracket.
+                        if (stringNumber == "-")
+                        {
+                            stringNumber = "-1";
+                        }
                         break;
                     case ')':
                         part = calcPart.RParantese;
@@ -164,6 +174,11 @@ namespace Game1.GamePlay
                         case calcPart.Add:
                         case calcPart.Sub:
                         case calcPart.LParentese:
+                            // The '-' is handed on with the rest, as the sign of its first number.
+                            if (part == calcPart.Sub)
+                            {
+                                index--;
+                            }
                             string tempText = text;
                             if (index >= 0 && index < text.Length - 1)
                             {
@@ -175,7 +190,8 @@ namespace Game1.GamePlay
                             }
 
                             double temp2 = value(tempText);
-                            end = true;
+                            index += read;
+                            end = part != calcPart.LParentese;
 
                             switch (part)
                             {
@@ -184,14 +200,21 @@ namespace Game1.GamePlay
                                     break;
 
                                 case calcPart.Sub:
-                                    result -= temp2;
+                                    result += temp2;
                                     break;
 
                                 case calcPart.LParentese:
                                     // A '(' combines with the operator just before it, and
-                                    // defaults to multiplying when no operator is there.
+                                    // defaults to multiplying when no operator is there; at the
+                                    // start the bracket is the running result. A number right
+                                    // after the ')' is multiplied in.
+                                    lastPart = calcPart.RParantese;
                                     switch (lastOperationalDeletgateNumber)
                                     {    
+                                        case calcPart.NoPart:
+                                            result = temp2;
+                                            break;
+
                                         case calcPart.Add:
                                             result += temp2;
                                             break;
@@ -214,7 +237,8 @@ namespace Game1.GamePlay
 
 
                         default:
-                            lastPart = part;                            
+                            lastPart = part;
+                            end = part == calcPart.RParantese;
                             break;
                     }    
 
@@ -225,6 +249,7 @@ namespace Game1.GamePlay
 
                 index++;
             }
+            read = index;
             return result;     
         }
 
