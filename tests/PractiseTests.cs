@@ -49,7 +49,7 @@ namespace Tests
         static int Enter(GameDriver d, Practise p, string digits, int bonus = -1)
         {
             foreach (char c in digits)
-                d.Press(c == '-' ? Keys.OemMinus : Keys.D0 + (c - '0'));
+                d.Press(c == '-' ? Keys.OemMinus : c == '.' ? Keys.OemPeriod : Keys.D0 + (c - '0'));
             if (bonus >= 0)
                 GameDriver.Set(p, "timeBonus", bonus + 40);
             bonus = Bonus(p) - 40;
@@ -256,6 +256,25 @@ namespace Tests
                 Enter(d, p, "-");
                 Assert.False(FirstTry(p));
                 Assert.Equal("-", Input(pad));
+            }
+        }
+
+        // A decimal entry counts the zeros that start its fraction and gives the fraction the
+        // sign of the whole number; a right decimal sum is right whatever its float noise.
+        [Fact]
+        public void DecimalEntriesAreJudgedByTheirValue()
+        {
+            using (GameDriver d = new GameDriver(new Game1.Brainimals()))
+            {
+                Practise p = StartPractise(d);
+                GameDriver.Set(Handler(d), "askedForName", true);
+                foreach (var t in new[] { ("1+2.05", "3.05"), ("0.5-3.55", "-3.05"), ("372.489-122", "250.489") })
+                {
+                    GameDriver.Set(GameDriver.Get(p, "qGenerator"), "question", t.Item1);
+                    int score = Score(p);
+                    Enter(d, p, t.Item2);
+                    Assert.True(Score(p) > score, t.Item1);
+                }
             }
         }
 

@@ -256,13 +256,17 @@ namespace Game1
             double d1 = Convert.ToDouble(text.Remove(val, text.Length - val));
             d2 = Convert.ToDouble(text.Remove(0, val + 1));
 
-            // The divisor comes from the digit count of the parsed fraction, so any leading zeros
-            // after the separator are lost.
-            int d2_val_digs = Convert.ToString(d2).Length;
+            // The divisor comes from the digit count of the fraction text, so leading zeros after
+            // the separator count too ("3.05" gives 5/100).
+            int d2_val_digs = text.Length - val - 1;
             d2_val_digs = (int)Math.Pow(10, (double)d2_val_digs);
             d2 /= d2_val_digs;
 
-
+            // The fraction takes the sign of the whole number, so "-2.5" gives -2 - 0.5.
+            if (text.StartsWith("-"))
+            {
+                d2 = -d2;
+            }
             return d1 + d2;
         }
         /// <summary>
@@ -360,6 +364,9 @@ namespace Game1
         /// </summary>
         public double TrimmDecimal(double number, int decimals)
         {
+            // Float noise is first rounded off at 15 significant digits, so 250.48899999999998
+            // reads, and comes back, as 250.489 rather than being cut to 250.488.
+            number = Convert.ToDouble(number.ToString("G15"));
             string num = Convert.ToString(number);
             if (HasDecimal(number))
             {

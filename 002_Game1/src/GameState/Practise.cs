@@ -176,7 +176,10 @@ namespace Game1.GameState {
                 timeBonus -= DeltaTime_Ms;
             }
             if (nextQuestion) {
-                if (functions.UnsafeTextVal(userEntry) == functions.TextValue(qGenerator.question)) {
+                // Both sides are rounded to 6 decimals (the most a product of two 3-decimal numbers
+                // has), so float noise such as 250.48899999999998 for 372.489-122 does not make a
+                // right entry wrong.
+                if (Math.Round(functions.UnsafeTextVal(userEntry), 6) == Math.Round(functions.TextValue(qGenerator.question), 6)) {
                     // Points equal multiplier × (1 + 0.01 × ms left); at multiplier 1 with 12000
                     // ms left that is 1 + 120 = 121.
                     ok = changeScore(multiplier + (int)((multiplier * TIME_SCOREVALUE) * timeBonus));
@@ -214,7 +217,7 @@ namespace Game1.GameState {
                         timeBonus = timeBonus / 2;
                     }
                     else {
-                        message("No, it should be " + Convert.ToString(functions.TextValue(qGenerator.question)));
+                        message("No, it should be " + Convert.ToString(Math.Round(functions.TextValue(qGenerator.question), 6)));
                         newQuestion();
                         // The penalty is applied after newQuestion, so it is based on the score
                         // before the change.
@@ -233,8 +236,10 @@ namespace Game1.GameState {
             qGenerator.basicCalcQuestion(handler.Difficulty, true);
             string text = qGenerator.question;
             if (boardText.TextString == text) {
+                qGenerator.basicCalcQuestion(handler.Difficulty, true);
                 text = qGenerator.question;
                 if (boardText.TextString == text) {
+                    qGenerator.basicCalcQuestion(handler.Difficulty, true);
                     text = qGenerator.question;
                 }
             }
