@@ -15,6 +15,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Game1.GamePlay;
 using Game1.GameState;
+using Game1.Quiz;
 using Xunit;
 
 namespace Tests
@@ -282,6 +283,58 @@ namespace Tests
             }
         }
 
+        static Quizz StartChallengeQuiz(GameDriver d)
+        {
+            Tap(d, Keys.D4);
+            Tap(d, Keys.Space);
+            Tap(d, Keys.Space);
+            return Assert.IsType<Quizz>(d.State);
+        }
+
+        // The quiz clock ends on a frame that overshoots the time left, and a shopping stop right
+        // on the true total gets the highest score.
+        [Fact]
+        public void ClockEndsOnAnOvershootingFrameAndAShoppingStopOnTheTotalScores()
+        {
+            using (GameDriver d = Start(Keys.D0))
+            {
+                Clock clock = (Clock)Get(StartChallengeQuiz(d), "clock");
+                Tap(d, Keys.Space);                       // past the instructions
+                for (int f = 0; f < 25 * 30 && !clock.On; f++)
+                    Run(d, 1);
+                Assert.True(clock.On);
+                GameDriver.Set(clock, "timerTime", 1);    // 1 ms left, then a 40 ms frame
+                Run(d, 1);
+                Assert.False(clock.On);
+                Podium pod = ((StateHandler)Handler(d)).podiums[0];
+                pod.buzzEvent(4);
+                pod.ShoppingScore(4, 4, 0, 40);
+                Assert.Equal(ushort.MaxValue + 20, (int)Get(pod, "playingScore"));
+            }
+        }
+
+        // A hen buzzed wrong in mid-hop falls, lies and sits on its floor line, not in the air.
+        [Fact]
+        public void HenKnockedDownInMidHopLandsOnItsFloor()
+        {
+            using (GameDriver d = Start(Keys.D0))
+            {
+                GameDriver.Set(StartChallengeQuiz(d), "ChangeGameState", Types.ChickenRace);
+                for (int f = 0; f < 25 * 60 && !(d.State is ChickenRace && ((IList)Get(d.State, "parts"))[(int)Get(d.State, "currentPart")].ToString() == "WaitForOne"); f++)
+                    Run(d, 1);
+                Game1.Character.Chicken hen = (Game1.Character.Chicken)((IList)Get(d.State, "chickens"))[0];
+                float floor = (float)Get(hen, "floorY");
+                GameDriver.Set(hen, "speed", 0.5f);   // a few right answers
+                while (!(Get(hen, "currentMovePart").ToString() == "Jumping" && hen.Ypos < floor - 10))
+                    Run(d, 1);
+                GameDriver.Set(d.State, "correctQuestion", false);
+                Tap(d, Keys.Space);
+                Run(d, 25 * 5);
+                Assert.Equal("Idle", Get(hen, "currentMovePart").ToString());
+                Assert.InRange(hen.Ypos, floor - 0.01f, floor + 0.01f);
+            }
+        }
+
         [Fact]
         public void HelpOpensScrollsAndClosesOnBack()
         {
@@ -317,6 +370,12 @@ namespace Tests
         [InlineData("20/(7-3)", 5)]
         [InlineData("-35", -35)]          // a leading '-' is a sign
         [InlineData("7*-2", -14)]
+        [InlineData("5-2+1", 4)]          // '+' and '-' go left to right
+        [InlineData("10-2-3", 5)]
+        [InlineData("(2+3)*4", 20)]       // a bracket first, and an operator after its ')'
+        [InlineData("10-(2+3)", 5)]
+        [InlineData("2+(3+4)*5", 37)]
+        [InlineData("12/(2+4)/2-1", 0)]
         [InlineData("", 0)]
         [InlineData("-", 0)]              // nothing to read: 0
         public void CalculatorValuesQuestionText(string text, double value)
@@ -366,8 +425,7 @@ namespace Tests
                     Assert.Contains(m.Groups[2].Value, ops);
                     Assert.True(decimals || !q.question.Contains("("), q.question);
                     double value = new Calculator().TextValue(q.question);
-                    if (double.IsInfinity(value))
-                        continue;                     // x/(a-a)
+                    Assert.False(double.IsInfinity(value), q.question);
                     object expected = new DataTable().Compute(q.question.Replace("/", "*1.0/"), "");
                     Assert.Equal(Convert.ToDouble(expected), value, 1e-6 * Math.Max(1, Math.Abs(value)));
                     if (m.Groups[2].Value == "-" && difficulty < 3)
@@ -377,6 +435,20 @@ namespace Tests
                 }
             }
             finally { CultureInfo.CurrentCulture = old; }
+        }
+
+        [Fact]
+        public void DivisionByABracketNeverDividesByZero()
+        {
+            StateHandler h = new StateHandler();
+            h.Difficulty = 6;
+            Question q = new Question();
+            q.ChangeDiff(h);
+            for (int i = 0; i < 40000; i++)           // about 2000 of them divide by (a-b)
+            {
+                q.basicCalcQuestion(6, true);
+                Assert.False(double.IsInfinity(new Calculator().TextValue(q.question)), q.question);
+            }
         }
 
         [Theory]

@@ -153,6 +153,9 @@ namespace Game1.Character
                     tile = TilePos_Tiles.IconSad;
                     knockout = 2;
                     speed = 0;
+                    // A hen knocked down in mid-hop lands on its floor line first.
+                    Ypos = floorY;
+                    Feet.TilePos(30);
                     currentMovePart = movePart.Falling;
                     showDetails(false, true);
                     body.TilePos(25);
@@ -371,9 +374,8 @@ namespace Game1.Character
         public int CurrentScore(float trackStart, float trackLength, int trackVal)
         {
             // The share of the track covered, scaled to trackVal: with a track of 500 and trackVal
-            // 100, 250 past the start gives 50. Convert.ToInt16 rounds and throws if the result
-            // falls outside the short range.
-            return System.Convert.ToInt16((Xpos - trackStart) / trackLength * trackVal);
+            // 100, 250 past the start gives 50. Convert.ToInt32 rounds to the nearest whole score.
+            return System.Convert.ToInt32((Xpos - trackStart) / trackLength * trackVal);
         }
     }
 }

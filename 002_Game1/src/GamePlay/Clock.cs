@@ -219,7 +219,8 @@ namespace Game1.GamePlay
 
         public bool Time_Update(int DeltaTime_Ms)
         {
-            timerTime -= DeltaTime_Ms;
+            // Stops at 0, so a frame that overshoots the time left keeps the colour within range.
+            timerTime = Math.Max(timerTime - DeltaTime_Ms, 0);
 
             Color color = Color.Black;
 

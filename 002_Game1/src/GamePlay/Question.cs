@@ -379,7 +379,16 @@ namespace Game1.GamePlay
                         else if (num2 > 20)
                             question = rndNumberText(diffLevel) + "/(" + rndNumberText(diffLevel - 2) + "+" + rndNumberText(diffLevel - 2) + ")";
                         else
-                            question = rndNumberText(diffLevel) + "/(" + rndNumberText(diffLevel - 2) + "-" + rndNumberText(diffLevel - 2) + ")";
+                        {
+                            // The second number is drawn again while it equals the first, so the
+                            // bracket is never 0.
+                            first = rndNumberText(diffLevel - 2);
+                            do
+                            {
+                                second = rndNumberText(diffLevel - 2);
+                            } while (second == first);
+                            question = rndNumberText(diffLevel) + "/(" + first + "-" + second + ")";
+                        }
                     }
                     break;
             }

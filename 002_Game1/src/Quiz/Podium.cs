@@ -605,8 +605,10 @@ namespace Game1.Quiz
             {
                 // Example: Buzzing 5, correct 4, multiply 2, firstPress 2.5 gives 1/1 * 2 * 10 * 2
                 // = 40, which rounds to 40, plus 20 makes 60. Convert.ToUInt16 rounds the double
-                // to the nearest whole number.
-                playingScore = Convert.ToUInt16(1 / (Buzzing - correct) * ((double)(multiply)) * 10 * (Buzzing / firstPress))+20;                
+                // to the nearest whole number. The distance to the true total is taken either
+                // side, and a stop on it (or within a hair of it) gets the most a ushort holds,
+                // 65535, plus 20.
+                playingScore = Convert.ToUInt16(Math.Min(1 / Math.Abs(Buzzing - correct) * ((double)(multiply)) * 10 * (Buzzing / firstPress), ushort.MaxValue))+20;                
             }            
         }
 
