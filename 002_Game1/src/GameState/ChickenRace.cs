@@ -539,8 +539,7 @@ namespace Game1.GameState
                     //scores to add...
                     float calcXpos = (float)(startPos + trackLength * ((float)handler.podiums[currentPod].PlayerScore / (float)trackScore));
                     var textScore = (Text)trashcan[0];
-                    // Convert.ToInt16 caps the shown score at 32767; scores above that throw.
-                    int add = Convert.ToInt16(textScore.TextString);
+                    int add = Convert.ToInt32(textScore.TextString);
                     // The score text counts down 1 per ms while the chicken moves 0.25 px per ms,
                     // and it is forced to 0 on arrival.
                     add -= (int)(1f * DeltaTime_Ms);
