@@ -86,6 +86,11 @@ namespace Tests
                 d.Press(Keys.Space);
                 d.Frames(2);
                 Assert.Equal("Lobby", d.State.GetType().Name);
+
+                // A stick held on a pad whose player is not signed in repeats: its step tick
+                // comes within a second of 40 ms frames.
+                MethodInfo stepTick = d.Game.GetType().GetMethod("stepTick", BindingFlags.NonPublic | BindingFlags.Instance);
+                Assert.Contains(true, Enumerable.Range(0, 25).Select(i => ((bool[])stepTick.Invoke(d.Game, new object[] { 0, 0, Vector2.UnitX }))[0]));
             }
         }
 

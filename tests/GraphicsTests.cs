@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Game1;
 using Game1.Character;
 using Game1.GameState;
@@ -105,17 +106,22 @@ namespace Tests
             }
         }
 
-        // A cloned image, child or parent is drawn; the original is not registered twice.
+        // A cloned image, child or parent is drawn; the original is not registered twice. A clone
+        // keeps its rotation and flip, and a parent nested in a cloned parent keeps its place.
         [Fact]
-        public void ClonedImagesAreRegisteredOnce()
+        public void ClonedImagesAreRegisteredOnceAndKeepTheirLook()
         {
             using (GameDriver d = new GameDriver(new Game1.Brainimals()))
             {
                 Abs state = Start(d);
                 cImage img = Sprite(state, Vector2.Zero);
+                img.Rotation = 0.5f;
+                img.FlipImage = SpriteEffects.FlipHorizontally;
                 cImage clone = (cImage)img.CloneImage(state);
                 Assert.Equal(1, Registered(state, img));
                 Assert.Equal(1, Registered(state, clone));
+                Assert.Equal(0.5f, clone.Rotation);
+                Assert.Equal(SpriteEffects.FlipHorizontally, clone.FlipImage);
 
                 cImage_Parent parent = new cImage_Parent();
                 parent.QuickInit(LoadedTexture.Tiles, Vector2.Zero, Vector2.One, 0, Vector2.One, state, false, ImageLayers.Lay3, true);
@@ -127,11 +133,38 @@ namespace Tests
                 Assert.Equal(1, Registered(state, child));
                 Assert.Equal(1, Registered(state, parentClone));
                 Assert.Equal(1, Registered(state, childClone));
+
+                cImage_Parent outer = new cImage_Parent();
+                outer.Position = new Vector2(100, 100);
+                outer.Size = new Vector2(50, 50);
+                outer.Rotation = 0.5f;
+                outer.FlipImage = SpriteEffects.FlipVertically;
+                cImage_Parent inner = new cImage_Parent();
+                inner.Child_QuickInit(outer, new Vector2(0.5f, 0.5f), new Vector2(0.2f, 0), 0, LoadedTexture.NO_TEXTURE, 0, Vector2.One, state, false);
+                cImage_Parent outerClone = (cImage_Parent)outer.CloneImage(state);
+                Assert.Equal(0.5f, outerClone.Rotation);
+                Assert.Equal(SpriteEffects.FlipVertically, outerClone.FlipImage);
+                cImage_Child innerClone = ((List<cImage_Child>)Get(outerClone, "childImages"))[0];
+                Assert.Equal(inner.Size, innerClone.Size);
+                Assert.Equal(inner.Position, innerClone.Position);
             }
         }
 
+        // The tile column an animated image shows after each of n steps of 100 ms.
+        static int[] Steps(cImageMotion_Animation animation, cImage image, int n)
+        {
+            int[] frames = new int[n];
+            for (int i = 0; i < n; i++)
+            {
+                animation.TimeUpdate(100);
+                frames[i] = image.SourcePos.X / (int)Get(image, "MasterImage_SquareW");
+            }
+            return frames;
+        }
+
         // A back-to-start move returns and ends, a cloned loop keeps moving after its first
-        // period, and an animation is kept with its image in the update list.
+        // period, and an animation is kept with its image in the update list and shows its
+        // frames: backward from its start frame, looping, swinging or once.
         [Fact]
         public void MotionsReturnRepeatAndRegister()
         {
@@ -160,6 +193,19 @@ namespace Tests
                 Assert.Contains(anim, state.listImageMotions);
                 Assert.Same(img, Get(anim, "imageInMotion"));
                 d.Frames(5);
+
+                cImage sheet = Sprite(state, Vector2.Zero);
+                cImageMotion_Animation backward = new cImageMotion_Animation();
+                backward.Init_Animation(state, sheet, 0, 4, 2, true, false, 100, false);
+                Assert.Equal(new[] { 3, 2, 4, 3 }, Steps(backward, sheet, 4));
+                cImageMotion_Animation swing = new cImageMotion_Animation();
+                swing.Init_Animation(state, sheet, 0, 2, 4, true, true, 100, false);
+                Assert.Equal(new[] { 3, 4, 3, 2, 3 }, Steps(swing, sheet, 5));
+                cImageMotion_Animation once = new cImageMotion_Animation();
+                once.Init_Animation(state, sheet, 0, 2, 3, false, false, 100, false);
+                Assert.Equal(new[] { 3 }, Steps(once, sheet, 1));
+                Assert.True(once.TimeUpdate(100));
+                Assert.Equal(3, sheet.SourcePos.X / (int)Get(sheet, "MasterImage_SquareW"));
             }
         }
 

@@ -82,10 +82,9 @@ namespace Brainimals
         private Vector2[,] stepTickBuffert = new Vector2[3,6];
 
         /// <summary>
-        /// Starts at zero, so a control gets no step ticks until a sensitivity is set for it; only
-        /// gamepad sign-in sets one.
+        /// Starts at 1, the normal sensitivity; a gamepad sign-in sets the gamer's own.
         /// </summary>
-        private float[] controlSensibility = new float[6];
+        private float[] controlSensibility = { 1, 1, 1, 1, 1, 1 };
 
 
         private object stateObj="login keyboard";

@@ -135,6 +135,7 @@ namespace Game1.Graphics
             clone.customCenter = customCenter;
             clone.Position = Position;
             clone.Size = Size;
+            clone.Rotation = Rotation;
             clone.Max1tileSize = max1tileSize;
             clone.inStaticCam = inStaticCam;
         }

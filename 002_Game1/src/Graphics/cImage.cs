@@ -337,6 +337,8 @@ namespace Game1.Graphics
 
             cloneI.SourcePos = SourcePos;
             cloneI.Image = Image;
+            cloneI.FlipImage = FlipImage;
+            cloneI.ChangeMotion = ChangeMotion;
             // TileType is not copied. The grid values copied below must come after GetTileSize, or
             // its defaults would win.
             cloneI.GetTileSize(false, Vector2.Zero);
@@ -372,6 +374,9 @@ namespace Game1.Graphics
             clone.c = this.c;
             clone.Position = Position;
             clone.Size = Size;
+            clone.Rotation = Rotation;
+            clone.FlipImage = FlipImage;
+            clone.ChangeMotion = ChangeMotion;
             clone.Max1tileSize = max1tileSize;
             clone.inStaticCam = inStaticCam;
             clone.MasterImage_SquareW = this.MasterImage_SquareW;

@@ -570,6 +570,10 @@ namespace Game1.Graphics
             if (clone.Image != 0)
                 state.AddImageToRenderList(clone, true);
 
+            clone.Size_Relative = this.Size_Relative;
+            clone.Position_Relative = this.Position_Relative;
+            clone.Rotation_Relative = this.Rotation_Relative;
+
             // Children are cloned recursively and attached through AddImage, so they are placed
             // relative to the clone.
             foreach(cImage_Child child in childImages)

@@ -21,14 +21,15 @@ namespace Game1.Graphics
         protected int timeLeft = 0;
         protected Vector2 originalPose;
         protected int timeLeftSave = 0;
-        MotionRepeate repeate = MotionRepeate.NO_REPEATE;
+        protected MotionRepeate repeate = MotionRepeate.NO_REPEATE;
 
         /// <summary>
         /// Only stepping mode uses these fields. In that mode TimeUpdate advances only
-        /// CurrentPos.X, once per TimeStep ms, and leaves the image unchanged.
+        /// CurrentPos.X, once per TimeStep ms, and hands each step to UpdateMotion.
         /// </summary>
         public void CommonSettings(MotionRepeate rereateType, bool stepping, Vector2 _CurrentPos, Vector2 _MinPos, Vector2 _MaxPos, Vector2 _Stepping, float _TimeRatio, int _TimeStep, int _AccumulatedTime, cImage objNewImage)
         {
+            repeate = rereateType;
             bSteppingActions = stepping;
             CurrentPos = _CurrentPos;
             MinPos = _MinPos;
@@ -57,6 +58,30 @@ namespace Game1.Graphics
 
                     CurrentPos.X += Stepping.X;
                     steped = true;
+                }
+                if (steped)
+                {
+                    // Past either end of MinPos.X..MaxPos.X, LOOP wraps to the other end,
+                    // BACK_N_FORWARD turns back, and any other type stays on the last frame and
+                    // ends.
+                    if (CurrentPos.X > MaxPos.X || CurrentPos.X < MinPos.X)
+                    {
+                        switch (repeate)
+                        {
+                            case MotionRepeate.LOOP:
+                                CurrentPos.X = (Stepping.X > 0) ? MinPos.X : MaxPos.X;
+                                break;
+                            case MotionRepeate.BACK_N_FORWARD:
+                                Stepping.X = -Stepping.X;
+                                CurrentPos.X += 2 * Stepping.X;
+                                break;
+                            default:
+                                CurrentPos.X -= Stepping.X;
+                                delete = true;
+                                break;
+                        }
+                    }
+                    UpdateMotion(DeltaTime_Ms);
                 }
 
             }

@@ -16,6 +16,10 @@ namespace Game1.Graphics
             int Time_MsPerStep, bool AddToUpdateList)
         {
             imageInMotion = objImage;
+            if (BackNforvard)
+                repeate = MotionRepeate.BACK_N_FORWARD;
+            else if (bContinius)
+                repeate = MotionRepeate.LOOP;
             if (AddToUpdateList)
             {
                 state.listImageMotions.Add(this);
@@ -42,8 +46,8 @@ namespace Game1.Graphics
             bSteppingActions = true;
 
 
-            // Starts at MinPos.X, which is the lower frame number in either direction.
-            CurrentPos.X = MinPos.X;
+            // Starts at StartFrame, the upper frame when stepping backward.
+            CurrentPos.X = Convert.ToSingle(StartFrame);
 
 
 
