@@ -227,47 +227,47 @@ namespace Game1
             return v;
         }
         /// <summary>
-        /// Splits on the first ',' or '.' and rebuilds the fraction from its digits. For "3.25", d2
-        /// is 25, which has two digits, so it becomes 25/100 and the result is 3.25.
+        /// Splits on the first ',' or '.' and rebuilds the fraction from its digits. For "3.25",
+        /// fractionPart is 25, which has two digits, so it becomes 25/100 and the result is 3.25.
         /// </summary>
         public double UnsafeTextVal(string text)
         {
             if (text == "" || text == "-") return 0;
-            int val = 0;
-            double d2 = 0;
+            int separatorIx = 0;
+            double fractionPart = 0;
             foreach (char c in text)
             {
                 if (c == ',' || c == '.')
                 {
                     break;
                 }
-                val++;
+                separatorIx++;
             }
 
-            if (val == text.Length)
+            if (separatorIx == text.Length)
             {
                 return Convert.ToDouble(text);
             }
-            else if (val + 1 == text.Length)
+            else if (separatorIx + 1 == text.Length)
             {
-                return Convert.ToDouble(text.Remove(val, 1));
+                return Convert.ToDouble(text.Remove(separatorIx, 1));
             }
 
-            double d1 = Convert.ToDouble(text.Remove(val, text.Length - val));
-            d2 = Convert.ToDouble(text.Remove(0, val + 1));
+            double wholePart = Convert.ToDouble(text.Remove(separatorIx, text.Length - separatorIx));
+            fractionPart = Convert.ToDouble(text.Remove(0, separatorIx + 1));
 
             // The divisor comes from the digit count of the fraction text, so leading zeros after
             // the separator count too ("3.05" gives 5/100).
-            int d2_val_digs = text.Length - val - 1;
-            d2_val_digs = (int)Math.Pow(10, (double)d2_val_digs);
-            d2 /= d2_val_digs;
+            int fractionDivisor = text.Length - separatorIx - 1;
+            fractionDivisor = (int)Math.Pow(10, fractionDivisor);
+            fractionPart /= fractionDivisor;
 
             // The fraction takes the sign of the whole number, so "-2.5" gives -2 - 0.5.
             if (text.StartsWith("-"))
             {
-                d2 = -d2;
+                fractionPart = -fractionPart;
             }
-            return d1 + d2;
+            return wholePart + fractionPart;
         }
         /// <summary>
         /// Keeps only the digits and the first separator, rewritten as the culture's decimal
@@ -278,7 +278,7 @@ namespace Game1
             bool hasHaddedComma = false;
             string safeValue = "";
             string sample = Convert.ToString(0.1);
-            char c_sample = sample[1];
+            char decimalSeparator = sample[1];
 
             foreach (char c in value)
             {
@@ -288,11 +288,11 @@ namespace Game1
                     {
                         if (safeValue == "")
                         {
-                            safeValue = "0" + c_sample;
+                            safeValue = "0" + decimalSeparator;
                         }
                         else
                         {
-                            safeValue += c_sample;
+                            safeValue += decimalSeparator;
                         }
                         hasHaddedComma = true;
                     }
@@ -327,11 +327,7 @@ namespace Game1
                     safeValue += "0";
                 }
             }
-            double value1;
-
-            value1 = System.Convert.ToDouble(safeValue);
-
-            return value1;
+            return System.Convert.ToDouble(safeValue);
 
         }
         public string OnOffText(bool on)
@@ -370,21 +366,21 @@ namespace Game1
             string num = Convert.ToString(number);
             if (HasDecimal(number))
             {
-                int val = 0;
+                int separatorIx = 0;
                 foreach (char c in num)
                 {
                     if (c == ',' || c == '.')
                     {
                         break;
                     }
-                    val++;
+                    separatorIx++;
                 }
 
                 decimals++; //Inkludere val point
                 string Cutter = "";
-                if (num.Length > decimals + val)
+                if (num.Length > decimals + separatorIx)
                 {
-                    Cutter = num.Remove(val + decimals, num.Length - (val + decimals));
+                    Cutter = num.Remove(separatorIx + decimals, num.Length - (separatorIx + decimals));
                     return Convert.ToDouble(Cutter);
                 }
             }
