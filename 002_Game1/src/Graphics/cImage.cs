@@ -11,8 +11,6 @@ using System.Xml.Schema;
 
 using Game1.GameState;
 
-using MovingTexture = Game1.LoadedTexture;
-
 namespace Game1.Graphics
 {
     /// <summary>
@@ -100,7 +98,7 @@ namespace Game1.Graphics
         {
             // TileType must be set before GetTileSize, which reads it.
             TileType = Graphics.numIMAGE_TILETYPE.WhiteBox;
-            Image = 11;
+            Image = (int)LoadedTexture.WhiteBlock;
             Position = ImagePos;
             Size = ImageSize;
             GetTileSize(false, Vector2.One);
@@ -111,7 +109,7 @@ namespace Game1.Graphics
             Layer = layer;
         }
 
-        public void QuickInit(MovingTexture image, Vector2 ImagePos, Vector2 ImageSize, int tilePos, Vector2 SourceSize, Abs state, Boolean centerMidpoint, ImageLayers layer, Boolean addToStaticCam = true)
+        public void QuickInit(LoadedTexture image, Vector2 ImagePos, Vector2 ImageSize, int tilePos, Vector2 SourceSize, Abs state, Boolean centerMidpoint, ImageLayers layer, Boolean addToStaticCam = true)
         {
             Image = (int)image;
             Position = ImagePos;
@@ -125,7 +123,7 @@ namespace Game1.Graphics
             inStaticCam = addToStaticCam;
 
             // Only a real texture is registered. In that case state must not be null.
-            if (image != MovingTexture.NO_TEXTURE)
+            if (image != LoadedTexture.NO_TEXTURE)
             {
                 state.AddImageToRenderList(this, true);
             }
@@ -158,7 +156,7 @@ namespace Game1.Graphics
                 }
             }
         }
-        public void ChildInit(MovingTexture image, int tilePos, Vector2 SourceSize, Abs state, Boolean centerMidpoint)
+        public void ChildInit(LoadedTexture image, int tilePos, Vector2 SourceSize, Abs state, Boolean centerMidpoint)
         {
             Image = (int)image;
             GetTileSize(centerMidpoint, SourceSize);
@@ -166,7 +164,7 @@ namespace Game1.Graphics
             NewTilePos(tilePos);
             NewFrameSize(SourceSize);
 
-            if (image != MovingTexture.NO_TEXTURE)
+            if (image != LoadedTexture.NO_TEXTURE)
                 state.AddImageToRenderList(this, true);
         }
 
@@ -225,8 +223,8 @@ namespace Game1.Graphics
 
             if (centerMidpoint)
             {
-                this.c.X = Convert.ToSingle(MasterImage_SquareW * sourceSize.X / 2);
-                this.c.Y = Convert.ToSingle(MasterImage_SquareH * sourceSize.Y / 2);
+                this.c.X = MasterImage_SquareW * sourceSize.X / 2;
+                this.c.Y = MasterImage_SquareH * sourceSize.Y / 2;
             }
         }
 
@@ -288,7 +286,7 @@ namespace Game1.Graphics
             if (vecSourcePos.X >= MasterIMage_TotalTileWidth)
             {
                 int newTileline = (int)(vecSourcePos.X / MasterIMage_TotalTileWidth);
-                vecSourcePos.Y += (int)(newTileline);
+                vecSourcePos.Y += newTileline;
                 vecSourcePos.X -= (newTileline * MasterIMage_TotalTileWidth);
             }
 
@@ -318,8 +316,8 @@ namespace Game1.Graphics
         {
             cImage clone = new cImage();
 
-            cCameraObject temp = clone;
-            basicCloning(ref temp);
+            cCameraObject clonedObject = clone;
+            basicCloning(ref clonedObject);
 
             // The clone is registered only when state is given.
             if (state != null)
