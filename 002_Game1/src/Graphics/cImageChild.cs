@@ -76,7 +76,7 @@ namespace Game1.Graphics
         /// space. A character not listed keeps cell (0, 0) and width 0, so currentPos does not
         /// move.
         /// </summary>
-        public void InitLetter(char letter,  ref float currentPos, FontStyle font, Color textColor, Boolean textStroke, ImageLayers layer, cImage_Parent parentPosition)
+        public void InitLetter(char letter,  ref float currentPos, FontStyle font, Color textColor, Boolean textStroke, ImageLayers layer, cImage_Parent parent)
         {
             float letterWid = 0;
             int tilePos_x = 0;
@@ -89,7 +89,7 @@ namespace Game1.Graphics
             // This local c hides the center field c. The center is not set here.
             int c = (int)letter;
 
-            inStaticCam = parentPosition.InStaticCam;
+            inStaticCam = parent.InStaticCam;
 
             if (c >= 65 && c <= 90)
             {               
@@ -290,8 +290,8 @@ namespace Game1.Graphics
             // Position_Relative.X is in units of the parent width, so this glyph sits at parent.X
             // + parent.Size.X * currentPos. Visibility is copied from the parent only at this
             // point.
-            GetParentPos(parentPosition);
-            Visible = parentPosition.Visible;
+            GetParentPos(parent);
+            Visible = parent.Visible;
         }
 
 
@@ -322,7 +322,7 @@ namespace Game1.Graphics
 
 
 
-        public void GetParentPos(cImage_Parent parentPosition)
+        public void GetParentPos(cImage_Parent parent)
         {
             // When this child is itself a parent, holding stops each Position, Size and Rotation
             // set from pushing its children. The release at the end updates them once with the
@@ -331,42 +331,42 @@ namespace Game1.Graphics
            
             // For example, a parent at (100, 50) with size (200, 40) and a relative offset of
             // (0.5, 0) gives (200, 50).
-            Position = parentPosition.Position + (parentPosition.Size * Position_Relative);
+            Position = parent.Position + (parent.Size * Position_Relative);
             
             // Turns the offset into an angle, adds the parent rotation, and places the child at
             // the same distance. Atan only covers -pi/2..pi/2, so a negative X adds pi. Offset
             // (100, 0) under rotation pi/2 becomes (0, 100).
-            if (parentPosition.Rotation != 0)
+            if (parent.Rotation != 0)
             {
-                Vector2 TempRelativeCar = Position - parentPosition.Position;
+                Vector2 relativeOffset = Position - parent.Position;
 
-                if (TempRelativeCar != new Vector2(0, 0))
+                if (relativeOffset != new Vector2(0, 0))
                 {
-                    double TheRotation = 0;
-                    if (TempRelativeCar.X == 0)
+                    double angle = 0;
+                    if (relativeOffset.X == 0)
                     {
-                        TheRotation = MathHelper.PiOver2;
-                        if (TempRelativeCar.Y < 0)
-                            TheRotation *= -1;
+                        angle = MathHelper.PiOver2;
+                        if (relativeOffset.Y < 0)
+                            angle *= -1;
                     }
-                    else if (TempRelativeCar.Y != 0)
+                    else if (relativeOffset.Y != 0)
                     {
-                        TheRotation = Math.Atan((double)(TempRelativeCar.Y / TempRelativeCar.X));
+                        angle = Math.Atan(relativeOffset.Y / relativeOffset.X);
                     }
-                    if (TempRelativeCar.X < 0)
-                        TheRotation += Math.PI;
+                    if (relativeOffset.X < 0)
+                        angle += Math.PI;
 
-                    TheRotation += Convert.ToDouble(parentPosition.Rotation);
+                    angle += parent.Rotation;
 
-                    Position = new Vector2(parentPosition.Position.X + (TempRelativeCar.Length() * Convert.ToSingle(Math.Cos(TheRotation))),
-                        parentPosition.Position.Y + (TempRelativeCar.Length() * Convert.ToSingle(Math.Sin(TheRotation))));
+                    Position = new Vector2(parent.Position.X + (relativeOffset.Length() * Convert.ToSingle(Math.Cos(angle))),
+                        parent.Position.Y + (relativeOffset.Length() * Convert.ToSingle(Math.Sin(angle))));
                 }
             }
 
-            Size = parentPosition.Size * Size_Relative;
+            Size = parent.Size * Size_Relative;
 
             if (!rotationImmune)
-                Rotation = parentPosition.Rotation + Rotation_Relative;
+                Rotation = parent.Rotation + Rotation_Relative;
 
             HoldParenty(false);
         }
