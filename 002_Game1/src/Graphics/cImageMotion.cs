@@ -27,9 +27,9 @@ namespace Game1.Graphics
         /// Only stepping mode uses these fields. In that mode TimeUpdate advances only
         /// CurrentPos.X, once per TimeStep ms, and hands each step to UpdateMotion.
         /// </summary>
-        public void CommonSettings(MotionRepeate rereateType, bool stepping, Vector2 _CurrentPos, Vector2 _MinPos, Vector2 _MaxPos, Vector2 _Stepping, float _TimeRatio, int _TimeStep, int _AccumulatedTime, cImage objNewImage)
+        public void CommonSettings(MotionRepeate repeateType, bool stepping, Vector2 _CurrentPos, Vector2 _MinPos, Vector2 _MaxPos, Vector2 _Stepping, float _TimeRatio, int _TimeStep, int _AccumulatedTime, cImage objNewImage)
         {
-            repeate = rereateType;
+            repeate = repeateType;
             bSteppingActions = stepping;
             CurrentPos = _CurrentPos;
             MinPos = _MinPos;
@@ -264,7 +264,7 @@ namespace Game1.Graphics
         }
         public void startDelay(GameState.Abs state, int delayMS)
         {
-            Timer.MotionTrigger mTrigger = new Timer.MotionTrigger(state, delayMS, this);
+            new Timer.MotionTrigger(state, delayMS, this);
         }
         public void DeleteMe(GameState.Abs state)
         {

@@ -55,10 +55,10 @@ namespace Game1.Graphics
 
         protected override bool UpdateMotion(int DeltaTime_Ms)
         {
-            cImage newImage = (cImage)imageInMotion;
+            cImage image = (cImage)imageInMotion;
 
             // Shows the frame at CurrentPos on every update and always returns false.
-            newImage.NewFrame(CurrentPos);
+            image.NewFrame(CurrentPos);
 
             return false;
 

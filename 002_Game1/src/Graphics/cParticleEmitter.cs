@@ -84,8 +84,8 @@ namespace Game1.Graphics
             }
 
             // Layer enum values are scaled by 1/31, so a value of 31 gives 1.0.
-            LayerMin = Convert.ToSingle((ImageLayer_Min))/(float)31;
-            LayerMax = Convert.ToSingle((ImageLayer_Max))/(float)31;
+            LayerMin = Convert.ToSingle((ImageLayer_Min))/31;
+            LayerMax = Convert.ToSingle((ImageLayer_Max))/31;
             LayerAdding = PutNewParticleOnTop;
 
             LayerNow = LayerMin;
@@ -264,10 +264,10 @@ namespace Game1.Graphics
             listParticles.Add(newParticle);
 
             // A factor in [1, 1 + RandomSizeChange) scales the size change, so 0.5 gives 1 to 1.5.
-            float addLifeTime = 1 + Convert.ToSingle(currentState.RND.NextDouble())*RandomSizeChange;
+            float sizeFactor = 1 + Convert.ToSingle(currentState.RND.NextDouble())*RandomSizeChange;
 
-            sizeChanges.X = SizeChange.X* addLifeTime;
-            sizeChanges.Y = SizeChange.Y * addLifeTime;      
+            sizeChanges.X = SizeChange.X* sizeFactor;
+            sizeChanges.Y = SizeChange.Y * sizeFactor;      
 
             // Lifetime falls in [min, max), or is exactly min when both are equal. Random.Next
             // throws ArgumentOutOfRangeException if max is below min.
