@@ -25,9 +25,9 @@ namespace Game1.Graphics
         /// Wraps text into separate Text lines at spaces and + - * /. A line breaks once its scaled
         /// width reaches lineWidth.
         /// </summary>
-        public TextArea(LoadedFont font, Vector2 pos, Vector2 scale, Abs state, string text, Color colorAndAlfa, ImageLayers layer, float arelineWidth)
+        public TextArea(LoadedFont font, Vector2 pos, Vector2 scale, Abs state, string text, Color colorAndAlfa, ImageLayers layer, float areaLineWidth)
         {
-            lineWidth = arelineWidth;
+            lineWidth = areaLineWidth;
 
             List<char> stopPointsChar = new List<char> { ' ', '+', '-', '*', '/' };
 
