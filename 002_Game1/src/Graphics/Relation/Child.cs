@@ -7,8 +7,8 @@ namespace Game1.Graphics.Relation
     {
         #region Fields + Properties
         cCameraObject childImage;
-        ChildType g;
-        public ChildType Type { get { return g; } set { g = value; } }
+        ChildType type;
+        public ChildType Type { get { return type; } set { type = value; } }
         public Microsoft.Xna.Framework.Vector2 Size_Relative;
         public Microsoft.Xna.Framework.Vector2 Position_Relative;
         public float Rotation_Relative;
@@ -32,8 +32,8 @@ namespace Game1.Graphics.Relation
         {
             if (childImage.Type == CamObjType.Parent)
             {
-                Parent a = (Parent)childImage;
-                a.HoldParentsy = hold;
+                Parent parent = (Parent)childImage;
+                parent.HoldParentsy = hold;
             }
         }
         #endregion
@@ -79,31 +79,31 @@ namespace Game1.Graphics.Relation
             if (parent.Rotation != 0)
             {
                 Microsoft.Xna.Framework.Vector2 differenz;
-                double pos;
+                double angle;
                 differenz = childImage.Position - parent.Position;
                 // A child sitting exactly on the parent's position has no angle to rotate and
                 // keeps its place.
                 if (differenz != new Microsoft.Xna.Framework.Vector2(0,0))
                 {
-                    pos = 0.0f;
+                    angle = 0.0f;
                     // A zero X sets the angle directly to +Pi/2 or -Pi/2 from the sign of Y.
                     if (differenz.X == 0)
                     {
-                        pos = Microsoft.Xna.Framework.MathHelper.PiOver2;
+                        angle = Microsoft.Xna.Framework.MathHelper.PiOver2;
                         if (differenz.Y < 0)
-                            pos *= -1;
+                            angle *= -1;
                     }
                     else
                     {
                         // Atan2 keeps the quadrant, so a child left of the parent stays on its side.
-                        pos = Math.Atan2(differenz.Y, differenz.X);
+                        angle = Math.Atan2(differenz.Y, differenz.X);
                     }
-                    pos += Convert.ToDouble(parent.Rotation);
+                    angle += parent.Rotation;
                     // Orbit step: the child is placed on a circle around the parent's position
                     // whose radius is the offset length, at the offset's angle plus the parent's
                     // rotation. Example: offset (10,0) and rotation Pi/2 put the child at
                     // parent.Position + (0,10).
-                    childImage.Position = new Microsoft.Xna.Framework.Vector2(parent.Position.X + differenz.Length() * Convert.ToSingle(Math.Cos(pos)), parent.Position.Y + differenz.Length() * Convert.ToSingle(Math.Sin(pos)));
+                    childImage.Position = new Microsoft.Xna.Framework.Vector2(parent.Position.X + differenz.Length() * Convert.ToSingle(Math.Cos(angle)), parent.Position.Y + differenz.Length() * Convert.ToSingle(Math.Sin(angle)));
                     
                 }
             }
@@ -115,9 +115,9 @@ namespace Game1.Graphics.Relation
                 childImage.Rotation = parent.Rotation + Rotation_Relative;
             if (childImage.Type == CamObjType.TextBox)
             {
-                TextBox t = (TextBox)childImage;
+                TextBox textBox = (TextBox)childImage;
                 // A text box wraps at the parent's width scaled by Size_Relative.X.
-                t.LineWidth = parent.Width * Size_Relative.X;
+                textBox.LineWidth = parent.Width * Size_Relative.X;
             }
 
             HoldParentsy(false);

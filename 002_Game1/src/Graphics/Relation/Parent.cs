@@ -78,9 +78,9 @@ namespace Game1.Graphics.Relation
         {
             // HoldParentsy stops children from following the parent.
             if (!HoldParentsy)
-                foreach (Child childImage in this.children)
+                foreach (Child child in this.children)
                 {
-                    childImage.GetParentPos(this.parentImage);
+                    child.GetParentPos(this.parentImage);
                 }
         }
 
@@ -94,9 +94,9 @@ namespace Game1.Graphics.Relation
             {
                 parentImage.Visible = value;
 
-                foreach (Child childImage in children)
+                foreach (Child child in children)
                 {
-                    childImage.Visible = value;
+                    child.Visible = value;
                 }
             }
         }
@@ -169,18 +169,18 @@ namespace Game1.Graphics.Relation
         /// </summary>
         public void DeleteChildren(Abs state)
         {
-            foreach (Child childImage in this.children)
+            foreach (Child child in this.children)
             {
-                childImage.DeleteMe(state);
+                child.DeleteMe(state);
             }
             children.Clear();
         }
 
         public override void DeleteMe(Abs state)
         {
-            foreach (Child childImage in this.children)
+            foreach (Child child in this.children)
             {
-                childImage.DeleteMe(state);
+                child.DeleteMe(state);
             }
             parentImage.DeleteMe(state);
         }
