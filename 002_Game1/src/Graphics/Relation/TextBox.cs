@@ -67,8 +67,8 @@ namespace Game1.Graphics.Relation
             breakpoints.Add('*');
             breakpoints.Add('/');
 
-            string temp = "";
-            string previous = "";
+            string word = "";
+            string currentLine = "";
             bool broken = false;
 
             
@@ -76,14 +76,14 @@ namespace Game1.Graphics.Relation
             {
                 
 
-                foreach (char t in text.TextString)
+                foreach (char c in text.TextString)
                 {
                     broken = false;
 
 
                     foreach (char bt in breakpoints)
                     {
-                        if (bt == t)
+                        if (bt == c)
                         {
                             broken = true;
                             break;
@@ -97,34 +97,34 @@ namespace Game1.Graphics.Relation
                         // Wraps before the pending word when adding it would reach lineWidth; the
                         // word starts the next line, so a single word wider than the line is never
                         // split. A first word has no line before it to end.
-                        if (previous.Length > 0 && longstring(previous + temp))
+                        if (currentLine.Length > 0 && longstring(currentLine + word))
                         {
-                            addTextLine(previous);
-                            previous = temp + t;
+                            addTextLine(currentLine);
+                            currentLine = word + c;
                         }
                         else
                         {
-                            previous += temp + t;
+                            currentLine += word + c;
                         }
 
-                        // Breakpoints are consumed into previous, so temp only ever holds the word
+                        // Breakpoints are consumed into currentLine, so word only ever holds the word
                         // after the last breakpoint.
-                        temp = "";
+                        word = "";
                     }
                     else
-                        temp = temp + t;
+                        word = word + c;
                 }
 
                 // Flushes the tail after the last breakpoint with the same width test; if it
                 // overflows, it becomes its own line.
-                if (previous.Length > 0 && longstring(previous + temp))
+                if (currentLine.Length > 0 && longstring(currentLine + word))
                 {
-                    addTextLine(previous);
-                    addTextLine(temp);
+                    addTextLine(currentLine);
+                    addTextLine(word);
                 }
                 else
                 {
-                    addTextLine(previous + temp);
+                    addTextLine(currentLine + word);
                 }
             }  
         }
@@ -139,24 +139,24 @@ namespace Game1.Graphics.Relation
 
         private void addTextLine(string line)
         {
-            Text tl = new Text();
-            ObjCenter base_ = ObjCenter.TopLeft;
+            Text lineText = new Text();
+            ObjCenter lineCenter = ObjCenter.TopLeft;
 
             // Each new line sits one line height below the previous one, using the child count
             // before this line is added.
-            Vector2 lpos = new Vector2(Position.X, Position.Y + children.Count * stringHeight());
+            Vector2 linePos = new Vector2(Position.X, Position.Y + children.Count * stringHeight());
             if (center)
             {
-                base_ = ObjCenter.CenterWidth;
+                lineCenter = ObjCenter.CenterWidth;
                 // Centred lines are anchored at the middle of lineWidth rather than at the middle
                 // of the box.
-                lpos.X += lineWidth * 0.5f;
+                linePos.X += lineWidth * 0.5f;
             }
 
-             tl.InitMe(text.Font, lpos, Size, currentState, base_, line, text.ColorAndAlfa, ImageLayers.Lay3);
-             tl.PaintLayer = PaintLayer;
+             lineText.InitMe(text.Font, linePos, Size, currentState, lineCenter, line, text.ColorAndAlfa, ImageLayers.Lay3);
+             lineText.PaintLayer = PaintLayer;
 
-             AddChild(tl, PosToRelPos(lpos), Vector2.One, 0, 0, ChildType.PosSizeRotation);
+             AddChild(lineText, PosToRelPos(linePos), Vector2.One, 0, 0, ChildType.PosSizeRotation);
            
         }
 
