@@ -121,12 +121,12 @@ namespace Game1.Graphics.Relation
                 scrollTile.ColorAndAlfa = Color.DarkBlue;
                 scrollBar = new Parent();
                 scrollBar.InitParent(scrollTile);
-                cImage s = new cImage();
-                s.QuickInit(LoadedTexture.Tiles, Vector2.One, functions.V2(SCROLLER_W * 4), 10, Vector2.One, state, true, ImageLayers.Lay9, true);
+                cImage grip = new cImage();
+                grip.QuickInit(LoadedTexture.Tiles, Vector2.One, functions.V2(SCROLLER_W * 4), 10, Vector2.One, state, true, ImageLayers.Lay9, true);
                 // The scroll thumb and its half-transparent grip tile move together as a parent
                 // with a child.
-                scrollBar.AddChild(s, functions.V2(0.5f), Vector2.One, 0, -1, ChildType.PositionOnly);
-                s.Transparensy = 0.7f;
+                scrollBar.AddChild(grip, functions.V2(0.5f), Vector2.One, 0, -1, ChildType.PositionOnly);
+                grip.Transparensy = 0.7f;
                 scrollerGroup = new List<cImage>() { border, background};
 
             }
@@ -314,7 +314,7 @@ namespace Game1.Graphics.Relation
                         Doc.Text t = new Doc.Text();
                         t.InitTextBox(styleFont, sectionPos, styleSize, currentState, file.texts[point], Color.Black, ImageLayers.Lay3, Width);
                         
-                        if (file.Alignments[i] == 1) { t.Center = true; }
+                        if ((Align)file.Alignments[i] == Align.CenterX) { t.Center = true; }
 
                         generatedObjects.Add(t);
                         tempHeight = t.BoxHeight;
@@ -397,8 +397,8 @@ namespace Game1.Graphics.Relation
 
                             if (cellGroup[c].Type == CamObjType.DocText)
                             {
-                                Doc.Text tttt = (Doc.Text)cellGroup[c];
-                                tttt.Width = thisCellWidth;
+                                Doc.Text cellText = (Doc.Text)cellGroup[c];
+                                cellText.Width = thisCellWidth;
                             }                            
                             cellGroup[c].Xpos = tempCellPos;
                             tempCellPos += thisCellWidth;
@@ -451,17 +451,17 @@ namespace Game1.Graphics.Relation
 
             // Objects are moved by the change since the last scroll, not set absolutely, so
             // scrollY must match their real offset.
-            float dynamic = YVal - scrollY;
+            float shift = YVal - scrollY;
 
             scrollY = YVal;
             foreach (cCameraObject obj in generatedObjects)
             {
-                obj.Ypos += dynamic;
+                obj.Ypos += shift;
                 if (obj.Type == CamObjType.DocImage) 
                 {
                     Game1.Graphics.Relation.Doc.Image img = (Game1.Graphics.Relation.Doc.Image)obj;
                     // Images keep a second base Y that must move along with Ypos.
-                    img.BasicYpos += dynamic;
+                    img.BasicYpos += shift;
                 
                 }
             }

@@ -100,13 +100,13 @@ namespace Game1.Graphics.Relation.Doc
                 if (basicPosY < pos.Y) //starter over
                 {
                     float length = pos.Y - basicPosY;
-                    float proctn = length / basicHeight;
+                    float fraction = length / basicHeight;
 
                     this.Height -= (length);
                     position.Y = pos.Y;
 
-                    SourcePos.Y += (int)(basicSourceH * proctn);
-                    SourcePos.Height -= (int)(basicSourceH * proctn);
+                    SourcePos.Y += (int)(basicSourceH * fraction);
+                    SourcePos.Height -= (int)(basicSourceH * fraction);
                 }
 
                 // Both cuts can apply when the image is taller than the band; the source is cut by
@@ -114,10 +114,10 @@ namespace Game1.Graphics.Relation.Doc
                 if (basicPosY + basicHeight > pos.Y + sz.Y)
                 {
                     float length = (basicPosY + basicHeight) - (pos.Y + sz.Y);
-                    float proctn = length / basicHeight;
+                    float fraction = length / basicHeight;
 
                     this.Height -= (length);
-                    SourcePos.Height -= (int)(basicSourceH * proctn);
+                    SourcePos.Height -= (int)(basicSourceH * fraction);
                 }
             }
         }
