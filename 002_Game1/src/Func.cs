@@ -11,7 +11,7 @@ namespace Game1
         {
             // Facing is stored in quarter turns. For example, facing 2 × 1.5708 ≈ 3.1416 rad,
             // which is 180 degrees.
-            return (int)faceing * (1.57079633f); //1,5707965 = orto i radianer (90grader)
+            return (int)faceing * Microsoft.Xna.Framework.MathHelper.PiOver2; //1,5707965 = orto i radianer (90grader)
         }
         /// <summary>
         /// Corrects only a single overstep: 4 becomes 0 and -1 becomes 3, but 8 becomes 4 and is
