@@ -58,10 +58,10 @@ namespace Game1.Graphics
         /// </summary>
         public void FitIntoArea(Vector2 area, Abs state)
         {
-            Vector2 myArea = MesureText(state);
+            Vector2 textSize = MesureText(state);
 
-            float ratioX = (area.X / myArea.X);
-            float ratioY = (area.Y / myArea.Y);
+            float ratioX = (area.X / textSize.X);
+            float ratioY = (area.Y / textSize.Y);
 
 
             if (ratioY < ratioX)
