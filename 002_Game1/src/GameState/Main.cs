@@ -70,7 +70,7 @@ namespace Game1.GameState
 			// This is the scale factor from the 1280-wide design space to the screen; a 1920-wide
 			// screen gives 1.5. The hat, tables, hens, nest and particles all multiply their
 			// design values by it.
-			float j = ScreenWidth / 1280f;
+			float scale = ScreenWidth / 1280f;
 
 			// Two 500-high black boxes sit directly above and below the background, covering the
 			// bands left when the screen aspect differs from 4:3.
@@ -86,9 +86,9 @@ namespace Game1.GameState
 						pos.Y = background.Bottom;
 						break;
 				}
-				cImage blackBackBack = new cImage();
-				blackBackBack.InitWhiteBox(this, pos, new Vector2(ScreenWidth, 500), ImageLayers.Backg0);
-				blackBackBack.ColorAndAlfa = Color.Black;
+				cImage blackBand = new cImage();
+				blackBand.InitWhiteBox(this, pos, new Vector2(ScreenWidth, 500), ImageLayers.Backg0);
+				blackBand.ColorAndAlfa = Color.Black;
 			}
 
 			Sound.PlayMusic(LoadedSong.Mumble, 1, false);
@@ -111,11 +111,11 @@ namespace Game1.GameState
 
 			pressStart.ChildInit(LoadedTexture.MainTiles, 38, new Vector2(2, 1), this, true);
 
-			Graphics.Relation.Parent pari = new Graphics.Relation.Parent();
-			pari.InitParent(mathquizzSign);
+			Graphics.Relation.Parent signParent = new Graphics.Relation.Parent();
+			signParent.InitParent(mathquizzSign);
 			// pressStart is sized and placed relative to mathquizzSign, so it follows the sign's
 			// position and rotation.
-			pari.AddChild(pressStart, new Vector2(0.05f, 0.55f), new Vector2(0.35f, 0.3f), 0, -1, Graphics.Relation.ChildType.PosSizeRotation);
+			signParent.AddChild(pressStart, new Vector2(0.05f, 0.55f), new Vector2(0.35f, 0.3f), 0, -1, Graphics.Relation.ChildType.PosSizeRotation);
 
 			// This starts fully transparent; the motion trigger starts the fade after 2000 ms.
 			pressStart.Transparensy = 0;
@@ -123,23 +123,23 @@ namespace Game1.GameState
 			motionTransp.InitMotion(Graphics.MotionType.TRANSPARENSY, this, pressStart, new Vector2(1, 0), Graphics.MotionRepeate.NO_REPEATE, 1000, false);
 			Timer.MotionTrigger moTr = new Timer.MotionTrigger(this, 2000, motionTransp);
 
-			float uni = 120 * j;
+			float uni = 120 * scale;
 
 			cImage hatSpade = new cImage();
-			hatSpade.QuickInit(LoadedTexture.MainTiles, new Vector2(50 * j, 250 * j + background.Ypos), new Vector2(3 * uni, 4 * uni), 10, new Vector2(3, 4), this, false, ImageLayers.Lay7, true);
+			hatSpade.QuickInit(LoadedTexture.MainTiles, new Vector2(50 * scale, 250 * scale + background.Ypos), new Vector2(3 * uni, 4 * uni), 10, new Vector2(3, 4), this, false, ImageLayers.Lay7, true);
 
-			Graphics.Relation.Parent par = new Graphics.Relation.Parent();
-			par.InitParent(hatSpade);
+			Graphics.Relation.Parent hatParent = new Graphics.Relation.Parent();
+			hatParent.InitParent(hatSpade);
 			
 			cImage toper = new cImage();
 			toper.ChildInit(LoadedTexture.MainTiles, 33, new Vector2(1, 0.5f), this, false);
-			par.AddChild(toper, new Vector2(0.333f, 0.38f), new Vector2(0.33f, 0.125f), 0, -4, Graphics.Relation.ChildType.PosSizeRotation);
+			hatParent.AddChild(toper, new Vector2(0.333f, 0.38f), new Vector2(0.33f, 0.125f), 0, -4, Graphics.Relation.ChildType.PosSizeRotation);
 			toper.SourcePos.Y += 64;
 			toper.Layer = ImageLayers.Lay5;
 
 			float uni1 = 1 * uni;
 			cImage bottom = new cImage();
-			bottom.QuickInit(LoadedTexture.MainTiles, new Vector2(j * 305, j * 180) + hatSpade.Position, new Vector2(uni1 * 3, uni1 * 0.5f), 33, new Vector2(3, 0.5f), this, false, ImageLayers.Lay6, true);
+			bottom.QuickInit(LoadedTexture.MainTiles, new Vector2(scale * 305, scale * 180) + hatSpade.Position, new Vector2(uni1 * 3, uni1 * 0.5f), 33, new Vector2(3, 0.5f), this, false, ImageLayers.Lay6, true);
 			bottom.CenterRelative = new Vector2(2.5f, 0.2f);
 			bottom.Rotation = -0.3f;
 
@@ -155,18 +155,18 @@ namespace Game1.GameState
 			float table_vert = 0;
 			// Every table row and hen row depends on table_vert, so changing it shifts them all
 			// together.
-			float row_x_1 = -20 + table_vert;
+			float rowOffsetY = -20 + table_vert;
 			// There are three rows of tables. Rows lower on the screen are larger and sit on lower
 			// layer numbers, which appear to sit in front of the hens on the higher layers.
-			addTable(j, ratio1, table1, 190, new Vector2(240, 650 + row_x_1), ImageLayers.Lay6);
-			addTable(j, ratio1, table1, 190, new Vector2(590, 650 + row_x_1), ImageLayers.Lay6);
-			addTable(j, ratio2, table2, 190, new Vector2(920, 650 + row_x_1), ImageLayers.Lay6);
-			addTable(j, ratio2, table2, 260, new Vector2(170, 720 + row_x_1), ImageLayers.Lay4);
-			addTable(j, ratio2, table2, 260, new Vector2(540, 720 + row_x_1), ImageLayers.Lay4);
-			addTable(j, ratio2, table2, 260, new Vector2(910, 720 + row_x_1), ImageLayers.Lay4);
-			addTable(j, ratio2, table2, 350, new Vector2(100, 820 + row_x_1), ImageLayers.Lay2);
-			addTable(j, ratio2, table2, 350, new Vector2(500, 820 + row_x_1), ImageLayers.Lay2);
-			addTable(j, ratio1, table1, 350, new Vector2(900, 820 + row_x_1), ImageLayers.Lay2);
+			addTable(scale, ratio1, table1, 190, new Vector2(240, 650 + rowOffsetY), ImageLayers.Lay6);
+			addTable(scale, ratio1, table1, 190, new Vector2(590, 650 + rowOffsetY), ImageLayers.Lay6);
+			addTable(scale, ratio2, table2, 190, new Vector2(920, 650 + rowOffsetY), ImageLayers.Lay6);
+			addTable(scale, ratio2, table2, 260, new Vector2(170, 720 + rowOffsetY), ImageLayers.Lay4);
+			addTable(scale, ratio2, table2, 260, new Vector2(540, 720 + rowOffsetY), ImageLayers.Lay4);
+			addTable(scale, ratio2, table2, 260, new Vector2(910, 720 + rowOffsetY), ImageLayers.Lay4);
+			addTable(scale, ratio2, table2, 350, new Vector2(100, 820 + rowOffsetY), ImageLayers.Lay2);
+			addTable(scale, ratio2, table2, 350, new Vector2(500, 820 + rowOffsetY), ImageLayers.Lay2);
+			addTable(scale, ratio1, table1, 350, new Vector2(900, 820 + rowOffsetY), ImageLayers.Lay2);
 
 			float BoxWidth = background.Width * 0.32f;
 			Vector2 blackBoardPos = new Vector2(0.2f, 0.13f);
@@ -209,8 +209,8 @@ namespace Game1.GameState
 			{
 				hens.Add(new Character.Hen(
 					this,
-					j * 150,
-					j * (690 + table_vert) + background.Ypos,
+					scale * 150,
+					scale * (690 + table_vert) + background.Ypos,
 					ImageLayers.Lay9,
 					i,
 					new int[]{
@@ -221,8 +221,8 @@ namespace Game1.GameState
 					);
 				hens.Add(new Character.Hen(
 					this,
-					j * 170,
-					j * (770 + table_vert) + background.Ypos,
+					scale * 170,
+					scale * (770 + table_vert) + background.Ypos,
 					ImageLayers.Lay8,
 					i,
 					new int[]{
@@ -233,8 +233,8 @@ namespace Game1.GameState
 					);
 				hens.Add(new Character.Hen(
 					this,
-					j * 190,
-					j * (890 + table_vert) + background.Ypos,
+					scale * 190,
+					scale * (890 + table_vert) + background.Ypos,
 					ImageLayers.Lay6,
 					i,
 					new int[]{
@@ -246,7 +246,7 @@ namespace Game1.GameState
 			}
 
 			cImage nest = new cImage();
-			float nestSizeRaw = j * 300;
+			float nestSizeRaw = scale * 300;
 			// The nest starts just below the bottom edge (ScreenHeight + 16), so it stays hidden
 			// until the pop-up cycle raises it.
 			nest.QuickInit(LoadedTexture.MainTiles, new Vector2(0, ScreenHeight + 16),
@@ -261,10 +261,10 @@ namespace Game1.GameState
 			float size = background.Width * 0.0015f;
 			describtion.InitMe(LoadedFont.Comic, new Vector2(background.Xpos + background.Width * 0.33f, background.Ypos + background.Height * 0.42f), new Vector2(size, size), this, ObjCenter.TopLeft, "Practice", Color.White, ImageLayers.Lay2);
 
-			int emitterDist = (int)(8000 * j);
+			int emitterDist = (int)(8000 * scale);
 
 			cParticle particleHen = new cParticle();
-			particleHen.QuickInit(LoadedTexture.MainTiles, Vector2.Zero, functions.V2(80 * j), 5, Vector2.One, this, false, ImageLayers.Backg0, true);
+			particleHen.QuickInit(LoadedTexture.MainTiles, Vector2.Zero, functions.V2(80 * scale), 5, Vector2.One, this, false, ImageLayers.Backg0, true);
 
 			Graphics.cParticleEmitter emitter = new Graphics.cParticleEmitter();
 			Graphics.cParticleEmitter emitter2 = new Graphics.cParticleEmitter();
