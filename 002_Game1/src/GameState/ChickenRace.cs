@@ -126,8 +126,8 @@ namespace Game1.GameState
                 functions.V2(80), 
                 15, 
                 Vector2.One, this, true, ImageLayers.Backg0);
-            var isSeea = new Game1.Graphics.Text();
-            isSeea.InitMe(LoadedFont.TimesS, questionPad.Position + new Vector2(50,0), functions.V2(0.9f), this, ObjCenter.CenterHeight, "Press when it's true", Color.Black, ImageLayers.Backg0);
+            var pressHint = new Game1.Graphics.Text();
+            pressHint.InitMe(LoadedFont.TimesS, questionPad.Position + new Vector2(50,0), functions.V2(0.9f), this, ObjCenter.CenterHeight, "Press when it's true", Color.Black, ImageLayers.Backg0);
 
             handler.ChallengeTime.InitText(this);
             handler.ChallengeTime.FadeTimer(this);
@@ -258,7 +258,7 @@ namespace Game1.GameState
         
 
             float ChickSize = ScreenWidth * 0.17f;
-            float MoveUpTime = ScreenWidth;
+            float slideDist = ScreenWidth;
 
             switch (parts[currentPart])
             {
@@ -267,7 +267,7 @@ namespace Game1.GameState
 
                         currentPod++;
                         emptyTrash();
-                        // Starts one screen width left of the start line; the MOVE by MoveUpTime
+                        // Starts one screen width left of the start line; the MOVE by slideDist
                         // (also the screen width) puts it at startPos.
                         var positon = new Vector2(-(ScreenWidth) + startPos, ScreenHeight * 0.15f);
 
@@ -275,7 +275,7 @@ namespace Game1.GameState
                         var NewChick = new Character.Chicken();
                         NewChick.initChicken(this, positon
                             , ChickSize
-                            , MoveUpTime, MOVE_Q_TIME
+                            , slideDist, MOVE_Q_TIME
                             , handler.podiums[currentPod].PlayerIx
                             , startPos + trackLength
                             , currentPod
@@ -310,9 +310,9 @@ namespace Game1.GameState
                                     break;
                             }
 
-                            var i1 = new Game1.Graphics.cImageMotion();
-                            i1.InitMotion(MotionType.MOVE, this, currentImage,
-                              new Vector2(MoveUpTime, 0),
+                            var motion = new Game1.Graphics.cImageMotion();
+                            motion.InitMotion(MotionType.MOVE, this, currentImage,
+                              new Vector2(slideDist, 0),
                               MotionRepeate.NO_REPEATE, MOVE_Q_TIME, true);
                         }
 
@@ -328,9 +328,9 @@ namespace Game1.GameState
                     {
                         foreach (var i in trashcan)
                         {
-                            var i1 = new Game1.Graphics.cImageMotion();
-                            i1.InitMotion(MotionType.MOVE, this, i,
-                              new Vector2(MoveUpTime, 0),
+                            var motion = new Game1.Graphics.cImageMotion();
+                            motion.InitMotion(MotionType.MOVE, this, i,
+                              new Vector2(slideDist, 0),
                               MotionRepeate.NO_REPEATE, MOVE_Q_TIME, true);
                         }
                         // HidePlayer advances by the timer set in ShowPlayer.
@@ -371,8 +371,8 @@ namespace Game1.GameState
                         QuestionString = QuestionString + " = " + Convert.ToString(functions.TrimmDecimal(Calc, 3)) + " ??";
                         question.TextString = QuestionString;
 
-                        var i1 = new Game1.Graphics.cImageMotion();
-                        i1.InitMotion(MotionType.MOVE, this, question,
+                        var motion = new Game1.Graphics.cImageMotion();
+                        motion.InitMotion(MotionType.MOVE, this, question,
                           new Vector2(0, questionMoveL),
                           MotionRepeate.NO_REPEATE, MOVE_Q_TIME, true);
                         isCorrect.Visible = false;
@@ -392,8 +392,8 @@ namespace Game1.GameState
                         {
                             isCorrect.Visible = true;
                             isCorrect.Size = functions.V2(50);
-                            var i1 = new Game1.Graphics.cImageMotion();
-                            i1.InitMotion(MotionType.SCALE, this, isCorrect,
+                            var motion = new Game1.Graphics.cImageMotion();
+                            motion.InitMotion(MotionType.SCALE, this, isCorrect,
                               functions.V2(50),
                               MotionRepeate.NO_REPEATE, 100, true);
 
@@ -423,8 +423,8 @@ namespace Game1.GameState
                         parts.Add(Part.ShowResult);
                         parts.Add(Part.HideQuestion);
 
-                        var i1 = new Game1.Graphics.cImageMotion();
-                        i1.InitMotion(MotionType.MOVE, this, question,
+                        var motion = new Game1.Graphics.cImageMotion();
+                        motion.InitMotion(MotionType.MOVE, this, question,
                           new Vector2(0, -questionMoveL),
                           MotionRepeate.NO_REPEATE, MOVE_Q_TIME, true);
                         changePart.Set(MOVE_Q_TIME);
@@ -537,7 +537,7 @@ namespace Game1.GameState
 
 
                     //scores to add...
-                    float calcXpos = (float)(startPos + trackLength * ((float)handler.podiums[currentPod].PlayerScore / (float)trackScore));
+                    float calcXpos = startPos + trackLength * ((float)handler.podiums[currentPod].PlayerScore / (float)trackScore);
                     var textScore = (Text)trashcan[0];
                     int add = Convert.ToInt32(textScore.TextString);
                     // The score text counts down 1 per ms while the chicken moves 0.25 px per ms,
