@@ -309,20 +309,20 @@ namespace Game1.GameState
             #endregion
 
             #region HelpDIalog
-            cImage layerStolle=new cImage();
-            layerStolle.TileType=numIMAGE_TILETYPE.WhiteBox;
-            layerStolle.QuickInit(LoadedTexture.WhiteBlock, 
+            cImage outerBakg=new cImage();
+            outerBakg.TileType=numIMAGE_TILETYPE.WhiteBox;
+            outerBakg.QuickInit(LoadedTexture.WhiteBlock, 
                 new Vector2(ScreenWidth*0.1f,0), 
                 new Vector2(ScreenWidth*0.8f,ScreenHeight), 0, Vector2.One, 
                 this, false, ImageLayers.Backg5, true);
-            layerStolle.ColorAndAlfa=Color.BurlyWood;
-            layerStolle.Transparensy=0.8f;
+            outerBakg.ColorAndAlfa=Color.BurlyWood;
+            outerBakg.Transparensy=0.8f;
             cImage innerBakg=new cImage();
             innerBakg.TileType=numIMAGE_TILETYPE.WhiteBox;
             innerBakg.QuickInit(LoadedTexture.WhiteBlock,
-                layerStolle.Position+new Vector2(30,
+                outerBakg.Position+new Vector2(30,
                 ScreenHeight*0.1f),
-                new Vector2(layerStolle.Width-60,
+                new Vector2(outerBakg.Width-60,
                 ScreenHeight*0.8f),
                 0, Vector2.One, this, false, ImageLayers.Backg3, true);
 
@@ -336,7 +336,7 @@ namespace Game1.GameState
             documentLine.ColorAndAlfa=Color.Black;
             documentLine.Transparensy=0.6f;
             helpBackg=new List<cCameraObject>();
-            helpBackg.Add(layerStolle); helpBackg.Add(innerBakg); helpBackg.Add(documentLine);
+            helpBackg.Add(outerBakg); helpBackg.Add(innerBakg); helpBackg.Add(documentLine);
             showHelpBakg(false);
             // The document sits 10 px inside innerBakg on each side, hence the size shrinks by 20.
             helpDoc.InitDoc(this, innerBakg.Position+new Vector2(10),innerBakg.Size-new Vector2(20),true,ImageLayers.Backg1);
@@ -563,15 +563,15 @@ namespace Game1.GameState
 
         public bool ReadyEvent(int index, bool ready)
         {
-            bool yes = true;
+            bool allReady = true;
             players[index].Ready = ready;
             // True only when every joined player is ready; if nobody has joined it is also true.
             for (int i = 0; i < 6; i++)
             {
                 if (players[i].Joined && !players[i].Ready)
-                    yes = false;
+                    allReady = false;
             }
-            return yes;
+            return allReady;
         }
 
         int help_Ypos;
