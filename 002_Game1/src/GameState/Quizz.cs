@@ -112,8 +112,8 @@ namespace Game1.GameState
 
         void wall(float xpos)
         {
-            cImage Sign = new cImage();
-            Sign.QuickInit(LoadedTexture.Tiles, new Vector2(xpos, -10), new Vector2(4, 15), 74, new Vector2(1, 2), this, false, ImageLayers.Backg0, false);
+            cImage wallImage = new cImage();
+            wallImage.QuickInit(LoadedTexture.Tiles, new Vector2(xpos, -10), new Vector2(4, 15), 74, new Vector2(1, 2), this, false, ImageLayers.Backg0, false);
         }
         public override void Init_GameState(Microsoft.Xna.Framework.Content.ContentManager Content, Viewport defaultView, GraphicsDeviceManager graphics, StateHandler handlerLink)
         {
@@ -135,12 +135,12 @@ namespace Game1.GameState
             checkLostCtrl.Set( 500);
 
             handler.podiums = new List<Podium>();
-            handler.playerIxToPod = new int[6];
+            handler.playerIxToPod = new int[PublicConstants.MAX_PLAYERS];
             
             // Only joined players get a podium, and podId packs them densely. For example, players
             // 0 and 3 joined gives podiums 0 and 1, with playerIxToPod[3] = 1. Entries for
             // unjoined players stay 0, so input is checked for Joined before indexing.
-            for (int p=0, podId=0; p < 6;p++ )
+            for (int p=0, podId=0; p < PublicConstants.MAX_PLAYERS;p++ )
             {
                 if (handler.Player(p).Joined)
                 {
@@ -160,7 +160,7 @@ namespace Game1.GameState
             float vertAdjust = pSize.Y;
             numBUTTON nButt = numBUTTON.A;
             TilePos_Tiles tTile = TilePos_Tiles.A;
-            int LoadB = 0;
+            int buttonTilePos = 0;
             Vector2 buttonTileSize = new Vector2(4, 1);
             // Four answer buttons A, B, X, Y stacked downward, plus a fifth buzz button that
             // reuses the A look and sits at the top slot.
@@ -175,12 +175,12 @@ namespace Game1.GameState
                 }
                 Image_TextBox option = new Image_TextBox();
                 options.Add(option);
-                option.QuickInit(LoadedTexture.Quizz, butPos + new Vector2(0, vertAdjust * i), pSize, LoadB, buttonTileSize, this, false,ImageLayers.Lay5);
+                option.QuickInit(LoadedTexture.Quizz, butPos + new Vector2(0, vertAdjust * i), pSize, buttonTilePos, buttonTileSize, this, false,ImageLayers.Lay5);
                 option.ColorAndAlfa = functions.ButtonColor(nButt);
 
                 cImage_Parent folded = new cImage_Parent();
                 cImage_Child shadowPlane = new cImage_Child();                
-                shadowPlane.Child_QuickInit(option, Vector2.One, Vector2.Zero, 0, LoadedTexture.Quizz, LoadB, buttonTileSize, this, false);
+                shadowPlane.Child_QuickInit(option, Vector2.One, Vector2.Zero, 0, LoadedTexture.Quizz, buttonTilePos, buttonTileSize, this, false);
                 shadowPlane.Layer = ImageLayers.Lay2;
                 shadowPlane.ColorAndAlfa = Color.Black;
                 shadowPlane.Transparensy = 0.8f;
@@ -566,7 +566,7 @@ namespace Game1.GameState
             switch (parts[currentSecPart])
             {
                 case SectionPart.HideAll:
-                    for (int i = 0; i < 6; i++)
+                    for (int i = 0; i < (int)ButtonOptions.NUM; i++)
                     {
                         showButton(false, i);
                     }
@@ -656,7 +656,7 @@ namespace Game1.GameState
 
                 case SectionPart.TheAnswer:
                     nextPartTimer = true;
-                    nextPartTimeLeft = 1500;
+                    nextPartTimeLeft = PublicConstants.SHOW_ANSWER_TIME;
                     for (int i = 0; i < 4; i++)
                     {
                         // Darkens every option except the right one while the answer is shown for
@@ -677,7 +677,7 @@ namespace Game1.GameState
                         // is kept.
                         for (int i = 0; i < 30; i++)
                         {
-                            addQuestion2(sections[currentSection]);
+                            addQuestion(sections[currentSection]);
                             if (uniqeAnswers())
                             {
                                 break;
@@ -706,7 +706,7 @@ namespace Game1.GameState
                 case SectionPart.StartTimer:
                     // 30 seconds to answer; clock expiry advances past the wait part in
                     // Time_Update.
-                    clock.Start(30000);
+                    clock.Start(PublicConstants.BASIC_THINK_TIME);
                     clock.Show(true,this);
                     nextPart();
                     break;
@@ -827,7 +827,6 @@ namespace Game1.GameState
             img.TileType = numIMAGE_TILETYPE.WhiteBox;
             img.QuickInit(LoadedTexture.WhiteBlock, imgPos, new Vector2(ScreenWidth * 0.35f, ScreenWidth * 0.25f), 0, Vector2.One, this, false, imgLay);
             img.ColorAndAlfa = new Color(26, 25, 36);
-            int test = ScreenWidth;
                 txt.InitTextBox(LoadedFont.TestFontArial, imgPos + new Vector2(5,5), functions.V2(0.9f), this, textString,
                    Color.White, txtLay, img.Width*0.9f);
         }
@@ -883,7 +882,7 @@ namespace Game1.GameState
                     {
                         flipAnswerTimePass = 0;
                         currentFlipAnswer++;
-                        if (currentFlipAnswer == 6)
+                        if (currentFlipAnswer == FLIP_ANSWER_QTY)
                         {
                             currentFlipAnswer = 0;
 
@@ -1191,8 +1190,8 @@ namespace Game1.GameState
         void addNumRow(string sign, int numbRowAdj, int diff)
         {
             // Adds 0 to basicNumbRow+numbRowAdj-1 extra terms.
-            int alaQty = RND.Next(basicNumbRow + numbRowAdj);
-            for (int i = 0; i < alaQty; i++)
+            int extraTerms = RND.Next(basicNumbRow + numbRowAdj);
+            for (int i = 0; i < extraTerms; i++)
             {
                 qGenerator.question += sign + qGenerator.rndNumberText(diff);
             }
@@ -1218,15 +1217,15 @@ namespace Game1.GameState
         /// </summary>
         void addJepardy()
         {
-            addQuestion2(Section.Warmup);
+            addQuestion(Section.Warmup);
 
             string quest = qGenerator.question;
             string ans = answers[rightAnswer];
             double val = functions.TextValue(ans);
 
-            string[] Ans = new string[6];
-            int placement = RND.Next(6);
-            for (int i = 0; i < 6; i++)
+            string[] Ans = new string[FLIP_ANSWER_QTY];
+            int placement = RND.Next(FLIP_ANSWER_QTY);
+            for (int i = 0; i < FLIP_ANSWER_QTY; i++)
             {
                 if (i == placement)
                 {
@@ -1234,20 +1233,20 @@ namespace Game1.GameState
                 }
                 else
                 {
-                    addQuestion2(Section.Warmup);
+                    addQuestion(Section.Warmup);
                     Ans[i] = qGenerator.question;
                     if (val == Convert.ToDouble(answers[rightAnswer]))
                     {
-                        addQuestion2(Section.Warmup);
+                        addQuestion(Section.Warmup);
                         Ans[i] = qGenerator.question;
                         if (val == Convert.ToDouble(answers[rightAnswer]))
                         {
-                            addQuestion2(Section.Warmup);
+                            addQuestion(Section.Warmup);
                             Ans[i] = qGenerator.question;
 
                             if (val == Convert.ToDouble(answers[rightAnswer]))
                             {
-                                addQuestion2(Section.Warmup);
+                                addQuestion(Section.Warmup);
                                 Ans[i] = qGenerator.question;
                             }
                         }
@@ -1257,10 +1256,10 @@ namespace Game1.GameState
             answers = Ans;
 
             qGenerator.question = ans;
-            // Must be set last, because each addQuestion2 call overwrites rightAnswer.
+            // Must be set last, because each addQuestion call overwrites rightAnswer.
             rightAnswer = placement;
         }
-        void addQuestion2(Section sect)
+        void addQuestion(Section sect)
         {
             AnswerQty = 4;
             if (sect == Section.ReadySteady)
@@ -1421,41 +1420,41 @@ namespace Game1.GameState
                 shoppingCorrectVal = 0;
                 // Each item is ordered 1 to Difficulty+2 times. There are three item kinds, or
                 // three to five above difficulty 3.
-                int queitQty = handler.Difficulty + 2;
-                int germsQty = 3;
+                int maxOrder = handler.Difficulty + 2;
+                int fruitQty = 3;
                 if (handler.Difficulty > 3)
                 {
-                    germsQty += RND.Next(3);
+                    fruitQty += RND.Next(3);
                 }
                 Vector2 shoppingListPos = new Vector2(ScreenWidth * 0.1f, ScreenHeight * 0.1f);
                 Vector2 listXadjust = new Vector2(25, 50);
                 Vector2 lastPos = Vector2.Zero;
-                for (int i = 0; i < germsQty; i++)
+                for (int i = 0; i < fruitQty; i++)
                 {
-                    TilePos_Quizz germTinselTown = TilePos_Quizz.Fruit1;
+                    TilePos_Quizz fruitTile = TilePos_Quizz.Fruit1;
                     switch (i)
                     {
                         case 1:
-                            germTinselTown = TilePos_Quizz.Fruit2;
+                            fruitTile = TilePos_Quizz.Fruit2;
                             break;
                         case 2:
-                            germTinselTown = TilePos_Quizz.Fruit3;
+                            fruitTile = TilePos_Quizz.Fruit3;
                             break;
                         case 3:
-                            germTinselTown = TilePos_Quizz.Fruit4;
+                            fruitTile = TilePos_Quizz.Fruit4;
                             break;
                         case 4:
-                            germTinselTown = TilePos_Quizz.Fruit5;
+                            fruitTile = TilePos_Quizz.Fruit5;
                             break;
                     }
 
-                    int order = RND.Next(queitQty) + 1;
+                    int order = RND.Next(maxOrder) + 1;
                     for (int q = 0; q < order; q++)
                     {
                         cImage icon = new cImage();
                         shoppingList.Add(icon);
                         lastPos = new Vector2(shoppingListPos.X + listXadjust.X * q, shoppingListPos.Y + listXadjust.Y * i);
-                        icon.QuickInit(LoadedTexture.Quizz, lastPos, new Vector2(50, 50), (int)germTinselTown, Vector2.One, this, false, ImageLayers.Lay5);
+                        icon.QuickInit(LoadedTexture.Quizz, lastPos, new Vector2(50, 50), (int)fruitTile, Vector2.One, this, false, ImageLayers.Lay5);
                         icon.PaintLayer += q * 0.001f;
                     }
                     Text localPrice = new Text();
@@ -1541,15 +1540,15 @@ namespace Game1.GameState
             for (int i = (rightAnswer-1); i > -1; i--)
             {
                 qGenerator.AnswerDiff(ref plusDiff, answer, -1);
-                answers[i] = functions.TrimmDecimal( plusDiff , 2);
+                answers[i] = functions.TrimmDecimal( plusDiff , DECIMALS);
             }
-            answers[rightAnswer] = functions.TrimmDecimal(answer, 2);
+            answers[rightAnswer] = functions.TrimmDecimal(answer, DECIMALS);
             plusDiff = answer;
 
             for (int i = (rightAnswer + 1); i < answerQty; i++)
             {
                 qGenerator.AnswerDiff(ref plusDiff, answer, 1);
-                answers[i] = functions.TrimmDecimal(plusDiff, 2);
+                answers[i] = functions.TrimmDecimal(plusDiff, DECIMALS);
             }
             return answers;
         }
