@@ -298,7 +298,7 @@ namespace Game1.GameState
 			}
 
 			// All six player slots are reset on entering the title screen.
-			for (int i = 0; i < 6; i++)
+			for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++)
 			{
 				handler.Player(i).Reset();
 			}

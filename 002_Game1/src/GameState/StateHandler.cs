@@ -66,7 +66,7 @@ namespace Game1.GameState
         bool dialogFromPause = false;
         Message currentMessage = null;
         List<Message> messageQue = new List<Message>();
-        Player[] players = new Player[6];
+        Player[] players = new Player[PublicConstants.MAX_PLAYERS];
         SaveLoad savePractise;
         SaveLoad saveQuizz;
         public SaveLoad saveChallenge;
@@ -254,7 +254,7 @@ namespace Game1.GameState
             LoadTextures(Content, ltx);
             // Six player slots: indexes 0 to 3 are treated as pads (see AddControl), and 4 and 5
             // get their nicks from the keyboard and numpad name replies.
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++)
             {
                 players[i] = new Player(i, IsHighRes);
             }
@@ -391,10 +391,10 @@ namespace Game1.GameState
                     SaveFile(true);
                     break;
                 case KeyBoardReply.KeyboardName:
-                    players[4].Nick = reply;
+                    players[PublicConstants.PLAYER_KEYBOARD].Nick = reply;
                     break;
                 case KeyBoardReply.NumpadName:
-                    players[5].Nick = reply;
+                    players[PublicConstants.PLAYER_NUMPAD].Nick = reply;
                     break;
                 default:
                     break;
@@ -434,7 +434,7 @@ namespace Game1.GameState
 
         public void UpdatePlayers()
         {
-            for (int i = 0; i < 6; i++) players[i].updateMe();
+            for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++) players[i].updateMe();
         }
 
         // practise
@@ -510,7 +510,7 @@ namespace Game1.GameState
         public List<int> joinedPlayers()
         {
             List<int> joined = new List<int>();
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++)
             {
                 if (players[i].Joined)
                     joined.Add(i);
@@ -566,7 +566,7 @@ namespace Game1.GameState
             bool allReady = true;
             players[index].Ready = ready;
             // True only when every joined player is ready; if nobody has joined it is also true.
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++)
             {
                 if (players[i].Joined && !players[i].Ready)
                     allReady = false;
