@@ -66,7 +66,7 @@ namespace Game1.GameState
         bool dialogFromPause = false;
         Message currentMessage = null;
         List<Message> messageQue = new List<Message>();
-        Player[] players = new Player[6];
+        Player[] players = new Player[PublicConstants.MAX_PLAYERS];
         SaveLoad savePractise;
         SaveLoad saveQuizz;
         public SaveLoad saveChallenge;
@@ -254,7 +254,7 @@ namespace Game1.GameState
             LoadTextures(Content, ltx);
             // Six player slots: indexes 0 to 3 are treated as pads (see AddControl), and 4 and 5
             // get their nicks from the keyboard and numpad name replies.
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++)
             {
                 players[i] = new Player(i, IsHighRes);
             }
@@ -309,20 +309,20 @@ namespace Game1.GameState
             #endregion
 
             #region HelpDIalog
-            cImage layerStolle=new cImage();
-            layerStolle.TileType=numIMAGE_TILETYPE.WhiteBox;
-            layerStolle.QuickInit(LoadedTexture.WhiteBlock, 
+            cImage outerBakg=new cImage();
+            outerBakg.TileType=numIMAGE_TILETYPE.WhiteBox;
+            outerBakg.QuickInit(LoadedTexture.WhiteBlock, 
                 new Vector2(ScreenWidth*0.1f,0), 
                 new Vector2(ScreenWidth*0.8f,ScreenHeight), 0, Vector2.One, 
                 this, false, ImageLayers.Backg5, true);
-            layerStolle.ColorAndAlfa=Color.BurlyWood;
-            layerStolle.Transparensy=0.8f;
+            outerBakg.ColorAndAlfa=Color.BurlyWood;
+            outerBakg.Transparensy=0.8f;
             cImage innerBakg=new cImage();
             innerBakg.TileType=numIMAGE_TILETYPE.WhiteBox;
             innerBakg.QuickInit(LoadedTexture.WhiteBlock,
-                layerStolle.Position+new Vector2(30,
+                outerBakg.Position+new Vector2(30,
                 ScreenHeight*0.1f),
-                new Vector2(layerStolle.Width-60,
+                new Vector2(outerBakg.Width-60,
                 ScreenHeight*0.8f),
                 0, Vector2.One, this, false, ImageLayers.Backg3, true);
 
@@ -336,7 +336,7 @@ namespace Game1.GameState
             documentLine.ColorAndAlfa=Color.Black;
             documentLine.Transparensy=0.6f;
             helpBackg=new List<cCameraObject>();
-            helpBackg.Add(layerStolle); helpBackg.Add(innerBakg); helpBackg.Add(documentLine);
+            helpBackg.Add(outerBakg); helpBackg.Add(innerBakg); helpBackg.Add(documentLine);
             showHelpBakg(false);
             // The document sits 10 px inside innerBakg on each side, hence the size shrinks by 20.
             helpDoc.InitDoc(this, innerBakg.Position+new Vector2(10),innerBakg.Size-new Vector2(20),true,ImageLayers.Backg1);
@@ -391,10 +391,10 @@ namespace Game1.GameState
                     SaveFile(true);
                     break;
                 case KeyBoardReply.KeyboardName:
-                    players[4].Nick = reply;
+                    players[PublicConstants.PLAYER_KEYBOARD].Nick = reply;
                     break;
                 case KeyBoardReply.NumpadName:
-                    players[5].Nick = reply;
+                    players[PublicConstants.PLAYER_NUMPAD].Nick = reply;
                     break;
                 default:
                     break;
@@ -434,7 +434,7 @@ namespace Game1.GameState
 
         public void UpdatePlayers()
         {
-            for (int i = 0; i < 6; i++) players[i].updateMe();
+            for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++) players[i].updateMe();
         }
 
         // practise
@@ -510,7 +510,7 @@ namespace Game1.GameState
         public List<int> joinedPlayers()
         {
             List<int> joined = new List<int>();
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++)
             {
                 if (players[i].Joined)
                     joined.Add(i);
@@ -563,15 +563,15 @@ namespace Game1.GameState
 
         public bool ReadyEvent(int index, bool ready)
         {
-            bool yes = true;
+            bool allReady = true;
             players[index].Ready = ready;
             // True only when every joined player is ready; if nobody has joined it is also true.
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++)
             {
                 if (players[i].Joined && !players[i].Ready)
-                    yes = false;
+                    allReady = false;
             }
-            return yes;
+            return allReady;
         }
 
         int help_Ypos;
