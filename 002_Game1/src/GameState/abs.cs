@@ -45,7 +45,7 @@ namespace Game1.GameState
         public List<cParticleEmitter> listEmitters = new List<cParticleEmitter>();
         public List<cImageMotion> listImageMotions = new List<cImageMotion>();
 
-        protected Texture2D[] ningTextureList;
+        protected Texture2D[] textureList;
         protected SpriteFont[] fontList;
 
         protected SoundEffect[] soundList;
@@ -106,9 +106,9 @@ namespace Game1.GameState
             safeAreaHigh.Width = (int)(ScreenWidth * Factor);
             safeAreaHigh.Height = (int)(ScreenHeight * Factor);
 
-            // The array size of 6 has to cover every LoadedFont value used as an index below. A
-            // font added to the enum needs a larger array.
-            fontList = new SpriteFont[6];
+            // The array size of LoadedFont.NUM covers every LoadedFont value used as an index
+            // below.
+            fontList = new SpriteFont[(int)LoadedFont.NUM];
             fontList[(int)LoadedFont.Digital] = Content.Load<SpriteFont>("Font//digital");
             fontList[(int)LoadedFont.TestFontArial] = Content.Load<SpriteFont>("Font//TestFont_Arial");
             fontList[(int)LoadedFont.TimesL] = Content.Load<SpriteFont>("Font//timesLarge");
@@ -208,7 +208,7 @@ namespace Game1.GameState
         {
         }
 
-        public virtual void Cheat_Event(int ftagent)
+        public virtual void Cheat_Event(int code)
         {
         }
 
@@ -260,48 +260,48 @@ namespace Game1.GameState
         
         /// <summary>
         /// Each call replaces the whole table, so textures from an earlier call are lost. Entries
-        /// not in loadThese stay null. Every LoadedTexture value must be below 12, because the
-        /// value is the index.
+        /// not in loadThese stay null. Every LoadedTexture value must be below LoadedTexture.NUM,
+        /// because the value is the index.
         /// </summary>
         protected void LoadTextures(ContentManager Content, List<LoadedTexture> loadThese)
         {
-            ningTextureList = new Texture2D[12];
+            textureList = new Texture2D[(int)LoadedTexture.NUM];
             foreach (LoadedTexture l in loadThese)
             {
                 switch (l)
                 {
                     case LoadedTexture.Sign:
-                        ningTextureList[(int)l] = Content.Load<Texture2D>("sprites//sign");
+                        textureList[(int)l] = Content.Load<Texture2D>("sprites//sign");
                         break;
                     case LoadedTexture.ClassRoom:
-                        ningTextureList[(int)l] = Content.Load<Texture2D>("sprites//classroom");
+                        textureList[(int)l] = Content.Load<Texture2D>("sprites//classroom");
                         break;
                     case LoadedTexture.MainTiles:
-                        ningTextureList[(int)l] = Content.Load<Texture2D>("sprites//tiles_main");
+                        textureList[(int)l] = Content.Load<Texture2D>("sprites//tiles_main");
                         break;
                     case LoadedTexture.NumTiles:
-                        ningTextureList[(int)l] = Content.Load<Texture2D>("sprites//tiles_numpad");
+                        textureList[(int)l] = Content.Load<Texture2D>("sprites//tiles_numpad");
                         break;
                     case LoadedTexture.Tiles:
-                        ningTextureList[(int)l] = Content.Load<Texture2D>("sprites//tiles");
+                        textureList[(int)l] = Content.Load<Texture2D>("sprites//tiles");
                         break;
                     case LoadedTexture.Lobby:
-                        ningTextureList[(int)l] = Content.Load<Texture2D>("sprites//tiles_lobby");
+                        textureList[(int)l] = Content.Load<Texture2D>("sprites//tiles_lobby");
                         break;
                     case LoadedTexture.Quizz:
-                        ningTextureList[(int)l] = Content.Load<Texture2D>("sprites//tiles_quizz");
+                        textureList[(int)l] = Content.Load<Texture2D>("sprites//tiles_quizz");
                         break;
                     case LoadedTexture.StartBakg:
-                        ningTextureList[(int)l] = Content.Load<Texture2D>("sprites//startBackg");
+                        textureList[(int)l] = Content.Load<Texture2D>("sprites//startBackg");
                         break;
                     case LoadedTexture.RaceGakg:
-                        ningTextureList[(int)l] = Content.Load<Texture2D>("Texture//raceBakg");
+                        textureList[(int)l] = Content.Load<Texture2D>("Texture//raceBakg");
                         break;
                     case LoadedTexture.WhiteBlock:
-                        ningTextureList[(int)l] = Content.Load<Texture2D>("Texture//whiteBlock");
+                        textureList[(int)l] = Content.Load<Texture2D>("Texture//whiteBlock");
                         break;
                     case LoadedTexture.PrisPall:
-                        ningTextureList[(int)l] = Content.Load<Texture2D>("Texture//prispall");
+                        textureList[(int)l] = Content.Load<Texture2D>("Texture//prispall");
                         break;
                 }
             }
@@ -402,7 +402,7 @@ namespace Game1.GameState
                         destination.Y = (int)(objImage.Ypos);
                         destination.Width = (int)(objImage.Width);
                         destination.Height = (int)(objImage.Height);
-                        Batch.Draw(ningTextureList[objImage.Image], destination, objImage.SourcePos, objImage.ColorAndAlfa, objImage.Rotation,
+                        Batch.Draw(textureList[objImage.Image], destination, objImage.SourcePos, objImage.ColorAndAlfa, objImage.Rotation,
                                            objImage.Center, objImage.FlipImage, objImage.PaintLayer);
                     }
                     else
@@ -413,7 +413,7 @@ namespace Game1.GameState
                         destination.Y = (int)(objImage.Ypos * tileSize - camY);
                         destination.Width = (int)(objImage.Width * tileSize);
                         destination.Height = (int)(objImage.Height * tileSize);
-                        Batch.Draw(ningTextureList[objImage.Image], destination, objImage.SourcePos, objImage.ColorAndAlfa, objImage.Rotation,
+                        Batch.Draw(textureList[objImage.Image], destination, objImage.SourcePos, objImage.ColorAndAlfa, objImage.Rotation,
                                            objImage.Center, objImage.FlipImage, objImage.PaintLayer);
                     }
 
