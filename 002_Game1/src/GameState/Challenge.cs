@@ -13,7 +13,7 @@ namespace Game1.GameState
         /// <summary>
         /// Any cheat key acts as pressing Start.
         /// </summary>
-        public override void Cheat_Event(int ftagent)
+        public override void Cheat_Event(int code)
         {
             handler.Message(GamePlay.MessageType.PressStart, 0);
         }
@@ -28,15 +28,15 @@ namespace Game1.GameState
             // Flag set on the shared handler so later states know a challenge run is in progress.
             handler.Challenge = true;
             cImage back = new cImage();
-            back.QuickInit(LoadedTexture.Tiles, Vector2.Zero, new Vector2(ScreenWidth, ScreenHeight), 49, Vector2.One, this, false, ImageLayers.Background, true);
+            back.QuickInit(LoadedTexture.Tiles, Vector2.Zero, new Vector2(ScreenWidth, ScreenHeight), (int)TilePos_Tiles.skygradient, Vector2.One, this, false, ImageLayers.Background, true);
 
             cImage Filled = new cImage();
             float ww = ScreenWidth * 0.15f;
-            Filled.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.1f,ScreenHeight * 0.15f), functions.V2(ww), 54, functions.V2(2), this, false, ImageLayers.Backg4, true);
+            Filled.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.1f,ScreenHeight * 0.15f), functions.V2(ww), (int)TilePos_Tiles.MouseRunning, functions.V2(2), this, false, ImageLayers.Backg4, true);
 
             cImage empty = new cImage();
             empty.QuickInit(LoadedTexture.Tiles, 
-                new Vector2(ScreenWidth * 0.9f - ww * 0.5f, ScreenHeight * 0.15f), new Vector2(ww * 0.5f,ww), 56, new Vector2(1,2), this, false, ImageLayers.Backg4, true);
+                new Vector2(ScreenWidth * 0.9f - ww * 0.5f, ScreenHeight * 0.15f), new Vector2(ww * 0.5f,ww), (int)TilePos_Tiles.Cheese, new Vector2(1,2), this, false, ImageLayers.Backg4, true);
 
                 GamePlay.HelpText buttons = new GamePlay.HelpText();
                 Document doc = new Document();

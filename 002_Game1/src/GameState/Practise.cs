@@ -67,12 +67,12 @@ namespace Game1.GameState {
             blackBoard = new blackBoard(this, boardPos, wideBoardLimit);
             boardText.InitTextBox(LoadedFont.TestFontArial, new Vector2(100,100), functions.V2(1), this, "1+1=?", Color.White, ImageLayers.TopLayer, 300);
             blackBoard.Image.AddChild(boardText, new Vector2(0.1f, 0.1f), new Vector2(0.8f, 0.8f), 0f, -1, ChildType.PositionOnly);
-            cImage answerChasBack = new cImage();
+            cImage answerBack = new cImage();
             // The answer backing sits half a board width below the board position and is half as
             // tall as it is wide.
-            answerChasBack.QuickInit(LoadedTexture.Tiles, new Vector2(boardPos.X, boardPos.Y + wideBoardLimit.X / 2), new Vector2(wideBoardLimit.X, wideBoardLimit.X / 2), 29, Vector2.One, this, false, ImageLayers.PointerBack, true);
-            answerChasBack.Visible = false;
-            answer.InitTextBox(LoadedFont.TestFontArial, new Vector2(3, 3) + answerChasBack.Position , Vector2.One, this, "0", Color.White, ImageLayers.PointerFront, answerChasBack.Width * 0.9f);
+            answerBack.QuickInit(LoadedTexture.Tiles, new Vector2(boardPos.X, boardPos.Y + wideBoardLimit.X / 2), new Vector2(wideBoardLimit.X, wideBoardLimit.X / 2), 29, Vector2.One, this, false, ImageLayers.PointerBack, true);
+            answerBack.Visible = false;
+            answer.InitTextBox(LoadedFont.TestFontArial, new Vector2(3, 3) + answerBack.Position , Vector2.One, this, "0", Color.White, ImageLayers.PointerFront, answerBack.Width * 0.9f);
             // Steps the difficulty down eight times so every practice session starts from the
             // lowest level.
             changeDifficulty(-8);
@@ -169,7 +169,7 @@ namespace Game1.GameState {
             numPad.UpdateMe(ref nextQuestion, ref userEntry);
             answer.TextString = userEntry;
             base.Time_Update(DeltaTime_Ms);
-            bool ok;
+            bool newHighScore;
             // The bonus counts down and can go slightly negative on the last frame before the
             // check.
             if (timeBonus > 0) {
@@ -182,10 +182,10 @@ namespace Game1.GameState {
                 if (Math.Round(functions.UnsafeTextVal(userEntry), 6) == Math.Round(functions.TextValue(qGenerator.question), 6)) {
                     // Points equal multiplier × (1 + 0.01 × ms left); at multiplier 1 with 12000
                     // ms left that is 1 + 120 = 121.
-                    ok = changeScore(multiplier + (int)((multiplier * TIME_SCOREVALUE) * timeBonus));
+                    newHighScore = changeScore(multiplier + (int)((multiplier * TIME_SCOREVALUE) * timeBonus));
                     // The high-score message appears only once in a run of record scores; a
                     // non-record answer clears the flag.
-                    if (ok && highScore == false) {
+                    if (newHighScore && highScore == false) {
                         message("Highscore!");
                         highScore = true;
                     }
@@ -201,7 +201,7 @@ namespace Game1.GameState {
                         else {
                             message("Correct!");
                         }
-                        if (!ok) {
+                        if (!newHighScore) {
                             highScore = false;
                         }
                     }
@@ -304,14 +304,14 @@ namespace Game1.GameState {
         /// <summary>
         /// Code 1 lowers the difficulty, code 2 raises it and code 3 saves.
         /// </summary>
-        public override void Cheat_Event(int ftagent) {
-            if (ftagent == 1) {
+        public override void Cheat_Event(int code) {
+            if (code == 1) {
                 changeDifficulty(-1);
             }
-            else if (ftagent == 2) {
+            else if (code == 2) {
                 changeDifficulty(1);
             }
-            else if (ftagent == 3) {
+            else if (code == 3) {
                 handler.SaveFile(true);
             }
 
