@@ -107,7 +107,7 @@ namespace Game1.GameState
             // Worked example: 95 seconds, difficulty 2 and 3 misses gives 1000 - 95 + 200 - 300 =
             // 805. The on-screen count in addScore must add up to this same total, so both
             // formulas have to change together.
-            realScore = START_SCORE - seconds + handler.Difficulty * 100 - missed * 100;
+            realScore = START_SCORE - seconds + handler.Difficulty * PublicConstants.CHALLENGE_DIFF_BONUS - missed * PublicConstants.CHALLENGE_MISS_DRAW;
             Sound.PlayMusic(LoadedSong.Winner1, 1, false);
         }
 
@@ -226,10 +226,10 @@ namespace Game1.GameState
                     currentTime = MOVE_HEAD_TIME;
                     break;
                 case 3:
-                    infoDoc.addText("+" + Convert.ToString(handler.Difficulty * 100), Align.Left, TextStyle.Body);
+                    infoDoc.addText("+" + Convert.ToString(handler.Difficulty * PublicConstants.CHALLENGE_DIFF_BONUS), Align.Left, TextStyle.Body);
                     BRIfRoom();
                     if (changeScore)
-                        addScore += handler.Difficulty * 100;
+                        addScore += handler.Difficulty * PublicConstants.CHALLENGE_DIFF_BONUS;
                     break;
 
                 case 4:
@@ -237,10 +237,10 @@ namespace Game1.GameState
                     currentTime = MOVE_HEAD_TIME;
                     break;
                 case 5:
-                    infoDoc.addText("-" + Convert.ToString(missed * 100), Align.Left, TextStyle.Body);
+                    infoDoc.addText("-" + Convert.ToString(missed * PublicConstants.CHALLENGE_MISS_DRAW), Align.Left, TextStyle.Body);
                     BRIfRoom();
                     if (changeScore)
-                        addScore -= missed * 100;
+                        addScore -= missed * PublicConstants.CHALLENGE_MISS_DRAW;
                     break;
 
                 case 6:
@@ -299,8 +299,7 @@ namespace Game1.GameState
                 // Once done is set, no further steps run.
                 if (stateTimer.TimeUpdate(DeltaTime_Ms) && !done)
                 {
-                    int currentTime = MOVE_TIME;
-                    currentTime = addState(currentState, true);
+                    int currentTime = addState(currentState, true);
                     infoDoc.GenerateDocument();
 
                     // After a skip, the remaining steps run one per frame.
@@ -349,11 +348,11 @@ namespace Game1.GameState
                 // The heart starts at 0.33 of its size and the scale motion grows it toward 0.66
                 // of the original size over 200 ms.
                 hart.Size *= 0.33f;
-                cImageMotion motChild = new cImageMotion();
-                motChild.InitMotion(MotionType.MOVE, this, hart, new Vector2(-0.2f + (float)RND.NextDouble() * 0.4f, -ScreenHeight), MotionRepeate.NO_REPEATE, time, true);
+                cImageMotion rise = new cImageMotion();
+                rise.InitMotion(MotionType.MOVE, this, hart, new Vector2(-0.2f + (float)RND.NextDouble() * 0.4f, -ScreenHeight), MotionRepeate.NO_REPEATE, time, true);
 
                 // The heart is removed once its rise ends; both use the same random time.
-                ImageTerminator desMotThis = new ImageTerminator(time, hart, this);
+                ImageTerminator terminator = new ImageTerminator(time, hart, this);
                 hartTimer.Reset();
             }
 
