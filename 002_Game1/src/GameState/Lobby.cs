@@ -62,7 +62,7 @@ namespace Game1.GameState
             ClrColor = Color.LightBlue;
 
             cParticle p = new cParticle();
-            p.QuickInit(LoadedTexture.MainTiles, Vector2.Zero, new Vector2(150,150), 5, Vector2.One, this, false, ImageLayers.Background, true);
+            p.QuickInit(LoadedTexture.MainTiles, Vector2.Zero, new Vector2(150,150), (int)TilePos_Main.Cloud1, Vector2.One, this, false, ImageLayers.Background, true);
             p.Transparensy = 0.5f;
             cParticleEmitter emit = new cParticleEmitter();
             emit.Init_Emitter(p, 2, this, new Vector2(ScreenWidth, 0), new Vector2(0, ScreenHeight), 0.1f, 0.3f, true, 0, new Vector2(-0.03f, 0), new Vector2(-0.05f, 0), false, Vector2.Zero, 30000, 30000, 0, Vector2.Zero, 0, 1, 0, ImageLayers.Background, ImageLayers.AvatarBack, false);
@@ -103,7 +103,7 @@ namespace Game1.GameState
             handler.joinControl(joinList);
 
             // Selectable Avatars
-            float avatarSize = ((float)ScreenWidth * 0.8F) / 6;
+            float avatarSize = (ScreenWidth * 0.8F) / 6;
             Vector2 aIcon_posDiff = new Vector2(avatarSize, avatarSize);
             Vector2 aIcon_startPos = new Vector2(ScreenWidth * 0.1f, ScreenHeight * 0.5f - avatarSize);
             // Icons start one screen width to the right, off screen.
@@ -271,11 +271,11 @@ namespace Game1.GameState
                         if (this.lobbySection == LobbySection.Join)
                             startGame(ContolIx);
                         else
-                            if (ContolIx != 5)
+                            if (ContolIx != PublicConstants.PLAYER_NUMPAD)
                                 move(new Vector2(-1, 0), ContolIx);
                         break;
                     case numBUTTON.Y:
-                        if (ContolIx != 5)
+                        if (ContolIx != PublicConstants.PLAYER_NUMPAD)
                             move(new Vector2(1, 0), ContolIx);
                         break;
 
@@ -407,9 +407,9 @@ namespace Game1.GameState
                    motion = new cImageMotion(); motion.InitMotion(MotionType.TRANSPARENSY, this, diffText, Vector2.One, MotionRepeate.NO_REPEATE, 1000, true);
 
                    Text sttQuiz = new Text(); sttQuiz.InitMe(LoadedFont.TimesS, new Vector2(ScreenWidth * 0.3f, ScreenHeight * 0.75f), functions.V2(0.8f), this,ObjCenter.CenterHeight, "Start the Quiz", Color.Black, ImageLayers.Backg4); sttQuiz.Transparensy = 0;
-                   cImage asF = new cImage(); asF.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.25f, ScreenHeight * 0.75f), functions.V2(60), (int)TilePos_Tiles.fruitA, Vector2.One, this, true, ImageLayers.Backg4); asF.Transparensy = 0;
+                   cImage startIcon = new cImage(); startIcon.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.25f, ScreenHeight * 0.75f), functions.V2(60), (int)TilePos_Tiles.fruitA, Vector2.One, this, true, ImageLayers.Backg4); startIcon.Transparensy = 0;
                    motion = new cImageMotion(); motion.InitMotion(MotionType.TRANSPARENSY, this, sttQuiz, Vector2.One, MotionRepeate.NO_REPEATE, 1000, true);
-                   motion = new cImageMotion(); motion.InitMotion(MotionType.TRANSPARENSY, this, asF, Vector2.One, MotionRepeate.NO_REPEATE, 1000, true);
+                   motion = new cImageMotion(); motion.InitMotion(MotionType.TRANSPARENSY, this, startIcon, Vector2.One, MotionRepeate.NO_REPEATE, 1000, true);
                     break;
 
                case LobbySection.Diff:
