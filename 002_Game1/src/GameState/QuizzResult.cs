@@ -102,29 +102,29 @@ namespace Game1.GameState
 
             for (int i = 0; (i < qty) && (i < 3); i++)
             {
-                int pos = 0;
+                int emotion = 0;
                 Vector2 p = Vector2.Zero;
 
                 switch (i)
                 {
                     case 0: //vinder
-                        pos = 1;
+                        emotion = 1;
                         p.X = ScreenWidth * 0.45f;
                         p.Y = ScreenWidth * 0.179f;
                         break;
                     case 1: //anden plads
-                        // pos is passed to SetAvatarImg and depends on the player count, so the
+                        // emotion is passed to SetAvatarImg and depends on the player count, so the
                         // same place can show a different avatar pose.
                         if (qty == 2)
                         {
-                            pos = 2;
+                            emotion = 2;
                         }
                         else if (qty == 3)
                         {
-                            pos = 0;
+                            emotion = 0;
                         }
                         else
-                            pos = 1;
+                            emotion = 1;
 
                         p.X = ScreenWidth * 0.30f;
                         p.Y = ScreenWidth * 0.33f;
@@ -132,26 +132,26 @@ namespace Game1.GameState
                     case 2: //tredie plads
                         if (qty == 3)
                         {
-                            pos = 2;
+                            emotion = 2;
                         }
                         else if (qty == 4)
                         {
-                            pos = 0;
+                            emotion = 0;
                         }
                         else
-                            pos = 1;
+                            emotion = 1;
 
                         p.X = ScreenWidth * 0.61f;
                         p.Y = ScreenWidth * 0.418f;
                         break;
                 }
 
-                Vector2 temp = handler.podiums[i].SetAvatarImg(pos);
+                Vector2 offset = handler.podiums[i].SetAvatarImg(emotion);
 
                 cImage avt = handler.podiums[i].AvatarImg();
                 AddImageToRenderList(avt, true);
                 // Avatar position is moved from podium space to screen, scaled to 20% of screen
-                // width, then set at its place with an offset of temp.Y * 128.
+                // width, then set at its place, lowered by offset.Y * 128.
                 avt.Position -= handler.podiums[i].Position();
                 avt.InStaticCam = true;
 
@@ -159,7 +159,7 @@ namespace Game1.GameState
 
                 avt.Position += new Vector2(
                     p.X,
-                    p.Y + (temp.Y * 128));
+                    p.Y + (offset.Y * 128));
             }
         }
 
@@ -175,7 +175,7 @@ namespace Game1.GameState
             float textSize = ScreenHeight * 0.0009f;
             for (int i = 0; i < handler.podiums.Count; i++)
             {
-                Podium temp = handler.podiums[i];
+                Podium podium = handler.podiums[i];
 
                 Text txt = new Text();
                 txt.InitMe(
@@ -184,7 +184,7 @@ namespace Game1.GameState
                     functions.V2(textSize),
                     this,
                     ObjCenter.TopLeft,
-                    (i + 1) + ". " + temp.PlayerScore + "p - " + handler.Player(temp.PlayerIx).PublicName(),
+                    (i + 1) + ". " + podium.PlayerScore + "p - " + handler.Player(podium.PlayerIx).PublicName(),
                     Color.White,
                     ImageLayers.Lay2);
 

@@ -40,7 +40,7 @@ namespace Game1.GameState {
             cImage bg = new cImage();
             float size = ScreenHeight * 0.8f;
             // The background tile is a square of 80% of the screen height, centred on screen.
-            bg.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.5f, ScreenHeight * 0.5f), new Vector2(size, size), 78, new Vector2(2), this, true, ImageLayers.Backg2, true);
+            bg.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.5f, ScreenHeight * 0.5f), new Vector2(size, size), (int)TilePos_Tiles.Trophy, new Vector2(2), this, true, ImageLayers.Backg2, true);
             bg.Transparensy = 0.3f;
         }
 
