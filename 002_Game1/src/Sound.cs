@@ -13,8 +13,8 @@ namespace Game1 {
         /// The array sizes must match the number of LoadedSound (18) and LoadedSong (7) values,
         /// since the enum value is used as the index.
         /// </summary>
-        static SoundEffect[] sounds = new SoundEffect[18];
-        static Song[] songs = new Song[7];
+        static SoundEffect[] sounds = new SoundEffect[(int)LoadedSound.NUM];
+        static Song[] songs = new Song[(int)LoadedSong.NUM];
         static ContentManager Content;
         public static bool MuteSong { set { MediaPlayer.IsMuted = value; } }
         public static bool MuteSoundEffect = false;
