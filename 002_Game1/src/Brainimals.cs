@@ -446,7 +446,7 @@ namespace Game1
             // Below the same 0.14 dead zone used in Update, the axis buffer is cleared so a nearly
             // centred stick never builds up a step. Otherwise, once the buffer passes plus or
             // minus 1 a single step is reported and the buffer starts again from zero.
-            if (Math.Abs(moveVal.X) < 0.14f)
+            if (Math.Abs(moveVal.X) < ControlSense.ANALOG_BUFFERT)
             {
                 stepTickBuffert[padIx, player].X = 0.0f;
             }
@@ -455,7 +455,7 @@ namespace Game1
                 ret[0] = true;
                 stepTickBuffert[padIx, player].X = 0.0f;
             }
-            if (Math.Abs(moveVal.Y) < 0.14f)
+            if (Math.Abs(moveVal.Y) < ControlSense.ANALOG_BUFFERT)
             {
                 stepTickBuffert[padIx, player].Y = 0.0f;
             }
@@ -575,7 +575,7 @@ namespace Game1
                         // The Y axis is flipped so that pushing the stick up gives negative Y,
                         // matching screen coordinates and the D-pad mapping below.
                         Vector2 changeY = new Vector2(1, -1);
-                        if (Math.Abs(GamePad.GetState(i).ThumbSticks.Left.X) > 0.14f || Math.Abs(GamePad.GetState(i).ThumbSticks.Left.Y) > 0.14f)
+                        if (Math.Abs(GamePad.GetState(i).ThumbSticks.Left.X) > ControlSense.ANALOG_BUFFERT || Math.Abs(GamePad.GetState(i).ThumbSticks.Left.Y) > ControlSense.ANALOG_BUFFERT)
                         {
                             Vector2 val = GamePad.GetState(i).ThumbSticks.Left * changeY;
                             // The fourth argument is true only on the first frame the stick leaves
@@ -593,7 +593,7 @@ namespace Game1
                             stepTickBuffert[0, j] = Vector2.Zero;
                         }
 
-                        if (Math.Abs(GamePad.GetState(i).ThumbSticks.Right.X) > 0.14f || Math.Abs(GamePad.GetState(i).ThumbSticks.Right.Y) > 0.14f)
+                        if (Math.Abs(GamePad.GetState(i).ThumbSticks.Right.X) > ControlSense.ANALOG_BUFFERT || Math.Abs(GamePad.GetState(i).ThumbSticks.Right.Y) > ControlSense.ANALOG_BUFFERT)
                         {
                             Vector2 val = GamePad.GetState(i).ThumbSticks.Right * changeY;
                             Control.Pad_Event(val, false, j, !pad[1, j], stepTick(1, j, val));
@@ -660,27 +660,27 @@ namespace Game1
             // The top-row digits act as buttons for keyboard player 4, and the numpad plus P act
             // as buttons for keyboard player 5. The same keys also send character input through
             // KeyEvent below.
-            KeyCheck(Keys.D0, numBUTTON.BigButton, 4, Control);
-            KeyCheck(Keys.D1, numBUTTON.A, 4, Control);
-            KeyCheck(Keys.D2, numBUTTON.B, 4, Control);
-            KeyCheck(Keys.D3, numBUTTON.X, 4, Control);
-            KeyCheck(Keys.D4, numBUTTON.Y, 4, Control);
+            KeyCheck(Keys.D0, numBUTTON.BigButton, PublicConstants.PLAYER_KEYBOARD, Control);
+            KeyCheck(Keys.D1, numBUTTON.A, PublicConstants.PLAYER_KEYBOARD, Control);
+            KeyCheck(Keys.D2, numBUTTON.B, PublicConstants.PLAYER_KEYBOARD, Control);
+            KeyCheck(Keys.D3, numBUTTON.X, PublicConstants.PLAYER_KEYBOARD, Control);
+            KeyCheck(Keys.D4, numBUTTON.Y, PublicConstants.PLAYER_KEYBOARD, Control);
 
-            KeyCheck(Keys.NumPad0, numBUTTON.BigButton, 5, Control);
-            KeyCheck(Keys.NumPad1, numBUTTON.A, 5, Control);
-            KeyCheck(Keys.NumPad2, numBUTTON.B, 5, Control);
-            KeyCheck(Keys.NumPad3, numBUTTON.X, 5, Control);
-            KeyCheck(Keys.NumPad4, numBUTTON.Y, 5, Control);
+            KeyCheck(Keys.NumPad0, numBUTTON.BigButton, PublicConstants.PLAYER_NUMPAD, Control);
+            KeyCheck(Keys.NumPad1, numBUTTON.A, PublicConstants.PLAYER_NUMPAD, Control);
+            KeyCheck(Keys.NumPad2, numBUTTON.B, PublicConstants.PLAYER_NUMPAD, Control);
+            KeyCheck(Keys.NumPad3, numBUTTON.X, PublicConstants.PLAYER_NUMPAD, Control);
+            KeyCheck(Keys.NumPad4, numBUTTON.Y, PublicConstants.PLAYER_NUMPAD, Control);
 
-            KeyCheck(Keys.P, numBUTTON.BigButton, 5, Control);
+            KeyCheck(Keys.P, numBUTTON.BigButton, PublicConstants.PLAYER_NUMPAD, Control);
 
             bool isKeyMapping = true;
 
-            KeyCheck(Keys.Space, numBUTTON.A, 4, Control);
+            KeyCheck(Keys.Space, numBUTTON.A, PublicConstants.PLAYER_KEYBOARD, Control);
             if (isKeyMapping)
-            KeyCheck(Keys.Back, numBUTTON.BACK, 4, Control);
+            KeyCheck(Keys.Back, numBUTTON.BACK, PublicConstants.PLAYER_KEYBOARD, Control);
             if (isKeyMapping)
-            KeyCheck(Keys.Escape, numBUTTON.START, 4, Control);
+            KeyCheck(Keys.Escape, numBUTTON.START, PublicConstants.PLAYER_KEYBOARD, Control);
 
             KeyEvent(Keys.D0, Control, "0");
             KeyEvent(Keys.D1, Control, "1");
@@ -719,10 +719,10 @@ namespace Game1
             {
                 // Bracket or quote renames keyboard player 4, or keyboard player 5 when Left Shift
                 // is held. isKeyDown fires only on the press edge.
-                int playerIx = (4);
+                int playerIx = PublicConstants.PLAYER_KEYBOARD;
                 if (currentKeyState.IsKeyDown(Keys.LeftShift))
                 {
-                    playerIx = (5);
+                    playerIx = PublicConstants.PLAYER_NUMPAD;
                 }
                 handler.ChangeName(playerIx );
             }
@@ -769,15 +769,15 @@ namespace Game1
 
                 if (padCurDir != Vector2.Zero)
                 {
-                    Control.Dpad_Event(padCurDir, 4, !Dpad[4], stepTick(2, 4, padCurDir));
-                    Dpad[4] = true;
+                    Control.Dpad_Event(padCurDir, PublicConstants.PLAYER_KEYBOARD, !Dpad[PublicConstants.PLAYER_KEYBOARD], stepTick(2, PublicConstants.PLAYER_KEYBOARD, padCurDir));
+                    Dpad[PublicConstants.PLAYER_KEYBOARD] = true;
                 }
                 else
                 {
                     // Unlike the gamepad D-pad, releasing the arrows sends no DpadUp_Event; only
                     // the flag and the repeat buffer are reset.
-                    Dpad[4] = false;
-                    stepTickBuffert[2, 4] = Vector2.Zero;
+                    Dpad[PublicConstants.PLAYER_KEYBOARD] = false;
+                    stepTickBuffert[2, PublicConstants.PLAYER_KEYBOARD] = Vector2.Zero;
                 }
 
                 Vector2 num2DirPad = Vector2.Zero;
@@ -803,13 +803,13 @@ namespace Game1
                 }
                 if (num2DirPad != Vector2.Zero)
                 {
-                    Control.Dpad_Event(num2DirPad, 5, !Dpad[5], stepTick(2, 5, num2DirPad));
-                    Dpad[5] = true;
+                    Control.Dpad_Event(num2DirPad, PublicConstants.PLAYER_NUMPAD, !Dpad[PublicConstants.PLAYER_NUMPAD], stepTick(2, PublicConstants.PLAYER_NUMPAD, num2DirPad));
+                    Dpad[PublicConstants.PLAYER_NUMPAD] = true;
                 }
                 else
                 {
-                    Dpad[5] = false;
-                    stepTickBuffert[2, 5] = Vector2.Zero;
+                    Dpad[PublicConstants.PLAYER_NUMPAD] = false;
+                    stepTickBuffert[2, PublicConstants.PLAYER_NUMPAD] = Vector2.Zero;
                 }
                 
 
