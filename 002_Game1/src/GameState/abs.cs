@@ -25,7 +25,7 @@ namespace Game1.GameState
         protected GraphicsDeviceManager graphicsDeviceManager;
         protected Func functions = new Func();
 
-        protected float tileSize = 128;
+        protected float tileSize = Placements.TILE_STANDARDSIZE;
         protected int camX = 0;
         protected int camY = 0;
 
@@ -116,7 +116,7 @@ namespace Game1.GameState
             fontList[(int)LoadedFont.Comic] = Content.Load<SpriteFont>("Font//comic");
             fontList[(int)LoadedFont.TimesBold] = Content.Load<SpriteFont>("Font//timesBold");
             // For example, 1280 wide counts as high resolution and 1024 does not.
-            IsHighRes = ScreenWidth > 1200;
+            IsHighRes = ScreenWidth > PublicConstants.HIGH_RES_X;
         }
         public Vector2 MesureString(string text, LoadedFont font)
         {
@@ -420,7 +420,7 @@ namespace Game1.GameState
                 }
             }
             // World text scales with tile size: 1.0 at 128 and 0.5 at 64.
-            textSize = tileSize / 128f;
+            textSize = tileSize / Placements.TILE_STANDARDSIZE;
             foreach (Text text in renderListText)
             {
                 if (text.Visible)
