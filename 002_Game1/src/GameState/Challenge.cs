@@ -96,7 +96,7 @@ namespace Game1.GameState
                         // fixed avatar, and the quiz state starts.
                         handler.ActivePlayer = ContolIx;
                         handler.Player(ContolIx).Joined = true;
-                        handler.Player(ContolIx).Avatar = 2;
+                        handler.Player(ContolIx).Avatar = (int)Avatar.Mouse;
                         ChangeGameState = Types.Quizz;
                         break;
                     case numBUTTON.X:
