@@ -30,13 +30,13 @@ namespace Game1.GameState
             cImage back = new cImage();
             back.QuickInit(LoadedTexture.Tiles, Vector2.Zero, new Vector2(ScreenWidth, ScreenHeight), (int)TilePos_Tiles.skygradient, Vector2.One, this, false, ImageLayers.Background, true);
 
-            cImage Filled = new cImage();
-            float ww = ScreenWidth * 0.15f;
-            Filled.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.1f,ScreenHeight * 0.15f), functions.V2(ww), (int)TilePos_Tiles.MouseRunning, functions.V2(2), this, false, ImageLayers.Backg4, true);
+            cImage mouse = new cImage();
+            float width = ScreenWidth * 0.15f;
+            mouse.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.1f,ScreenHeight * 0.15f), functions.V2(width), (int)TilePos_Tiles.MouseRunning, functions.V2(2), this, false, ImageLayers.Backg4, true);
 
-            cImage empty = new cImage();
-            empty.QuickInit(LoadedTexture.Tiles, 
-                new Vector2(ScreenWidth * 0.9f - ww * 0.5f, ScreenHeight * 0.15f), new Vector2(ww * 0.5f,ww), (int)TilePos_Tiles.Cheese, new Vector2(1,2), this, false, ImageLayers.Backg4, true);
+            cImage cheese = new cImage();
+            cheese.QuickInit(LoadedTexture.Tiles, 
+                new Vector2(ScreenWidth * 0.9f - width * 0.5f, ScreenHeight * 0.15f), new Vector2(width * 0.5f,width), (int)TilePos_Tiles.Cheese, new Vector2(1,2), this, false, ImageLayers.Backg4, true);
 
                 GamePlay.HelpText buttons = new GamePlay.HelpText();
                 Document doc = new Document();
