@@ -29,13 +29,13 @@ namespace Brainimals.Graphics
             // Ratios of the target area to the current scaled size. Empty text measures zero and
             // makes them infinite.
             Vector2 laenge = MesureText(state);
-            float a = area.X / laenge.X;
-            float b = area.Y / laenge.Y;
+            float scale = area.X / laenge.X;
+            float scaleY = area.Y / laenge.Y;
 
-            if (b < a)
-                a = b;
-            this.size.X = this.size.X*a;
-            this.size.Y = this.size.Y*a;
+            if (scaleY < scale)
+                scale = scaleY;
+            this.size.X = this.size.X*scale;
+            this.size.Y = this.size.Y*scale;
         }
 
         public Vector2 MesureText(GameState.Abs state)
@@ -48,22 +48,22 @@ namespace Brainimals.Graphics
         {
             // Fractions of the measured size. CenterAll gives (0.5, 0.5), CenterHeight (0, 0.5),
             // TopRight (1, 0), and anything else (0, 0).
-            Vector2 Height = Vector2.Zero;
+            Vector2 fraction = Vector2.Zero;
             switch (newCenter)
             {
-                case TextCenter.CenterAll: Height.X = 0.5f;
-                    Height.Y = 0.5f;
+                case TextCenter.CenterAll: fraction.X = 0.5f;
+                    fraction.Y = 0.5f;
                     break;
                 case TextCenter.CenterHeight:
-                    Height.Y = 0.5f;
+                    fraction.Y = 0.5f;
                     break;
                 case TextCenter.TopRight:
-                    Height.X = 1;
+                    fraction.X = 1;
                     break;
             }
             // Measured without Size, so the pivot stays in the text's own units. A 200×40 string
             // with CenterAll gives (100, 20).
-            center = state.MesureString(TextString, Font) * Height;
+            center = state.MesureString(TextString, Font) * fraction;
         }
 
         public virtual void InitMe(LoadedFont font, Vector2 pos, Vector2 scale, GameState.Abs state,

@@ -27,7 +27,7 @@ namespace Brainimals.Graphics
         protected bool visible = true;
 
         // z-Ebene
-        protected float layer = (float)1;
+        protected float layer = 1;
 
 
         #endregion
@@ -63,11 +63,11 @@ namespace Brainimals.Graphics
             {
                 // Rounds to the nearest quarter turn. 0.49 makes an exact half step round down.
                 // For example, 2.0 rad / 1.571 = 1.27, plus 0.49 gives 1.76, which truncates to 1.
-                float proof = (int)((rotation / (float)(Math.PI / 2)) + 0.49f);
+                float quarterTurns = (int)((rotation / (float)(Math.PI / 2)) + 0.49f);
                 // Rotations just under 2π round up to 4, which is the same facing as 0.
-                if (proof > 3)
-                    proof -= 4;
-                return (FacingDir)(int)proof;
+                if (quarterTurns > 3)
+                    quarterTurns -= 4;
+                return (FacingDir)(int)quarterTurns;
             }
             // Goes through Rotation so the result is wrapped the same way.
             set { Rotation = (int)value * (float)(Math.PI / 2); }

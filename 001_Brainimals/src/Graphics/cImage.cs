@@ -171,11 +171,11 @@ namespace Brainimals.Graphics
             if (tilePos >= MasterIMage_TotalTileWidth)//zeileiwechsel
             {
                 int Anzahl = tilePos / MasterIMage_TotalTileWidth;
-                temY += (float)Anzahl;
+                temY += Anzahl;
                 tilePos -= Anzahl * MasterIMage_TotalTileWidth;
             }
             SourcePos.X = Convert.ToInt16(tilePos * MasterImage_SquareW);
-            SourcePos.Y = Convert.ToInt16(temY * (float)MasterImage_SquareH);
+            SourcePos.Y = Convert.ToInt16(temY * MasterImage_SquareH);
         }
         public void NewFrame(Vector2 vecSourcePos)
         {
@@ -184,7 +184,7 @@ namespace Brainimals.Graphics
             if (vecSourcePos.X >= MasterIMage_TotalTileWidth)
             {
                 int Anzahl = (int)(vecSourcePos.X / MasterIMage_TotalTileWidth);
-                vecSourcePos.Y += (float)Anzahl;
+                vecSourcePos.Y += Anzahl;
                 vecSourcePos.X -= Anzahl * MasterIMage_TotalTileWidth;
             }
 

@@ -41,7 +41,7 @@ namespace Brainimals.Graphics
         /// the glyph's advance.
         /// </summary>
         public void InitLetter(char letter, ref float currentPos, FontStyle font, Color textColor, bool textStroke, 
-            ImageLayers layer, cImage_Parent parentPosition)
+            ImageLayers layer, cImage_Parent parent)
         {
 
             float deltaX = 0f;
@@ -53,7 +53,7 @@ namespace Brainimals.Graphics
             MasterIMage_TotalTileWidth = 13;
 
             int newLetter = letter;
-            inStaticCam = parentPosition.InStaticCam;
+            inStaticCam = parent.InStaticCam;
             // Uppercase A to M sit in row 0 and N to Z in row 1; for example 'N' (78) becomes
             // column 0, row 1.
             if ((newLetter >= 65) && (newLetter <= 90))
@@ -196,8 +196,8 @@ namespace Brainimals.Graphics
 
             SourcePos = new Rectangle(Col * MasterImage_SquareW,
                    Row * MasterImage_SquareH, MasterImage_SquareW, MasterImage_SquareH);
-            GetParentPos(parentPosition);
-            Visible = parentPosition.Visible;
+            GetParentPos(parent);
+            Visible = parent.Visible;
 
         }
 
@@ -227,17 +227,17 @@ namespace Brainimals.Graphics
         /// HoldParenty wraps the update, so subclasses can block the parent from being pushed
         /// during it.
         /// </summary>
-        public void GetParentPos(cImage_Parent parentPosition)
+        public void GetParentPos(cImage_Parent parent)
         {
             HoldParenty(true);
-            Position = parentPosition.Position + parentPosition.Size * Position_Relative;
+            Position = parent.Position + parent.Size * Position_Relative;
 
 
             //calculate position & rotation with gradians
-            if (parentPosition.Rotation != 0)                      //gradians needed
+            if (parent.Rotation != 0)                      //gradians needed
             {
                 // The offset is rotated about the parent's position by the parent's rotation.
-                Vector2 vOfRelPos = Position - parentPosition.Position;             //The vector from the parent to the child
+                Vector2 vOfRelPos = Position - parent.Position;             //The vector from the parent to the child
                 if (vOfRelPos != new Vector2(0, 0))
                 {
                     double parntTeta = 0;
@@ -255,17 +255,17 @@ namespace Brainimals.Graphics
                     // Atan only covers -pi/2..pi/2, so a negative X adds pi.
                     if (vOfRelPos.X < 0)
                         parntTeta += Math.PI;
-                    parntTeta += Convert.ToDouble(parentPosition.Rotation);                     //angle is parnet Angle + child Angle
-                    Position = new Vector2(parentPosition.Position.X + vOfRelPos.Length() * Convert.ToSingle(Math.Cos(parntTeta)),
-                        parentPosition.Position.Y + vOfRelPos.Length() * Convert.ToSingle(Math.Sin(parntTeta)));
+                    parntTeta += parent.Rotation;                     //angle is parnet Angle + child Angle
+                    Position = new Vector2(parent.Position.X + vOfRelPos.Length() * Convert.ToSingle(Math.Cos(parntTeta)),
+                        parent.Position.Y + vOfRelPos.Length() * Convert.ToSingle(Math.Sin(parntTeta)));
                 }
             }
 
 
 
-            Size = parentPosition.Size * Size_Relative;
+            Size = parent.Size * Size_Relative;
             if (!rotationImmune)
-                Rotation = parentPosition.Rotation + Rotation_Relative;
+                Rotation = parent.Rotation + Rotation_Relative;
             HoldParenty( false);
         }
     }

@@ -20,7 +20,7 @@ namespace Brainimals.Graphics
         /// Moves this image to the new layer and shifts every child by the same difference, so
         /// relative depth is kept; nested parents recurse through this setter, not PaintLayer.
         /// </summary>
-        public float PaintLayerHiracy { get { return PaintLayer; } set { float RefLayer = value; float diference = RefLayer - layer; layer = RefLayer; cImage_Child layers; foreach (cImage_Child layers_loopVariable in childImages) { layers = layers_loopVariable; if (layers.IsParent()) { cImage_Parent cast_Parent = (cImage_Parent)layers; cast_Parent.PaintLayerHiracy += diference; } else { layers.PaintLayer += diference; } } } }
+        public float PaintLayerHiracy { get { return PaintLayer; } set { float diference = value - layer; layer = value; foreach (cImage_Child child in childImages) { if (child.IsParent()) { cImage_Parent cast_Parent = (cImage_Parent)child; cast_Parent.PaintLayerHiracy += diference; } else { child.PaintLayer += diference; } } } }
         public void updateChildFlip()
         {
             foreach (cImage_Child child in childImages)
