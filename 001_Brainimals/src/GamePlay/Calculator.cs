@@ -36,7 +36,7 @@ namespace Brainimals.GamePlay
         {
             calcPart currentPart = calcPart.NoPart;
             calcPart savedPart = calcPart.NoPart;
-            calcPart FirstPart = calcPart.NoPart;
+            calcPart previousPart = calcPart.NoPart;
 
             String saveText = "";
             Double answer = 0;
@@ -115,8 +115,8 @@ namespace Brainimals.GamePlay
                             case calcPart.Add:
                             case calcPart.Sub:
                             case calcPart.LParentese:
-                                double rightText;
-                                String huge = text;
+                                double rightValue;
+                                String rest = text;
 
 
                                 // The part after the operator is passed to the recursive call. An
@@ -124,16 +124,16 @@ namespace Brainimals.GamePlay
                                 // as 0.
                                 if (runner <(text.Length-1))
                                 {
-                                    huge=text.Remove(0, runner + 1);
+                                    rest=text.Remove(0, runner + 1);
                                 } else
                                 {
                                     if (runner+1 >=text.Length)
                                     {
-                                        huge = "0";
+                                        rest = "0";
                                     }
                                 }
                                     
-                                rightText=value(huge, currentPart == calcPart.Sub);
+                                rightValue=value(rest, currentPart == calcPart.Sub);
                                 stop += runner + 1;
    
                                 // The recursion has used the rest of the text up to the ')' that
@@ -143,11 +143,11 @@ namespace Brainimals.GamePlay
                                 switch (currentPart)
                                 {
                                     case calcPart.Add:
-                                        answer += rightText;
+                                        answer += rightValue;
                                         break;
                                     case calcPart.Sub:
                                         // The recursion has negated its first term.
-                                        answer += rightText;
+                                        answer += rightValue;
                                         break;
                                     case calcPart.LParentese:
 
@@ -155,28 +155,28 @@ namespace Brainimals.GamePlay
                                         // value is combined; a '*', a digit or a ')' before it
                                         // means multiplication, and with nothing before it the
                                         // bracket is the first number.
-                                        switch(FirstPart)
+                                        switch(previousPart)
                                         {
                                             case calcPart.Add:
-                                                answer += rightText;
+                                                answer += rightValue;
                                                 break;
                                             case calcPart.Sub:
-                                                answer -= rightText;
+                                                answer -= rightValue;
                                                 break;
                                             case calcPart.Div:
-                                                if (rightText==0)
+                                                if (rightValue==0)
                                                 {
                                                     // Dividing by a zero bracket value becomes dividing
                                                     // by 0.01 instead of giving infinity.
-                                                    rightText = 0.01;
+                                                    rightValue = 0.01;
                                                 }
-                                                answer /= rightText;
+                                                answer /= rightValue;
                                                 break;
                                             case calcPart.NoPart:
-                                                answer = negate ? -rightText : rightText;
+                                                answer = negate ? -rightValue : rightValue;
                                                 break;
                                             default:
-                                                answer *= rightText;
+                                                answer *= rightValue;
                                                 break;
                                         }
                                         // Goes on after the ')', where a number multiplies the
@@ -202,7 +202,7 @@ namespace Brainimals.GamePlay
                     } //end not No part
                 }// end not number
 
-                FirstPart = currentPart;
+                previousPart = currentPart;
                 runner++;
             } //end while
 

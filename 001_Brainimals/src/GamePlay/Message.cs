@@ -57,8 +57,8 @@ namespace Brainimals.GamePlay
 
         private void slide(float sizeDiff,int time)
         {
-            cImageMotion size = new cImageMotion();
-            size.InitMotion(Graphics.MotionType.SCALE, handler, backg, new Vector2(sizeDiff, 0),
+            cImageMotion motion = new cImageMotion();
+            motion.InitMotion(Graphics.MotionType.SCALE, handler, backg, new Vector2(sizeDiff, 0),
                 Graphics.MotionRepeate.NO_REPEATE,time, true);
 
         }

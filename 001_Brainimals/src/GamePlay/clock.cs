@@ -8,14 +8,14 @@ namespace Brainimals.GamePlay
         {
              public bool On
             {
-                 get{return timer;}
+                 get{return running;}
             }
 
             /// <summary>
             /// The clock face has 12 dots; a full timer shows all of them.
             /// </summary>
             const int TIME_PARTS = 12;
-            private bool timer = false;
+            private bool running = false;
             /// <summary>
             /// current tikker time in ms
             /// </summary>
@@ -42,23 +42,23 @@ namespace Brainimals.GamePlay
                 Vector2 Pos = new Vector2((state.ScreenWidth * 0.1f) + (dotSize.X * 0.5f),
                                           (state.ScreenHeight * 0.9f) - (dotSize.Y * 0.5f));
 
-                int Layer = 3;
+                int tilePos = 3;
 
                 ImageLayers myLayer = ImageLayers.Lay2;
 
                 float stepping = Convert.ToSingle(Math.PI * 2 / TIME_PARTS);
-                for (int tmpFrames = 0; tmpFrames < TIME_PARTS; tmpFrames++)
+                for (int tmpdot = 0; tmpdot < TIME_PARTS; tmpdot++)
                 {
                     Graphics.cImage tmpQuizzImage = new Graphics.cImage();
 
                     
-                    tmpQuizzImage.QuickInit(LoadedTexture.Quizz, Pos, dotSize, Layer, Vector2.One, state, true, myLayer, true);
+                    tmpQuizzImage.QuickInit(LoadedTexture.Quizz, Pos, dotSize, tilePos, Vector2.One, state, true, myLayer, true);
                     // Each dot is turned one twelfth of a full circle more than the last, from 30
                     // degrees up to 360.
-                    tmpQuizzImage.Rotation = stepping * (tmpFrames + 1);
+                    tmpQuizzImage.Rotation = stepping * (tmpdot + 1);
                     tmpQuizzImage.Visible = false;
 
-                    dots[tmpFrames] = tmpQuizzImage;
+                    dots[tmpdot] = tmpQuizzImage;
 
                 }
             }
@@ -76,7 +76,7 @@ namespace Brainimals.GamePlay
             }
             public void Start(int Time)
             {
-                timer = true;
+                running = true;
                 StartTime = Time;
                 timerTime = Time;
             }
@@ -88,11 +88,11 @@ namespace Brainimals.GamePlay
             private float timeProcent()
             {
                 // Start must be called with a time greater than zero, or this divides by zero.
-                return ((float)timerTime / (float)StartTime);
+                return ((float)timerTime / StartTime);
             }
             public void Stop()
             {
-                timer = false;
+                running = false;
             }
             /// <summary>
             /// update time display returns true if time is over
@@ -145,7 +145,7 @@ namespace Brainimals.GamePlay
                 if (timerTime <= 0)
                 {
                     // The timer turns off and reports true once the time is zero or less.
-                    timer = false;
+                    running = false;
                     return true;
                 }
                 else
