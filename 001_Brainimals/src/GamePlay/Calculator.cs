@@ -115,8 +115,8 @@ namespace Brainimals.GamePlay
                             case calcPart.Add:
                             case calcPart.Sub:
                             case calcPart.LParentese:
-                                double rightValue;
-                                String rest = text;
+                                double restValue;
+                                String restText = text;
 
 
                                 // The part after the operator is passed to the recursive call. An
@@ -124,30 +124,30 @@ namespace Brainimals.GamePlay
                                 // as 0.
                                 if (runner <(text.Length-1))
                                 {
-                                    rest=text.Remove(0, runner + 1);
+                                    restText=text.Remove(0, runner + 1);
                                 } else
                                 {
                                     if (runner+1 >=text.Length)
                                     {
-                                        rest = "0";
+                                        restText = "0";
                                     }
                                 }
                                     
-                                rightValue=value(rest, currentPart == calcPart.Sub);
+                                restValue=value(restText, currentPart == calcPart.Sub);
                                 stop += runner + 1;
    
-                                // The recursion has used the rest of the text up to the ')' that
+                                // The recursion has used the restText of the text up to the ')' that
                                 // closes this level, or the end, so after + or - this level stops
                                 // after combining its answer; after '(' it goes on past the ')'.
                                 CalcOver = currentPart != calcPart.LParentese;
                                 switch (currentPart)
                                 {
                                     case calcPart.Add:
-                                        answer += rightValue;
+                                        answer += restValue;
                                         break;
                                     case calcPart.Sub:
                                         // The recursion has negated its first term.
-                                        answer += rightValue;
+                                        answer += restValue;
                                         break;
                                     case calcPart.LParentese:
 
@@ -158,25 +158,25 @@ namespace Brainimals.GamePlay
                                         switch(previousPart)
                                         {
                                             case calcPart.Add:
-                                                answer += rightValue;
+                                                answer += restValue;
                                                 break;
                                             case calcPart.Sub:
-                                                answer -= rightValue;
+                                                answer -= restValue;
                                                 break;
                                             case calcPart.Div:
-                                                if (rightValue==0)
+                                                if (restValue==0)
                                                 {
                                                     // Dividing by a zero bracket value becomes dividing
                                                     // by 0.01 instead of giving infinity.
-                                                    rightValue = 0.01;
+                                                    restValue = 0.01;
                                                 }
-                                                answer /= rightValue;
+                                                answer /= restValue;
                                                 break;
                                             case calcPart.NoPart:
-                                                answer = negate ? -rightValue : rightValue;
+                                                answer = negate ? -restValue : restValue;
                                                 break;
                                             default:
-                                                answer *= rightValue;
+                                                answer *= restValue;
                                                 break;
                                         }
                                         // Goes on after the ')', where a number multiplies the

@@ -16,9 +16,9 @@ namespace Brainimals.Graphics
         List<Text> strings = new List<Text>();
 
         public TextArea(LoadedFont font, Vector2 pos, Vector2 scale,
-            GameState.Abs state, string text, Color colorAndAlfa, ImageLayers layer, float arelineWidth)
+            GameState.Abs state, string text, Color colorAndAlfa, ImageLayers layer, float areaLineWidth)
         {
-            lineWidth = arelineWidth;
+            lineWidth = areaLineWidth;
 
             Font = font;
             Position = pos;

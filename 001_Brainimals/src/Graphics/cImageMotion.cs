@@ -34,11 +34,11 @@ namespace Brainimals.Graphics
         public bool IsDead = false;
 
 
-        public void CommonSettings(MotionRepeate rereateType, bool stepping, Vector2 _CurrentPos,
+        public void CommonSettings(MotionRepeate repeateType, bool stepping, Vector2 _CurrentPos,
             Vector2 _MinPos, Vector2 _MaxPos, Vector2 _Stepping, float _TimeRatio, int _TimeStep ,int _AccumulatedTime,
             cImage objNewImage)
         {
-            repeate = rereateType;
+            repeate = repeateType;
             bSteppingActions = stepping;
             CurrentPos = _CurrentPos;
             MinPos = _MinPos;

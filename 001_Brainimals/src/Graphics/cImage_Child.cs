@@ -240,24 +240,24 @@ namespace Brainimals.Graphics
                 Vector2 vOfRelPos = Position - parent.Position;             //The vector from the parent to the child
                 if (vOfRelPos != new Vector2(0, 0))
                 {
-                    double parntTeta = 0;
+                    double angle = 0;
                     if (vOfRelPos.X == 0)
                     {
-                        parntTeta = MathHelper.PiOver2;
+                        angle = MathHelper.PiOver2;
                         if (vOfRelPos.Y < 0)
-                            parntTeta *= -1;
+                            angle *= -1;
                     }
                     else
                     {
                         if (vOfRelPos.Y != 0)
-                            parntTeta = Math.Atan(vOfRelPos.Y / vOfRelPos.X);         //Angle of vectoe in start position
+                            angle = Math.Atan(vOfRelPos.Y / vOfRelPos.X);         //Angle of vectoe in start position
                     }
                     // Atan only covers -pi/2..pi/2, so a negative X adds pi.
                     if (vOfRelPos.X < 0)
-                        parntTeta += Math.PI;
-                    parntTeta += parent.Rotation;                     //angle is parnet Angle + child Angle
-                    Position = new Vector2(parent.Position.X + vOfRelPos.Length() * Convert.ToSingle(Math.Cos(parntTeta)),
-                        parent.Position.Y + vOfRelPos.Length() * Convert.ToSingle(Math.Sin(parntTeta)));
+                        angle += Math.PI;
+                    angle += parent.Rotation;                     //angle is parnet Angle + child Angle
+                    Position = new Vector2(parent.Position.X + vOfRelPos.Length() * Convert.ToSingle(Math.Cos(angle)),
+                        parent.Position.Y + vOfRelPos.Length() * Convert.ToSingle(Math.Sin(angle)));
                 }
             }
 
