@@ -53,16 +53,16 @@ namespace Brainimals.Quiz
                 pointer1.Child_QuickInit(pointer, scale, Vector2.Zero, 0, LoadedTexture.Tiles, 1, Vector2.One, state, true);
                 pointer1.Layer = ImageLayers.Pointer;
 
-                FacingDir my = FacingDir.NORTH;
+                FacingDir facing = FacingDir.NORTH;
                 // Index 0 keeps NORTH, so each of the first four players has its own facing.
                 switch (index)
                 {
-                    case 1: my = FacingDir.EAST; break;
-                    case 2: my = FacingDir.WEST; break;
-                    case 3: my = FacingDir.SOUTH; break;
+                    case 1: facing = FacingDir.EAST; break;
+                    case 2: facing = FacingDir.WEST; break;
+                    case 3: facing = FacingDir.SOUTH; break;
                 }
 
-                pointer2.Child_QuickInit(pointer, scale, Vector2.Zero,func.FaceingToRotation(my), LoadedTexture.Tiles, 2, Vector2.One, state, true);
+                pointer2.Child_QuickInit(pointer, scale, Vector2.Zero,func.FaceingToRotation(facing), LoadedTexture.Tiles, 2, Vector2.One, state, true);
                 pointer2.Layer = ImageLayers.PointerFront;
 
 
@@ -108,9 +108,9 @@ namespace Brainimals.Quiz
             ready.Visible = isready;
 
             pointer.Visible = !isready;
-            foreach(cCameraObject Child in pointerChilds)
+            foreach(cCameraObject child in pointerChilds)
             {
-                Child.Visible = !isready;
+                child.Visible = !isready;
             }
         }
 
@@ -137,9 +137,9 @@ namespace Brainimals.Quiz
         {
             SelectedAvatar(avatar);
             pointer.Visible = joined;
-            foreach(cCameraObject Child4 in pointerChilds)
+            foreach(cCameraObject child in pointerChilds)
             {
-                Child4.Visible = joined;
+                child.Visible = joined;
             }
 
             frame.Visible = joined;
@@ -156,12 +156,12 @@ namespace Brainimals.Quiz
                 slide.X = -lenght;
             }
 
-            cImageMotion start = new cImageMotion();
-            start.InitMotion(Graphics.MotionType.MOVE, state, frame, slide,
+            cImageMotion frameSlide = new cImageMotion();
+            frameSlide.InitMotion(Graphics.MotionType.MOVE, state, frame, slide,
                 Graphics.MotionRepeate.NO_REPEATE, time, true);
 
-            cImageMotion start2 = new cImageMotion();
-            start2.InitMotion(Graphics.MotionType.MOVE, state, pointer, slide,
+            cImageMotion pointerSlide = new cImageMotion();
+            pointerSlide.InitMotion(Graphics.MotionType.MOVE, state, pointer, slide,
                 Graphics.MotionRepeate.NO_REPEATE, time, true);
         }
     }

@@ -20,15 +20,15 @@ namespace Brainimals.Quiz
             // The nine stars fill the middle 80% of the width and leave 10% margins, so a width of
             // 900 gives stars 80 wide starting at x=90.
             float starSize = width * 0.8f / 9;
-            Vector2 new_startPos = new Vector2(width * 0.1f, ypos);
-            Vector2 new_starDir = new Vector2(starSize, starSize);
+            Vector2 startPos = new Vector2(width * 0.1f, ypos);
+            Vector2 starCell = new Vector2(starSize, starSize);
 
             for (int i = 0; i < 9; i++)
             {
                 cImage star = new cImage();
 
-                star.QuickInit(LoadedTexture.Lobby, new_startPos + new Vector2(new_starDir.X * i, 0),
-                    new_starDir, 3, Vector2.One, state, false, ImageLayers.Button, true);
+                star.QuickInit(LoadedTexture.Lobby, startPos + new Vector2(starCell.X * i, 0),
+                    starCell, 3, Vector2.One, state, false, ImageLayers.Button, true);
 
                 star.Visible = false;
 

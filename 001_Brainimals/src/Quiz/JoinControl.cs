@@ -40,7 +40,7 @@ namespace Brainimals.Quiz
             int Button2 = (int)TilePos_Tiles.B;
             int Button3 = (int)TilePos_Tiles.Y;
             float buttonSize = size.X * 0.5f;
-            float plassHor = buttonSize;
+            float buttonSpacing = buttonSize;
             // Buttons start left of and below the panel centre, scaled by size so the layout keeps
             // its shape at any panel size.
             Vector2 buttonPos = pos + new Vector2(-size.X * 0.7f, size.Y * 0.65f);
@@ -68,7 +68,7 @@ namespace Brainimals.Quiz
             
             // Only the start button goes one button height lower, so it can appear together with
             // sign-in.
-            buttonPos.Y += plassHor;
+            buttonPos.Y += buttonSpacing;
             start.QuickInit(LoadedTexture.Tiles, buttonPos, new Vector2(buttonSize), Button3, Vector2.One, state, true, ImageLayers.Button, true);
             startText.InitMe(LoadedFont.TestFontArial, buttonPos + buttonOffs, Vector2.One, state, TextCenter.CenterHeight, "Start Game", Color.DarkGreen, ImageLayers.MenuText);
 
@@ -77,15 +77,15 @@ namespace Brainimals.Quiz
             if (Index == PublicConstants.PLAYER_KEYBOARD || Index == PublicConstants.PLAYER_NUMPAD)
             {
                 Vector2 textscale = new Vector2(0.6f, 0.6f);
-                Graphics.Text_Child pnlNamePlayer1 = new Graphics.Text_Child();
-                pnlNamePlayer1.Size_Relative = textscale;
-                pnlNamePlayer1.InitMe(LoadedFont.TestFontArial, join.Position, new Vector2(2), state, TextCenter.CenterAll, "1", Color.White, ImageLayers.MenuText);
-                join.AddText(pnlNamePlayer1, true);
+                Graphics.Text_Child joinKeyLabel = new Graphics.Text_Child();
+                joinKeyLabel.Size_Relative = textscale;
+                joinKeyLabel.InitMe(LoadedFont.TestFontArial, join.Position, new Vector2(2), state, TextCenter.CenterAll, "1", Color.White, ImageLayers.MenuText);
+                join.AddText(joinKeyLabel, true);
 
-                Graphics.Text_Child pnlNamePlayer2 = new Graphics.Text_Child();
-                pnlNamePlayer2.Size_Relative = textscale;
-                pnlNamePlayer2.InitMe(LoadedFont.TestFontArial, start.Position, new Vector2(2), state, TextCenter.CenterAll, "0", Color.White, ImageLayers.MenuText);
-                start.AddText(pnlNamePlayer2, true);
+                Graphics.Text_Child startKeyLabel = new Graphics.Text_Child();
+                startKeyLabel.Size_Relative = textscale;
+                startKeyLabel.InitMe(LoadedFont.TestFontArial, start.Position, new Vector2(2), state, TextCenter.CenterAll, "0", Color.White, ImageLayers.MenuText);
+                start.AddText(startKeyLabel, true);
             }
         }
 
