@@ -224,7 +224,6 @@ namespace Brainimals
             return reValue;
         }
         //End Generel functions
-        #region Wrk start in progress
 
         /// <summary>
         /// calculate the value of a text like "2+3*4+2*3"
@@ -253,9 +252,9 @@ namespace Brainimals
             {
                 int txtPos = 0;
                 // Finds the index of the decimal separator, accepting either comma or period.
-                foreach(char cc in nr)
+                foreach(char c in nr)
                 {
-                    if(cc == ',' || cc == '.')
+                    if(c == ',' || c == '.')
                     {
                         break;
                     }
@@ -273,6 +272,5 @@ namespace Brainimals
             return number;
         }
 
-        #endregion
     }
 }
