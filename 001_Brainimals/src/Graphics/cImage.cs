@@ -126,13 +126,13 @@ namespace Brainimals.Graphics
             switch (numTileType)
             {
                 case numIMAGE_TILETYPE.STANDARD:
-                    MasterImage_SquareW = 128;//2^n evtl für optimale Geschwindigkeit?
-                    MasterImage_SquareH = 128;
+                    MasterImage_SquareW = Placements.TILE_STANDARDSIZE;//2^n evtl für optimale Geschwindigkeit?
+                    MasterImage_SquareH = Placements.TILE_STANDARDSIZE;
                     MasterIMage_TotalTileWidth = 10;
                     break;
                 case numIMAGE_TILETYPE.Background: //Konstanten gelten für ein Ganzes bild
-                    MasterImage_SquareW = 1024;
-                    MasterImage_SquareH = 768;
+                    MasterImage_SquareW = Placements.BACKG_W;
+                    MasterImage_SquareH = Placements.BACKG_H;
                     MasterIMage_TotalTileWidth = 1;
                     break;
                 case numIMAGE_TILETYPE.BOLTS:

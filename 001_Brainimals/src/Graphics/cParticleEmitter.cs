@@ -215,7 +215,7 @@ namespace Brainimals.Graphics
                         // depth.
                         if(LayerAdding)
                         {
-                            LayerNow -= 0.00001f;
+                            LayerNow -= PublicConstants.LAYER_MIN_DIFF;
                             if (LayerNow < LayerMin)
                             {
                                 LayerNow = LayerMax;
@@ -224,7 +224,7 @@ namespace Brainimals.Graphics
                         }
                         else
                         {
-                            LayerNow += 0.00001f;
+                            LayerNow += PublicConstants.LAYER_MIN_DIFF;
                             if (LayerNow > LayerMax)
                             {
                                 LayerNow = LayerMin;
