@@ -14,7 +14,7 @@ namespace Brainimals.Quiz
         public AvatarIcon(Abs state, int myIndex, Vector2 pos, Vector2 size)
         {
             index = myIndex;
-            frame.QuickInit(LoadedTexture.Lobby, pos, size, 5, Vector2.One, state, false, ImageLayers.AvatarBack, true);
+            frame.QuickInit(LoadedTexture.Lobby, pos, size, (int)TilePos_Lobby.Frame, Vector2.One, state, false, ImageLayers.AvatarBack, true);
 
             cImage_Child child = new cImage_Child();
             // The avatar picture is attached to the frame, so it moves with it.
@@ -25,7 +25,7 @@ namespace Brainimals.Quiz
         {
             // The picture number is offset from the slot number, so slot 0 shows image 10, slot 3
             // shows image 13.
-            return 10 + index;
+            return (int)TilePos_Lobby.Animal1 + index;
         }
 
         public Vector2 Position()

@@ -28,7 +28,7 @@ namespace Brainimals.Quiz
         {
             iconPos = icon;
             myIndex = index;
-            frame.QuickInit(LoadedTexture.Lobby, pos, size,5, Vector2.One, state, false,
+            frame.QuickInit(LoadedTexture.Lobby, pos, size,(int)TilePos_Lobby.Frame, Vector2.One, state, false,
                 ImageLayers.AvatarBack, true);
 
             // This child shows the avatar frame chosen in SelectedAvatar.
@@ -39,7 +39,7 @@ namespace Brainimals.Quiz
             frame.ColorAndAlfa = func.PlayerColor(index);
 
             //ball for selecting
-            pointer.QuickInit(LoadedTexture.Lobby, pos, iconPos.Size(), 4,Vector2.One, state, true, ImageLayers.PointerBack,true);
+            pointer.QuickInit(LoadedTexture.Lobby, pos, iconPos.Size(), (int)TilePos_Lobby.PlayerPointer,Vector2.One, state, true, ImageLayers.PointerBack,true);
 
             // Players 1 to 4 get a two-part pointer with a direction. Higher indices show their
             // player number instead.
@@ -50,7 +50,7 @@ namespace Brainimals.Quiz
                 cImage_Child pointer1 = new cImage_Child();
                 cImage_Child pointer2 = new cImage_Child();
 
-                pointer1.Child_QuickInit(pointer, scale, Vector2.Zero, 0, LoadedTexture.Tiles, 1, Vector2.One, state, true);
+                pointer1.Child_QuickInit(pointer, scale, Vector2.Zero, 0, LoadedTexture.Tiles, (int)TilePos_Tiles.PlayerIx_Backg, Vector2.One, state, true);
                 pointer1.Layer = ImageLayers.Pointer;
 
                 FacingDir facing = FacingDir.NORTH;
@@ -62,7 +62,7 @@ namespace Brainimals.Quiz
                     case 3: facing = FacingDir.SOUTH; break;
                 }
 
-                pointer2.Child_QuickInit(pointer, scale, Vector2.Zero,func.FaceingToRotation(facing), LoadedTexture.Tiles, 2, Vector2.One, state, true);
+                pointer2.Child_QuickInit(pointer, scale, Vector2.Zero,func.FaceingToRotation(facing), LoadedTexture.Tiles, (int)TilePos_Tiles.PlayerIx_Light, Vector2.One, state, true);
                 pointer2.Layer = ImageLayers.PointerFront;
 
 
@@ -117,7 +117,7 @@ namespace Brainimals.Quiz
         public void SelectedAvatar(int index)
         {
             // Avatar frames start at frame column 10 of the lobby texture.
-            selected.NewFrame(new Vector2(10+index, 0));
+            selected.NewFrame(new Vector2((int)TilePos_Lobby.Animal1+index, 0));
 
             // The icon grid has rows of six that start one cell right of the icon origin. Index 7,
             // for example, is in the second row at column 2.

@@ -33,7 +33,7 @@ namespace Brainimals.Quiz
             Index = index;
             // The panel picture is drawn on the Pointer layer, so it sits over the buttons on the
             // Button layer.
-            image.QuickInit(LoadedTexture.Tiles, pos, size, 0, Vector2.One, state, true, ImageLayers.Pointer, true);
+            image.QuickInit(LoadedTexture.Tiles, pos, size, (int)TilePos_Tiles.Controller, Vector2.One, state, true, ImageLayers.Pointer, true);
             nameText.InitMe(LoadedFont.TestFontArial, pos + new Vector2(-size.X * 0.5f, -size.Y * 0.7f), new Vector2(size.X * 0.02f), state, Graphics.TextCenter.CenterAll, "", Color.DarkGreen, ImageLayers.MenuText);
 
             int Button1 = (int)TilePos_Tiles.X;

@@ -56,16 +56,16 @@ namespace Brainimals.Quiz
 
             //The stand for the podium
             pod.QuickInit(LoadedTexture.Quizz, new Vector2(posIndex, 2),
-                Vector2.One, 10, new Vector2(2, 2), state, false, ImageLayers.Lay8, false);
+                Vector2.One, (int)TilePos_Quizz.Pod, new Vector2(2, 2), state, false, ImageLayers.Lay8, false);
             avatar.Child_QuickInit(pod, Vector2.One, new Vector2(0, -1), 0, LoadedTexture.Quizz,
-                30, new Vector2(2, 2), state, false);
+                (int)TilePos_Quizz.Animal1, new Vector2(2, 2), state, false);
 
             emotions[0] = 30;
             emotions[1] = 32;
             emotions[2] = 34;
 
             emotionParticle.QuickInit(LoadedTexture.Quizz, Vector2.Zero, new Vector2(0.35f, 0.35f),
-                7, Vector2.One, state, true, ImageLayers.PointerBack, false);
+                (int)TilePos_Quizz.Star, Vector2.One, state, true, ImageLayers.PointerBack, false);
 
             Vector2 emotionEmitterPos = avatar.Position + new Vector2(avatar.Size.X * 0.5f, avatar.Size.Y * 0.5f);
             float particleRandom = 0.004f;
@@ -77,10 +77,10 @@ namespace Brainimals.Quiz
             currentState.listEmitters.Remove(emotionEmitter);
 
             lamp.Child_QuickInit(pod, new Vector2(0.4f, 0.4f), new Vector2(0.1f, -0.36f), 0, LoadedTexture.Quizz,
-                4, Vector2.One, state, false);
+                (int)TilePos_Quizz.Buzz, Vector2.One, state, false);
             lamp.Layer = ImageLayers.Lay9;
             lampLight.Child_QuickInit(lamp, Vector2.One, Vector2.Zero, 0, LoadedTexture.Quizz,
-                5, Vector2.One, state, false);
+                (int)TilePos_Quizz.BuzzLight, Vector2.One, state, false);
             lampLight.Layer = ImageLayers.Lay8;
 
             score.InitMe(LoadedFont.Digital, new Vector2(posIndex + 0.88f, 2.18f), new Vector2(0.4f, 0.4f),
@@ -91,7 +91,7 @@ namespace Brainimals.Quiz
                 0, Vector2.One, state, false, ImageLayers.Lay2, false);
             buttonSign.Visible = false;
             signCheck.Child_QuickInit(buttonSign, Vector2.One, new Vector2(.5f, 0.5f), 0, LoadedTexture.Quizz,
-                7, Vector2.One, state, false);
+                (int)TilePos_Quizz.Star, Vector2.One, state, false);
             signCheck.Visible = false;
         }
         public void Time_Update(int DeltaTime_Ms)
@@ -142,9 +142,9 @@ namespace Brainimals.Quiz
                             {
                                 signCheck.Visible = true;
                                 if (wasCorrect)
-                                    signCheck.NewFrame(new Vector2(7, 0));
+                                    signCheck.NewFrame(new Vector2((int)TilePos_Quizz.Star, 0));
                                 else
-                                    signCheck.NewFrame(new Vector2(6, 0));
+                                    signCheck.NewFrame(new Vector2((int)TilePos_Quizz.Fail, 0));
                             }
                             break;
 
@@ -178,12 +178,12 @@ namespace Brainimals.Quiz
                             if (wasCorrect)
                             {
                                 avatar.NewFrame(new Vector2(emotions[1], 0));
-                                emotionParticle.NewFrame(new Vector2(7, 0));
+                                emotionParticle.NewFrame(new Vector2((int)TilePos_Quizz.Star, 0));
                             }
                             else
                             {
                                 avatar.NewFrame(new Vector2(emotions[2], 0));
-                                emotionParticle.NewFrame(new Vector2(6, 0));
+                                emotionParticle.NewFrame(new Vector2((int)TilePos_Quizz.Fail, 0));
 
                             }
                             emotionEmitter.ResetMe(4000);
