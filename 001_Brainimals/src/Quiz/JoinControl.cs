@@ -36,9 +36,9 @@ namespace Brainimals.Quiz
             image.QuickInit(LoadedTexture.Tiles, pos, size, (int)TilePos_Tiles.Controller, Vector2.One, state, true, ImageLayers.Pointer, true);
             nameText.InitMe(LoadedFont.TestFontArial, pos + new Vector2(-size.X * 0.5f, -size.Y * 0.7f), new Vector2(size.X * 0.02f), state, Graphics.TextCenter.CenterAll, "", Color.DarkGreen, ImageLayers.MenuText);
 
-            int Button1 = (int)TilePos_Tiles.X;
-            int Button2 = (int)TilePos_Tiles.B;
-            int Button3 = (int)TilePos_Tiles.Y;
+            int joinTile = (int)TilePos_Tiles.X;
+            int loginTile = (int)TilePos_Tiles.B;
+            int startTile = (int)TilePos_Tiles.Y;
             float buttonSize = size.X * 0.5f;
             float buttonSpacing = buttonSize;
             // Buttons start left of and below the panel centre, scaled by size so the layout keeps
@@ -50,26 +50,26 @@ namespace Brainimals.Quiz
             // button.
             if (Index == PublicConstants.PLAYER_KEYBOARD || Index == PublicConstants.PLAYER_NUMPAD)
             {
-                Button1 = (int)TilePos_Tiles.Key_Empty;
-                Button2 = (int)TilePos_Tiles.Key_Win;
-                Button3 = (int)TilePos_Tiles.Key_Empty;
+                joinTile = (int)TilePos_Tiles.Key_Empty;
+                loginTile = (int)TilePos_Tiles.Key_Win;
+                startTile = (int)TilePos_Tiles.Key_Empty;
                 buttonText = "Change Name";
             }
 
             // Join and sign-in share one position; PlayerUpdate never shows both at once, so they
             // do not overlap on screen.
-            join.QuickInit(LoadedTexture.Tiles, buttonPos, new Vector2(buttonSize), Button1, Vector2.One, state, true, ImageLayers.Button, true);
+            join.QuickInit(LoadedTexture.Tiles, buttonPos, new Vector2(buttonSize), joinTile, Vector2.One, state, true, ImageLayers.Button, true);
             joinText.InitMe(LoadedFont.TestFontArial, buttonPos + buttonOffs, Vector2.One, state, TextCenter.CenterHeight, "Join Game", Color.DarkGreen, ImageLayers.MenuText);
             // The join button pulses in scale back and forth to draw a player's attention.
             joinBounce.InitMotion(MotionType.SCALE, state, join, buttonSize * new Vector2(0.3f), MotionRepeate.BACK_N_FORWARD, 300, true);
 
-            login.QuickInit(LoadedTexture.Tiles, buttonPos, new Vector2(buttonSize), Button2, Vector2.One, state, true, ImageLayers.Button, true);
+            login.QuickInit(LoadedTexture.Tiles, buttonPos, new Vector2(buttonSize), loginTile, Vector2.One, state, true, ImageLayers.Button, true);
             loginText.InitMe(LoadedFont.TestFontArial, buttonPos + buttonOffs, Vector2.One, state, TextCenter.CenterHeight, buttonText, Color.Black, ImageLayers.MenuText);
             
             // Only the start button goes one button height lower, so it can appear together with
             // sign-in.
             buttonPos.Y += buttonSpacing;
-            start.QuickInit(LoadedTexture.Tiles, buttonPos, new Vector2(buttonSize), Button3, Vector2.One, state, true, ImageLayers.Button, true);
+            start.QuickInit(LoadedTexture.Tiles, buttonPos, new Vector2(buttonSize), startTile, Vector2.One, state, true, ImageLayers.Button, true);
             startText.InitMe(LoadedFont.TestFontArial, buttonPos + buttonOffs, Vector2.One, state, TextCenter.CenterHeight, "Start Game", Color.DarkGreen, ImageLayers.MenuText);
 
             // Keyboard players get key labels on the join and start buttons, "1" on join and "0"
