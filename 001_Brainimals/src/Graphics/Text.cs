@@ -28,9 +28,9 @@ namespace Brainimals.Graphics
         {
             // Ratios of the target area to the current scaled size. Empty text measures zero and
             // makes them infinite.
-            Vector2 laenge = MesureText(state);
-            float scale = area.X / laenge.X;
-            float scaleY = area.Y / laenge.Y;
+            Vector2 textSize = MesureText(state);
+            float scale = area.X / textSize.X;
+            float scaleY = area.Y / textSize.Y;
 
             if (scaleY < scale)
                 scale = scaleY;
