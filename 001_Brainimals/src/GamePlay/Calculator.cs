@@ -36,7 +36,7 @@ namespace Brainimals.GamePlay
         {
             calcPart currentPart = calcPart.NoPart;
             calcPart savedPart = calcPart.NoPart;
-            calcPart FirstPart = calcPart.NoPart;
+            calcPart previousPart = calcPart.NoPart;
 
             String saveText = "";
             Double answer = 0;
@@ -115,8 +115,8 @@ namespace Brainimals.GamePlay
                             case calcPart.Add:
                             case calcPart.Sub:
                             case calcPart.LParentese:
-                                double rightText;
-                                String huge = text;
+                                double restValue;
+                                String restText = text;
 
 
                                 // The part after the operator is passed to the recursive call. An
@@ -124,30 +124,30 @@ namespace Brainimals.GamePlay
                                 // as 0.
                                 if (runner <(text.Length-1))
                                 {
-                                    huge=text.Remove(0, runner + 1);
+                                    restText=text.Remove(0, runner + 1);
                                 } else
                                 {
                                     if (runner+1 >=text.Length)
                                     {
-                                        huge = "0";
+                                        restText = "0";
                                     }
                                 }
                                     
-                                rightText=value(huge, currentPart == calcPart.Sub);
+                                restValue=value(restText, currentPart == calcPart.Sub);
                                 stop += runner + 1;
    
-                                // The recursion has used the rest of the text up to the ')' that
+                                // The recursion has used the restText of the text up to the ')' that
                                 // closes this level, or the end, so after + or - this level stops
                                 // after combining its answer; after '(' it goes on past the ')'.
                                 CalcOver = currentPart != calcPart.LParentese;
                                 switch (currentPart)
                                 {
                                     case calcPart.Add:
-                                        answer += rightText;
+                                        answer += restValue;
                                         break;
                                     case calcPart.Sub:
                                         // The recursion has negated its first term.
-                                        answer += rightText;
+                                        answer += restValue;
                                         break;
                                     case calcPart.LParentese:
 
@@ -155,28 +155,28 @@ namespace Brainimals.GamePlay
                                         // value is combined; a '*', a digit or a ')' before it
                                         // means multiplication, and with nothing before it the
                                         // bracket is the first number.
-                                        switch(FirstPart)
+                                        switch(previousPart)
                                         {
                                             case calcPart.Add:
-                                                answer += rightText;
+                                                answer += restValue;
                                                 break;
                                             case calcPart.Sub:
-                                                answer -= rightText;
+                                                answer -= restValue;
                                                 break;
                                             case calcPart.Div:
-                                                if (rightText==0)
+                                                if (restValue==0)
                                                 {
                                                     // Dividing by a zero bracket value becomes dividing
                                                     // by 0.01 instead of giving infinity.
-                                                    rightText = 0.01;
+                                                    restValue = 0.01;
                                                 }
-                                                answer /= rightText;
+                                                answer /= restValue;
                                                 break;
                                             case calcPart.NoPart:
-                                                answer = negate ? -rightText : rightText;
+                                                answer = negate ? -restValue : restValue;
                                                 break;
                                             default:
-                                                answer *= rightText;
+                                                answer *= restValue;
                                                 break;
                                         }
                                         // Goes on after the ')', where a number multiplies the
@@ -202,7 +202,7 @@ namespace Brainimals.GamePlay
                     } //end not No part
                 }// end not number
 
-                FirstPart = currentPart;
+                previousPart = currentPart;
                 runner++;
             } //end while
 

@@ -126,13 +126,13 @@ namespace Brainimals.Graphics
             switch (numTileType)
             {
                 case numIMAGE_TILETYPE.STANDARD:
-                    MasterImage_SquareW = 128;//2^n evtl für optimale Geschwindigkeit?
-                    MasterImage_SquareH = 128;
+                    MasterImage_SquareW = Placements.TILE_STANDARDSIZE;//2^n evtl für optimale Geschwindigkeit?
+                    MasterImage_SquareH = Placements.TILE_STANDARDSIZE;
                     MasterIMage_TotalTileWidth = 10;
                     break;
                 case numIMAGE_TILETYPE.Background: //Konstanten gelten für ein Ganzes bild
-                    MasterImage_SquareW = 1024;
-                    MasterImage_SquareH = 768;
+                    MasterImage_SquareW = Placements.BACKG_W;
+                    MasterImage_SquareH = Placements.BACKG_H;
                     MasterIMage_TotalTileWidth = 1;
                     break;
                 case numIMAGE_TILETYPE.BOLTS:
@@ -171,11 +171,11 @@ namespace Brainimals.Graphics
             if (tilePos >= MasterIMage_TotalTileWidth)//zeileiwechsel
             {
                 int Anzahl = tilePos / MasterIMage_TotalTileWidth;
-                temY += (float)Anzahl;
+                temY += Anzahl;
                 tilePos -= Anzahl * MasterIMage_TotalTileWidth;
             }
             SourcePos.X = Convert.ToInt16(tilePos * MasterImage_SquareW);
-            SourcePos.Y = Convert.ToInt16(temY * (float)MasterImage_SquareH);
+            SourcePos.Y = Convert.ToInt16(temY * MasterImage_SquareH);
         }
         public void NewFrame(Vector2 vecSourcePos)
         {
@@ -184,7 +184,7 @@ namespace Brainimals.Graphics
             if (vecSourcePos.X >= MasterIMage_TotalTileWidth)
             {
                 int Anzahl = (int)(vecSourcePos.X / MasterIMage_TotalTileWidth);
-                vecSourcePos.Y += (float)Anzahl;
+                vecSourcePos.Y += Anzahl;
                 vecSourcePos.X -= Anzahl * MasterIMage_TotalTileWidth;
             }
 
