@@ -6,9 +6,9 @@ namespace Brainimals
         static void Main(string[] args)
         {
             // Disposing the game after Run returns frees the graphics device and content.
-            using (BrainimalsGame BrainimagesActivity = new BrainimalsGame())
+            using (BrainimalsGame game = new BrainimalsGame())
             {
-                BrainimagesActivity.Run();
+                game.Run();
             }
         }
     }
