@@ -23,11 +23,11 @@ namespace Brainimals.GameState
         /// Indexed by (int)LoadedTexture. Only the entries passed to LoadTextures are filled; the
         /// rest stay null.
         /// </summary>
-        protected Texture2D[] ningTextureList;  	
+        protected Texture2D[] textures;  	
         protected SpriteFont[] fontList;
         private cImage objImage;
         protected Func functions = new Func();
-        protected float tileSize = 128f;
+        protected float tileSize = Placements.TILE_STANDARDSIZE;
         protected int camX = 0;
         protected int camY = 0;
         protected List<Graphics.TreeD.Object> render3D = new List<Graphics.TreeD.Object>();
@@ -61,18 +61,18 @@ namespace Brainimals.GameState
             Vector3 campos = new Vector3(0, 0, 1000);
             Vector3 target = Vector3.Zero;
             cameraViewMatrix = Matrix.CreateLookAt(campos, target, Vector3.Up);
-            cameraProjectionMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45f), (float)graphics.GraphicsDevice.Viewport.AspectRatio, 1.0f, 10000.0f);
+            cameraProjectionMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45f), graphics.GraphicsDevice.Viewport.AspectRatio, 1.0f, 10000.0f);
 
             handler3D = new Handler(Content);
 
             // Slots are indexed by (int)LoadedFont, so the load order here must match that enum,
             // not the order of the lines.
-            fontList = new SpriteFont[5];
-            fontList[1] = Content.Load<SpriteFont>("Font//digital");
-            fontList[0] = Content.Load<SpriteFont>("Font//TestFont_Arial");
-            fontList[2] = Content.Load<SpriteFont>("Font//timesLarge");
-            fontList[3] = Content.Load<SpriteFont>("Font//timesSmall");
-            fontList[4] = Content.Load<SpriteFont>("Font//comic");
+            fontList = new SpriteFont[(int)LoadedFont.NUM];
+            fontList[(int)LoadedFont.Digital] = Content.Load<SpriteFont>("Font//digital");
+            fontList[(int)LoadedFont.TestFontArial] = Content.Load<SpriteFont>("Font//TestFont_Arial");
+            fontList[(int)LoadedFont.TimesL] = Content.Load<SpriteFont>("Font//timesLarge");
+            fontList[(int)LoadedFont.TimesS] = Content.Load<SpriteFont>("Font//timesSmall");
+            fontList[(int)LoadedFont.Comic] = Content.Load<SpriteFont>("Font//comic");
         }
 
         public Vector2 MesureString(string text, LoadedFont font)
@@ -129,7 +129,7 @@ namespace Brainimals.GameState
         {
         }
 
-        public virtual void Cheat_Event(int ftagent)
+        public virtual void Cheat_Event(int functionKey)
         {
         }
         #endregion
@@ -139,34 +139,34 @@ namespace Brainimals.GameState
         {
             // Every call makes a new array, so textures loaded by an earlier call are lost. Seven
             // slots allow LoadedTexture values 0 to 6.
-            ningTextureList = new Texture2D[7];
+            textures = new Texture2D[(int)LoadedTexture.NUM];
 
             foreach (LoadedTexture item in loadThese)
             {
                 switch (item)
                 {
                     case LoadedTexture.ClassRoom:
-			    	    ningTextureList[(int)item] = Content.Load<Texture2D>("sprites//classroom");
+			    	    textures[(int)item] = Content.Load<Texture2D>("sprites//classroom");
                         break;
 
                     case LoadedTexture.MainTiles:
-			    	    ningTextureList[(int)item] = Content.Load<Texture2D>("sprites//tiles_main");
+			    	    textures[(int)item] = Content.Load<Texture2D>("sprites//tiles_main");
                         break;
 
                     case LoadedTexture.NumTiles:
-			    	    ningTextureList[(int)item] = Content.Load<Texture2D>("sprites//tiles_numpad");
+			    	    textures[(int)item] = Content.Load<Texture2D>("sprites//tiles_numpad");
 			    	    break;
                         
                     case LoadedTexture.Tiles:
-			    	    ningTextureList[(int)item] = Content.Load<Texture2D>("sprites//tiles");
+			    	    textures[(int)item] = Content.Load<Texture2D>("sprites//tiles");
                         break;
 
                     case LoadedTexture.Lobby:
-			    	    ningTextureList[(int)item] = Content.Load<Texture2D>("sprites//tiles_lobby");
+			    	    textures[(int)item] = Content.Load<Texture2D>("sprites//tiles_lobby");
                         break;
 
                     case LoadedTexture.Quizz:
-                        ningTextureList[(int)item] = Content.Load<Texture2D>("sprites//tiles_quizz");
+                        textures[(int)item] = Content.Load<Texture2D>("sprites//tiles_quizz");
                         break;
                 }
             }
@@ -256,7 +256,7 @@ namespace Brainimals.GameState
                         destination.Width = (int)(objImage.Width);
                         destination.Height = (int)(objImage.Height);
 
-                        Batch.Draw(ningTextureList[objImage.Image], destination, objImage.SourcePos, objImage.ColorAndAlfa, objImage.Rotation, objImage.Center, objImage.FlipImage, objImage.PaintLayer);
+                        Batch.Draw(textures[objImage.Image], destination, objImage.SourcePos, objImage.ColorAndAlfa, objImage.Rotation, objImage.Center, objImage.FlipImage, objImage.PaintLayer);
                     }
                     else
                     {
@@ -269,13 +269,13 @@ namespace Brainimals.GameState
 
                         // Only static-cam images honour FlipImage; world images always draw
                         // unflipped.
-                        Batch.Draw(ningTextureList[objImage.Image], destination, objImage.SourcePos, objImage.ColorAndAlfa, objImage.Rotation, objImage.Center, SpriteEffects.None, objImage.PaintLayer);
+                        Batch.Draw(textures[objImage.Image], destination, objImage.SourcePos, objImage.ColorAndAlfa, objImage.Rotation, objImage.Center, SpriteEffects.None, objImage.PaintLayer);
                     }
                 }
             }
 
             // Scales world text with the tile size, so tileSize 128 gives 1.0.
-            textSize = tileSize / 128f;
+            textSize = tileSize / Placements.TILE_STANDARDSIZE;
             foreach (Graphics.Text item in renderListText)
             {
                 if (item.Visible)
@@ -288,8 +288,8 @@ namespace Brainimals.GameState
                     {
                         // The camera offset is subtracted, as for images, so world text and images
                         // move together when camX or camY change.
-                        textPos.X = (float)(item.Xpos) * tileSize - camX;
-                        textPos.Y = (float)(item.Ypos) * tileSize - camY;
+                        textPos.X = item.Xpos * tileSize - camX;
+                        textPos.Y = item.Ypos * tileSize - camY;
                         Batch.DrawString(fontList[(int)item.Font], item.TextString, textPos, item.ColorAndAlfa, item.Rotation, item.Center, textSize * item.Size, SpriteEffects.None, item.PaintLayer);    
                     }
                 }

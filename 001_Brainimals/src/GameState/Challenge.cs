@@ -14,7 +14,7 @@ namespace Brainimals.GameState
 
 
 
-        public override void Cheat_Event(int ftagent)
+        public override void Cheat_Event(int functionKey)
         {
             handler.Message(GamePlay.MessageType.PressStart, 0);
         }
