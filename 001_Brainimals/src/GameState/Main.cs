@@ -58,7 +58,7 @@ namespace Brainimals.GameState
             Graphics.TreeD.Object sign = new Graphics.TreeD.Object(this, signG);
 
             // Practice Checks.
-            for (int i = 0; i < 7; i++) {
+            for (int i = 0; i < (int)PracticeSelection.NUM; i++) {
                 Graphics.cImage check = new Graphics.cImage();
                 Vector2 position = new Vector2(290+i*89, 270);
                 check.QuickInit(LoadedTexture.MainTiles, imagePos(position), imageSize(new Vector2(128,128)), 6,Vector2.One, this, true, ImageLayers.Selection, true);
@@ -147,19 +147,19 @@ namespace Brainimals.GameState
             return new Vector2(size.X * handler.Zoom.X, size.Y * handler.Zoom.Y);
         }
 
-        public override void Cheat_Event(int ftagent)
+        public override void Cheat_Event(int functionKey)
         {
-            switch (ftagent)
+            switch (functionKey)
             {
                 case 1: {
-                        handler.Player(4).Name = "Keyboard";
-                        handler.Player(4).Ready = true;
-                        handler.Player(4).Connected = true;
-                        handler.Player(4).Joined = true;
+                        handler.Player(PublicConstants.PLAYER_KEYBOARD).Name = "Keyboard";
+                        handler.Player(PublicConstants.PLAYER_KEYBOARD).Ready = true;
+                        handler.Player(PublicConstants.PLAYER_KEYBOARD).Connected = true;
+                        handler.Player(PublicConstants.PLAYER_KEYBOARD).Joined = true;
 
-                        handler.Player(5).Ready = true;
-                        handler.Player(5).Connected = true;
-                        handler.Player(5).Joined = true;
+                        handler.Player(PublicConstants.PLAYER_NUMPAD).Ready = true;
+                        handler.Player(PublicConstants.PLAYER_NUMPAD).Connected = true;
+                        handler.Player(PublicConstants.PLAYER_NUMPAD).Joined = true;
                         handler.Difficulty = 5;
                         mChangeGameState = Types.Quizz;
                         break;
@@ -182,12 +182,12 @@ namespace Brainimals.GameState
                 // Acceleration always points back toward zero rotation, so the sign swings like a
                 // pendulum; both steps scale with the frame time.
                 swingSpeed += (float)8E-08 * DeltaTime_Ms * ((signG.Rotation.X > 0) ? -1 : 1);
-                signG.Rotate(new Vector3(swingSpeed * DeltaTime_Ms, (float)0, (float)0));
+                signG.Rotate(new Vector3(swingSpeed * DeltaTime_Ms, 0, 0));
                 float x = signG.Rotation.X;
-                float sin = Convert.ToSingle(Math.Sin(Convert.ToDouble(x)));
+                float sin = Convert.ToSingle(Math.Sin(x));
                 // Depth follows the sine of the tilt, so at x = 0.1 the sign moves about -39 in Z.
-                float Y_Pos = sin * -390f;
-                signG.Position = new Vector3(signG.Position.X, signG.Position.Y, Y_Pos);
+                float Z_Pos = sin * -390f;
+                signG.Position = new Vector3(signG.Position.X, signG.Position.Y, Z_Pos);
             }
             // sign removes
             else if (mainState == MainState.RemoveSign)
