@@ -34,7 +34,7 @@ namespace Brainimals.GameState
         /// <summary>
         /// Seven entries, one per practice check; indices are not tied to player slots.
         /// </summary>
-        public bool[] PracticeChecks = new bool[7];
+        public bool[] PracticeChecks = new bool[(int)PracticeSelection.NUM];
         public int ActivePlayer = 0;
         public int Difficulty = 3;
         public bool Paused = false;
@@ -46,7 +46,7 @@ namespace Brainimals.GameState
         private Message currentMessage = null;
         private List<Message> messageQue = new List<Message>();
 
-        private Player[] players = new Player[6];
+        private Player[] players = new Player[PublicConstants.MAX_PLAYERS];
 
         #region cImages
         cImage pauseBack = new cImage();
@@ -80,7 +80,7 @@ namespace Brainimals.GameState
             #region players
             // All six slots are always filled, so Player(ix) and the loops below never see a null
             // for 0..5.
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++)
             {
                 players[i] = new Brainimals.GamePlay.Player(i);
             }
@@ -107,7 +107,7 @@ namespace Brainimals.GameState
         public List<int> joinedPlayers()
         {
             List<int> join = new List<int>();
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++)
             {
                 if (players[i].Joined)
                 {
@@ -167,7 +167,7 @@ namespace Brainimals.GameState
         {
             bool allReady = true;
             players[index].Ready = ready;
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++)
             {
                 if (players[i].Joined && !players[i].Ready)
                 {
@@ -390,7 +390,7 @@ namespace Brainimals.GameState
             {
                 // Frame 16 is the default button frame. Only No uses 18, and any choice but Yes or
                 // No is labelled OK.
-                int frame = 16;
+                int frame = (int)TilePos_Tiles.A;
                 string message = "OK";
                 switch (choises[i])
                 {
@@ -398,7 +398,7 @@ namespace Brainimals.GameState
                         message = "Yes";
                         break;
                     case DialogeButton.No:
-                        frame = 18;
+                        frame = (int)TilePos_Tiles.B;
                         message = "No";
                         break;
                 }
