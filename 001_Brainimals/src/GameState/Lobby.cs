@@ -71,8 +71,8 @@ namespace Brainimals.GameState
 			// and y advances, so with MAX_PLAYERS = 6 the slots form two rows of three.
 			for (int y = 0, x = 0, ix = 0; ix < PublicConstants.MAX_PLAYERS; ix++)
 			{
-				Vector2 size = new Vector2(controlStartPos.X + x * controlMove.X, controlStartPos.Y + y * controlMove.Y);
-				JoinControl ctrlOneControl = new JoinControl(this, ix, size, new Vector2(ControllerObjecteScale, ControllerObjecteScale));
+				Vector2 position = new Vector2(controlStartPos.X + x * controlMove.X, controlStartPos.Y + y * controlMove.Y);
+				JoinControl ctrlOneControl = new JoinControl(this, ix, position, new Vector2(ControllerObjecteScale, ControllerObjecteScale));
 				joinControllers[ix] = ctrlOneControl;
 				newjoinControllers.Add(ctrlOneControl);
 				x++;
@@ -103,8 +103,8 @@ namespace Brainimals.GameState
 			{
 				for (x = 0; x < 6; x++)
 				{
-					AvatarIcon showOf= new AvatarIcon(this, ix, new Vector2(overkant.X + newSize.X * x, overkant.Y + newSize.Y * y), newSize);
-					avatarIcones.Add(showOf);
+					AvatarIcon icon= new AvatarIcon(this, ix, new Vector2(overkant.X + newSize.X * x, overkant.Y + newSize.Y * y), newSize);
+					avatarIcones.Add(icon);
 					ix++;
 				}
 			}
@@ -115,7 +115,7 @@ namespace Brainimals.GameState
 			float aSize = overkant.Y*0.8f;
 			Vector2 startAvatarCont = new Vector2(overkant.X, ScreenHeight * 0.1f);
 			Vector2 acSize= new Vector2(aSize, aSize);
-			Vector2 avControl= new Vector2((ScreenWidth * 0.8f- acSize.X)/2, ScreenHeight*0.9f-acSize.Y);
+			Vector2 avatarControlMove= new Vector2((ScreenWidth * 0.8f- acSize.X)/2, ScreenHeight*0.9f-acSize.Y);
 			// One avatar control per player in two rows of three; avatarControls[ix] is later
 			// indexed by controller index, so this order must match player indices 0..5.
 			for (int ix = 0, x = 0, y = 0; y < 2; y++)
@@ -123,7 +123,7 @@ namespace Brainimals.GameState
 				for (x = 0; x < 3; x++)
 				{
 					// Each control starts on a random avatar in 0..AVALABLE_AVATARS-1.
-					AvaterControl avcont = new AvaterControl(rand.Next(PublicConstants.AVALABLE_AVATARS), new Vector2(startAvatarCont.X + avControl.X * x, startAvatarCont.Y + avControl.Y * y), acSize,ix,this, avatarIcones[0]);
+					AvaterControl avcont = new AvaterControl(rand.Next(PublicConstants.AVALABLE_AVATARS), new Vector2(startAvatarCont.X + avatarControlMove.X * x, startAvatarCont.Y + avatarControlMove.Y * y), acSize,ix,this, avatarIcones[0]);
 					avatarControls.Add(avcont);
 
 					ix++;
@@ -231,11 +231,11 @@ namespace Brainimals.GameState
 					case numBUTTON.X:
 						// Controller index 5 (PLAYER_NUMPAD when MAX_PLAYERS is 6) ignores X and Y
 						// for sideways moves.
-						if(ContolIx!=5)
+						if(ContolIx!=PublicConstants.PLAYER_NUMPAD)
 						move(new Vector2(-1,0), ContolIx);
 						break;
 					case numBUTTON.Y: 
-						if (ContolIx != 5)
+						if (ContolIx != PublicConstants.PLAYER_NUMPAD)
 						move(new Vector2(1, 0), ContolIx);
 						break;
 					case numBUTTON.BigButton: 
@@ -337,9 +337,9 @@ namespace Brainimals.GameState
 				{
 					ctrl.Hide(this, 600, offscreenX, true);
 				}
-				foreach (AvatarIcon showOf in avatarIcones)
+				foreach (AvatarIcon icon in avatarIcones)
 				{
-					showOf.Hide(this, 600, offscreenX, true);
+					icon.Hide(this, 600, offscreenX, true);
 				}
 			}
 			
