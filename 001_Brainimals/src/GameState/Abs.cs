@@ -23,7 +23,7 @@ namespace Brainimals.GameState
         /// Indexed by (int)LoadedTexture. Only the entries passed to LoadTextures are filled; the
         /// rest stay null.
         /// </summary>
-        protected Texture2D[] textures;  	
+        protected Texture2D[] textureList;  	
         protected SpriteFont[] fontList;
         private cImage objImage;
         protected Func functions = new Func();
@@ -129,7 +129,7 @@ namespace Brainimals.GameState
         {
         }
 
-        public virtual void Cheat_Event(int functionKey)
+        public virtual void Cheat_Event(int code)
         {
         }
         #endregion
@@ -139,34 +139,34 @@ namespace Brainimals.GameState
         {
             // Every call makes a new array, so textures loaded by an earlier call are lost. Seven
             // slots allow LoadedTexture values 0 to 6.
-            textures = new Texture2D[(int)LoadedTexture.NUM];
+            textureList = new Texture2D[(int)LoadedTexture.NUM];
 
             foreach (LoadedTexture item in loadThese)
             {
                 switch (item)
                 {
                     case LoadedTexture.ClassRoom:
-			    	    textures[(int)item] = Content.Load<Texture2D>("sprites//classroom");
+			    	    textureList[(int)item] = Content.Load<Texture2D>("sprites//classroom");
                         break;
 
                     case LoadedTexture.MainTiles:
-			    	    textures[(int)item] = Content.Load<Texture2D>("sprites//tiles_main");
+			    	    textureList[(int)item] = Content.Load<Texture2D>("sprites//tiles_main");
                         break;
 
                     case LoadedTexture.NumTiles:
-			    	    textures[(int)item] = Content.Load<Texture2D>("sprites//tiles_numpad");
+			    	    textureList[(int)item] = Content.Load<Texture2D>("sprites//tiles_numpad");
 			    	    break;
                         
                     case LoadedTexture.Tiles:
-			    	    textures[(int)item] = Content.Load<Texture2D>("sprites//tiles");
+			    	    textureList[(int)item] = Content.Load<Texture2D>("sprites//tiles");
                         break;
 
                     case LoadedTexture.Lobby:
-			    	    textures[(int)item] = Content.Load<Texture2D>("sprites//tiles_lobby");
+			    	    textureList[(int)item] = Content.Load<Texture2D>("sprites//tiles_lobby");
                         break;
 
                     case LoadedTexture.Quizz:
-                        textures[(int)item] = Content.Load<Texture2D>("sprites//tiles_quizz");
+                        textureList[(int)item] = Content.Load<Texture2D>("sprites//tiles_quizz");
                         break;
                 }
             }
@@ -256,7 +256,7 @@ namespace Brainimals.GameState
                         destination.Width = (int)(objImage.Width);
                         destination.Height = (int)(objImage.Height);
 
-                        Batch.Draw(textures[objImage.Image], destination, objImage.SourcePos, objImage.ColorAndAlfa, objImage.Rotation, objImage.Center, objImage.FlipImage, objImage.PaintLayer);
+                        Batch.Draw(textureList[objImage.Image], destination, objImage.SourcePos, objImage.ColorAndAlfa, objImage.Rotation, objImage.Center, objImage.FlipImage, objImage.PaintLayer);
                     }
                     else
                     {
@@ -269,7 +269,7 @@ namespace Brainimals.GameState
 
                         // Only static-cam images honour FlipImage; world images always draw
                         // unflipped.
-                        Batch.Draw(textures[objImage.Image], destination, objImage.SourcePos, objImage.ColorAndAlfa, objImage.Rotation, objImage.Center, SpriteEffects.None, objImage.PaintLayer);
+                        Batch.Draw(textureList[objImage.Image], destination, objImage.SourcePos, objImage.ColorAndAlfa, objImage.Rotation, objImage.Center, SpriteEffects.None, objImage.PaintLayer);
                     }
                 }
             }

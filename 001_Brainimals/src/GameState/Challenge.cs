@@ -14,7 +14,7 @@ namespace Brainimals.GameState
 
 
 
-        public override void Cheat_Event(int functionKey)
+        public override void Cheat_Event(int code)
         {
             handler.Message(GamePlay.MessageType.PressStart, 0);
         }

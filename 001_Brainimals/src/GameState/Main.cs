@@ -147,9 +147,9 @@ namespace Brainimals.GameState
             return new Vector2(size.X * handler.Zoom.X, size.Y * handler.Zoom.Y);
         }
 
-        public override void Cheat_Event(int functionKey)
+        public override void Cheat_Event(int code)
         {
-            switch (functionKey)
+            switch (code)
             {
                 case 1: {
                         handler.Player(PublicConstants.PLAYER_KEYBOARD).Name = "Keyboard";
