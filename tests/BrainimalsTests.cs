@@ -220,7 +220,7 @@ namespace Tests
                 d.Press(Keys.F1);
                 object quizz = d.State;
                 GameDriver.Set(quizz, "rnd", new Random(1));
-                MethodInfo add = quizz.GetType().GetMethod("addQuestion2", BindingFlags.NonPublic | BindingFlags.Instance);
+                MethodInfo add = quizz.GetType().GetMethod("addQuestion", BindingFlags.NonPublic | BindingFlags.Instance);
                 object[] mash = { Enum.Parse(add.GetParameters()[0].ParameterType, "ButtonMash") };
                 int negative = 0;
                 for (int i = 0; i < 200; i++)
@@ -323,7 +323,7 @@ namespace Tests
                 object quizz = d.State;
                 GameDriver.Set(quizz, "rnd", new Random(1));
                 GameDriver.Set(Handler(d), "Difficulty", 8);
-                MethodInfo add = quizz.GetType().GetMethod("addQuestion2", BindingFlags.NonPublic | BindingFlags.Instance);
+                MethodInfo add = quizz.GetType().GetMethod("addQuestion", BindingFlags.NonPublic | BindingFlags.Instance);
                 object[] mash = { Enum.Parse(add.GetParameters()[0].ParameterType, "ButtonMash") };
                 for (int i = 0; i < 300; i++)
                 {

@@ -25,7 +25,7 @@ namespace Brainimals.GameState
 
         int basicNumbRow = 1;
 
-        int[] playerIxToPod = new int[6];
+        int[] playerIxToPod = new int[PublicConstants.MAX_PLAYERS];
 
         List<Section> sections = new List<Section>();
         List<SectionPart> parts = new List<SectionPart>();
@@ -180,7 +180,7 @@ namespace Brainimals.GameState
 
             // Joined players get podiums in join order, so podium indexes stay packed even when
             // controller slots are not.
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < PublicConstants.MAX_PLAYERS; i++)
             {
 
                 if (handler.Player(i).Joined)
@@ -201,11 +201,11 @@ namespace Brainimals.GameState
             numBUTTON nuBut = numBUTTON.A;
             TilePos_Tiles tile = TilePos_Tiles.A;
             FacingDir dir = FacingDir.SOUTH;
-            int dArrFace = 0;
-            Vector2 dArrNumb = new Vector2(3, 1);
+            int optionFrame = (int)TilePos_Quizz.Option;
+            Vector2 optionSourceSize = new Vector2(3, 1);
             // Five option buttons: A, B, X, Y, then the big buzzer. Each is built on screen and
             // then pushed moveAwayL to the right until shown.
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < BUTTON_OPTIONS; i++)
             {
                 switch (i)
                 {
@@ -220,23 +220,23 @@ namespace Brainimals.GameState
                 }
                 Image_TextBox but = new Image_TextBox();
                 options.Add(but);
-                but.QuickInit(LoadedTexture.Quizz, new Vector2(firstButPos.X, firstButPos.Y + dif * i), butSizeV, dArrFace, dArrNumb, this, false, ImageLayers.Lay5, true);
+                but.QuickInit(LoadedTexture.Quizz, new Vector2(firstButPos.X, firstButPos.Y + dif * i), butSizeV, optionFrame, optionSourceSize, this, false, ImageLayers.Lay5, true);
                  but.ColorAndAlfa = functions.ButtonColor(nuBut);
                 cImage_Parent par = new cImage_Parent();
-                cImage_Child barkSide = new cImage_Child();
-                barkSide.Child_QuickInit(but, Vector2.One, Vector2.Zero, 0, LoadedTexture.Quizz, dArrFace, dArrNumb, this,false);
-                barkSide.Layer = ImageLayers.Lay2;
-                barkSide.ColorAndAlfa = Color.Black;
-                barkSide.Transparensy = 0.8f;
-                barkSide.Visible = false;
-                optionShadows.Add(barkSide);
+                cImage_Child shadow = new cImage_Child();
+                shadow.Child_QuickInit(but, Vector2.One, Vector2.Zero, 0, LoadedTexture.Quizz, optionFrame, optionSourceSize, this,false);
+                shadow.Layer = ImageLayers.Lay2;
+                shadow.ColorAndAlfa = Color.Black;
+                shadow.Transparensy = 0.8f;
+                shadow.Visible = false;
+                optionShadows.Add(shadow);
                 par.Child_QuickInit(but, new Vector2(0.333f, 1), new Vector2(0.021f, 0), 0, LoadedTexture.Tiles, (int)tile, Vector2.One,this,false);
                 
                 par.Layer = ImageLayers.Lay4;
-                if (i != 4)
+                if (i != (int)ButtonOptions.Buzz)
                 {
-                    cImage_Child barkSNap = new cImage_Child();
-                    barkSNap.Child_QuickInit(par, Vector2.One, new Vector2(0.5f, 0.5f), functions.FaceingToRotation(dir), LoadedTexture.Quizz, (int)3, Vector2.One,this,true);
+                    cImage_Child buttonPosImage = new cImage_Child();
+                    buttonPosImage.Child_QuickInit(par, Vector2.One, new Vector2(0.5f, 0.5f), functions.FaceingToRotation(dir), LoadedTexture.Quizz, (int)TilePos_Quizz.ButtonPos, Vector2.One,this,true);
                 }
                 else
                 {
@@ -258,7 +258,7 @@ namespace Brainimals.GameState
             float fitToScreen = ScreenWidth*0.5f;
             blackBoard = new Image_TextBox();
             
-            blackBoard.QuickInit(LoadedTexture.Quizz, new Vector2(0.05f*ScreenHeight, 0.05f * ScreenHeight), new Vector2(fitToScreen, fitToScreen / 2), 12, blackBoardSize, this, false, ImageLayers.Lay5, true);
+            blackBoard.QuickInit(LoadedTexture.Quizz, new Vector2(0.05f*ScreenHeight, 0.05f * ScreenHeight), new Vector2(fitToScreen, fitToScreen / 2), (int)TilePos_Quizz.Tavla, blackBoardSize, this, false, ImageLayers.Lay5, true);
             blackBoard.Xpos -= moveAwayL;
             boardText = new Text_Child();
             boardText.InitMe(LoadedFont.Comic, Vector2.Zero, Vector2.One, this, TextCenter.TopLeft, "1+1=?", Color.White,ImageLayers.Lay4);
@@ -400,11 +400,11 @@ SectionPart.ResetButtons
         /// </summary>
         void addBasicQuestions(int times, bool waitForAll, bool ABXY)
         {
-            SectionPart waitPae = SectionPart.WaitForAll;
+            SectionPart waitPart = SectionPart.WaitForAll;
             SectionPart optionPart = SectionPart.ShowOptions;
             if (!waitForAll)
             {
-                waitPae = SectionPart.WaitForOne;
+                waitPart = SectionPart.WaitForOne;
             }
             if(!ABXY)
             {
@@ -413,7 +413,7 @@ SectionPart.ResetButtons
             
             List<SectionPart> parts2 = new List<SectionPart> { SectionPart.ZoomOut,
                 SectionPart.ShowQuestion,
-                optionPart,SectionPart.StartTimer, waitPae, SectionPart.TheAnswer,
+                optionPart,SectionPart.StartTimer, waitPart, SectionPart.TheAnswer,
         SectionPart.HideAll,
         SectionPart.ZoomIn,
         SectionPart.GiveScore,
@@ -443,7 +443,7 @@ SectionPart.ResetButtons
             switch (parts[currentSecPart])
             {
                 case SectionPart.HideAll:
-                    for (int i = 0; i < 5; i++)
+                    for (int i = 0; i < BUTTON_OPTIONS; i++)
                     {
 
                         showButton(false, i);
@@ -515,7 +515,7 @@ SectionPart.ResetButtons
                 case SectionPart.TheAnswer:
 
                     nextPartTimer = true;
-                    nextPartTimeLeft = 1500;
+                    nextPartTimeLeft = PublicConstants.SHOW_ANSWER_TIME;
                     for (int i = 0; i < 4; i++)
                     {
                         // Darkens every option except the right one; only the first four buttons
@@ -525,7 +525,7 @@ SectionPart.ResetButtons
                     }
                     break;
                 case SectionPart.ShowQuestion:
-                    addQuestion2(sections[currentSection]);
+                    addQuestion(sections[currentSection]);
 
                     boardText.TextString = question;
                     showBlackBoard(true);
@@ -538,7 +538,7 @@ SectionPart.ResetButtons
                     nextPart();
                     break;
                 case SectionPart.StartTimer:
-                    clock.Start(30000);
+                    clock.Start(PublicConstants.BASIC_THINK_TIME);
                     nextPart();
                     break;
                 case SectionPart.GiveScore:
@@ -645,17 +645,17 @@ SectionPart.ResetButtons
         /// </summary>
         public override void Button_Event(numBUTTON Button, bool bPressed, int ContolIx)
         {
-            SectionPart cParts = parts[currentSecPart];
+            SectionPart currentPart = parts[currentSecPart];
             bool confirmButton = Button == numBUTTON.BigButton || Button == numBUTTON.RB || Button == numBUTTON.LB || Button == numBUTTON.RT || Button == numBUTTON.LT; 
 
-            if (cParts == SectionPart.Instructions)
+            if (currentPart == SectionPart.Instructions)
             {
                 if (confirmButton)
                 {
                     showInstructions(false);
                 }
             }
-            else if (cParts == SectionPart.WaitForOne || cParts == SectionPart.WaitForAll)
+            else if (currentPart == SectionPart.WaitForOne || currentPart == SectionPart.WaitForAll)
             {
                 bool pressed = false;
                 int cTime = clock.CurrentValue();
@@ -753,11 +753,11 @@ SectionPart.ResetButtons
                 Vector2 scrollStartPos = new Vector2(0.2f * ScreenWidth, 0.05f * ScreenHeight);
                 Vector2 insSize = new Vector2(ScreenWidth * 0.6f, ScreenHeight * 0.9f);
                 float instWrapWidth = 0.8f * insSize.X;
-                cImage hadningsradScroll = new cImage();
-                hadningsradScroll.QuickInit(LoadedTexture.Tiles, scrollStartPos, insSize, 30, new Vector2(3, 2), this, false, ImageLayers.Lay3, true);
-                TextArea hadningsradText = new TextArea(LoadedFont.TimesS, scrollStartPos, Vector2.One, this, text, Color.Black, ImageLayers.Lay1, instWrapWidth);
-                instructions.Add(hadningsradScroll);
-                instructions.Add(hadningsradText);
+                cImage instructionScroll = new cImage();
+                instructionScroll.QuickInit(LoadedTexture.Tiles, scrollStartPos, insSize, 30, new Vector2(3, 2), this, false, ImageLayers.Lay3, true);
+                TextArea instructionText = new TextArea(LoadedFont.TimesS, scrollStartPos, Vector2.One, this, text, Color.Black, ImageLayers.Lay1, instWrapWidth);
+                instructions.Add(instructionScroll);
+                instructions.Add(instructionText);
 
             }
             else
@@ -830,10 +830,10 @@ SectionPart.ResetButtons
                     // division always comes out exact.
                     if(!(diffLevel>=5&&allowDecimal))
                     {
-                        double tempSvar = randomNumber(diffLevel);
-                        double tempDivider = randomNumber(diffLevel - 2);
-                        double divited = tempSvar * tempDivider;
-                        question = Convert.ToString(divited) + "/" + Convert.ToString(tempDivider);
+                        double quotient = randomNumber(diffLevel);
+                        double divisor = randomNumber(diffLevel - 2);
+                        double dividend = quotient * divisor;
+                        question = Convert.ToString(dividend) + "/" + Convert.ToString(divisor);
                     }
                     else
                     {
@@ -878,7 +878,7 @@ SectionPart.ResetButtons
         /// Fills question, answers and rightAnswer for the current section. rightAnswer is drawn
         /// first because fourAnswers places the true value at that index.
         /// </summary>
-        void addQuestion2(Section sect)
+        void addQuestion(Section sect)
         {
             int diffLevel = handler.Difficulty;
 
@@ -1078,14 +1078,14 @@ SectionPart.ResetButtons
         }
         double randomNumber(int diff)
         {
-            double tal = 0;
+            double number = 0;
 
             double Maxn =1;
-            double Minn = 0;
+            double offset = 0;
             double min = 0;
             // Above difficulty 6 numbers are drawn with NextDouble and carry decimals; at 6 and
             // below they are whole numbers from Random.Next.
-            bool tustattal = diff > 6;
+            bool withDecimals = diff > 6;
             // Callers pass diffLevel minus up to 3, so with difficulties 0..8 diff ranges from -3
             // to 8; case 9 and the default are only reached if the difficulty goes higher.
             switch (diff)
@@ -1148,28 +1148,28 @@ SectionPart.ResetButtons
                     break;
 
             }
-            if (tustattal)
+            if (withDecimals)
             {
-                Minn = RND.NextDouble() * (Maxn - min);
+                offset = RND.NextDouble() * (Maxn - min);
             }
             else
             {
-                Minn = RND.Next((int)(Maxn - min));
+                offset = RND.Next((int)(Maxn - min));
             }
             // Result is min plus an offset in [0, Maxn - min), so for diff 3 whole numbers run
             // 2..49; Maxn itself is never reached because Random.Next's upper bound is exclusive.
-            tal = min + Minn;
+            number = min + offset;
             // min is at least 1 in every branch, so the fallback values only matter if the table
             // is changed to allow a zero or one minimum.
-            if(tal == 0)
+            if(number == 0)
             {
-                tal = 2;
+                number = 2;
             }
-            else if(tal == 1 && diff > 2)
+            else if(number == 1 && diff > 2)
             {
-                tal = 10;
+                number = 10;
             }
-            return tal;
+            return number;
         }
     }
 }
