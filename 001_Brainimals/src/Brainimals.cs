@@ -55,13 +55,13 @@ namespace Brainimals
         /// Last known button state per gamepad and button, used to send a Button_Event only when a
         /// button changes.
         /// </summary>
-        private bool[,]GamerInput = new bool[4,12];
+        private bool[,]GamerInput = new bool[4,(int)numBUTTON.NUM];
 
         /// <summary>
         /// Connection flag per control index 0 to 5; index 4 and 5 are set by the first keyboard
         /// key change.
         /// </summary>
-        private bool[] isConnected = new bool[6];
+        private bool[] isConnected = new bool[PublicConstants.MAX_PLAYERS];
 
         /// <summary>
         /// signed in state for each of the 4 gamepad players
@@ -72,14 +72,14 @@ namespace Brainimals
         /// First index 0 is the left stick, 1 the right stick; true while the stick is outside the
         /// dead zone.
         /// </summary>
-        private bool[,] pad = new bool[2,6];
-        private bool[] Dpad = new bool[6];
+        private bool[,] pad = new bool[2,PublicConstants.MAX_PLAYERS];
+        private bool[] Dpad = new bool[PublicConstants.MAX_PLAYERS];
 
         /// <summary>
         /// Fractional step accumulators per source (0 left stick, 1 right stick, 2 dpad or arrow
         /// keys) and control.
         /// </summary>
-        private Vector2[,] stepTickBuffert = new Vector2[3,6];
+        private Vector2[,] stepTickBuffert = new Vector2[3,PublicConstants.MAX_PLAYERS];
 
         /// <summary>
         /// Starts at 1, the normal sensitivity; a gamepad sign-in sets the gamer's own.
@@ -155,8 +155,8 @@ namespace Brainimals
             // disconnect.
             if (isConnected[playerIx] != connected)
             {
-                bool dLarge = GamePad.GetCapabilities((PlayerIndex)playerIx).GamePadType == GamePadType.BigButtonPad;
-                handler.AddControl(connected, dLarge, playerIx);
+                bool bigButton = GamePad.GetCapabilities((PlayerIndex)playerIx).GamePadType == GamePadType.BigButtonPad;
+                handler.AddControl(connected, bigButton, playerIx);
                 isConnected[playerIx] = connected;
             }
 
@@ -181,7 +181,7 @@ namespace Brainimals
 
             // Inside the 0.14 dead zone the axis accumulator is cleared, so a later push starts
             // counting from zero.
-            if (Math.Abs(moveVal.X)<0.14f)
+            if (Math.Abs(moveVal.X)<ControlSense.ANALOG_BUFFERT)
             {
                 stepTickBuffert[padIx, player].X = 0;
             }
@@ -196,7 +196,7 @@ namespace Brainimals
                 }
             }
 
-            if (Math.Abs(moveVal.Y) < 0.14f)
+            if (Math.Abs(moveVal.Y) < ControlSense.ANALOG_BUFFERT)
             {
                 stepTickBuffert[padIx, player].Y = 0;
             }
@@ -249,7 +249,7 @@ namespace Brainimals
             for (PlayerIndex player = PlayerIndex.One; player <= PlayerIndex.Four; player++)
             {
                 int intPindex=(int)player;
-                if (GamePad.GetState((PlayerIndex)player).IsConnected)
+                if (GamePad.GetState(player).IsConnected)
                 {
 
                     if(checkPstatus)
@@ -268,9 +268,9 @@ namespace Brainimals
                                         float regulator = 1;
                                         switch (Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers[(int)player].GameDefaults.ControllerSensitivity)
                                         {
-                                            case ControllerSensitivity.High: regulator = 1.2f;
+                                            case ControllerSensitivity.High: regulator = ControlSense.HIGH;
                                                 break;
-                                            case ControllerSensitivity.Low: regulator = 0.8f;
+                                            case ControllerSensitivity.Low: regulator = ControlSense.LOW;
                                                 break;
                                         }
                                         handler.AddName(true, Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers[(int)player].Gamertag, regulator, intPindex);
@@ -288,24 +288,24 @@ namespace Brainimals
                         }
                         // Called every frame, but gotController only reports a change.
                         gotController(intPindex, true);
-                        bool[] buttons2DOWN= new bool[12];
+                        bool[] buttons2DOWN= new bool[(int)numBUTTON.NUM];
 
-                        buttons2DOWN[(int)numBUTTON.A] = GamePad.GetState((PlayerIndex)player).Buttons.A == ButtonState.Pressed;
-                        buttons2DOWN[(int)numBUTTON.B] = GamePad.GetState((PlayerIndex)player).Buttons.B == ButtonState.Pressed;
-                        buttons2DOWN[(int)numBUTTON.X] = GamePad.GetState((PlayerIndex)player).Buttons.X == ButtonState.Pressed;
-                        buttons2DOWN[(int)numBUTTON.Y] = GamePad.GetState((PlayerIndex)player).Buttons.Y == ButtonState.Pressed;
-                        buttons2DOWN[(int)numBUTTON.BACK] = GamePad.GetState((PlayerIndex)player).Buttons.Back == ButtonState.Pressed;
-                        buttons2DOWN[(int)numBUTTON.START] = GamePad.GetState((PlayerIndex)player).Buttons.Start == ButtonState.Pressed
+                        buttons2DOWN[(int)numBUTTON.A] = GamePad.GetState(player).Buttons.A == ButtonState.Pressed;
+                        buttons2DOWN[(int)numBUTTON.B] = GamePad.GetState(player).Buttons.B == ButtonState.Pressed;
+                        buttons2DOWN[(int)numBUTTON.X] = GamePad.GetState(player).Buttons.X == ButtonState.Pressed;
+                        buttons2DOWN[(int)numBUTTON.Y] = GamePad.GetState(player).Buttons.Y == ButtonState.Pressed;
+                        buttons2DOWN[(int)numBUTTON.BACK] = GamePad.GetState(player).Buttons.Back == ButtonState.Pressed;
+                        buttons2DOWN[(int)numBUTTON.START] = GamePad.GetState(player).Buttons.Start == ButtonState.Pressed
                             ;
-                        buttons2DOWN[(int)numBUTTON.LB] = GamePad.GetState((PlayerIndex)player).Buttons.LeftShoulder == ButtonState.Pressed;
-                        buttons2DOWN[(int)numBUTTON.RB] = GamePad.GetState((PlayerIndex)player).Buttons.RightShoulder == ButtonState.Pressed;
-                        buttons2DOWN[(int)numBUTTON.RT] = GamePad.GetState((PlayerIndex)player).Triggers.Right > 0.01f;
-                        buttons2DOWN[(int)numBUTTON.LT] = GamePad.GetState((PlayerIndex)player).Triggers.Left > 0.01f;
-                        buttons2DOWN[(int)numBUTTON.BigButton] = GamePad.GetState((PlayerIndex)player).Buttons.BigButton == ButtonState.Pressed;
+                        buttons2DOWN[(int)numBUTTON.LB] = GamePad.GetState(player).Buttons.LeftShoulder == ButtonState.Pressed;
+                        buttons2DOWN[(int)numBUTTON.RB] = GamePad.GetState(player).Buttons.RightShoulder == ButtonState.Pressed;
+                        buttons2DOWN[(int)numBUTTON.RT] = GamePad.GetState(player).Triggers.Right > 0.01f;
+                        buttons2DOWN[(int)numBUTTON.LT] = GamePad.GetState(player).Triggers.Left > 0.01f;
+                        buttons2DOWN[(int)numBUTTON.BigButton] = GamePad.GetState(player).Buttons.BigButton == ButtonState.Pressed;
 
                         // Compares all 12 button slots with the previous frame so that only
                         // presses and releases become events.
-                        for (numBUTTON tmpBut = numBUTTON.A; (int)tmpBut < 12; tmpBut++)
+                        for (numBUTTON tmpBut = numBUTTON.A; (int)tmpBut < (int)numBUTTON.NUM; tmpBut++)
                         {
                             if (buttons2DOWN[(int)tmpBut] != GamerInput[(int)player, (int)tmpBut])
                             {
@@ -319,12 +319,12 @@ namespace Brainimals
                         }
 
                         // controllest last down, movestep start
-                        Vector2 passPadCalc = new Vector2(1, -1);
+                        Vector2 invertY = new Vector2(1, -1);
 
-                        if ((Math.Abs(GamePad.GetState((PlayerIndex)player).ThumbSticks.Left.X) > 0.14f) ||
-                            (Math.Abs(GamePad.GetState((PlayerIndex)player).ThumbSticks.Left.Y) > 0.14f))
+                        if ((Math.Abs(GamePad.GetState(player).ThumbSticks.Left.X) > ControlSense.ANALOG_BUFFERT) ||
+                            (Math.Abs(GamePad.GetState(player).ThumbSticks.Left.Y) > ControlSense.ANALOG_BUFFERT))
                         {
-                            Vector2 moveVal = GamePad.GetState((PlayerIndex)player).ThumbSticks.Left * passPadCalc;
+                            Vector2 moveVal = GamePad.GetState(player).ThumbSticks.Left * invertY;
 
                             // The fourth argument is true only on the first frame the stick leaves
                             // the dead zone.
@@ -340,10 +340,10 @@ namespace Brainimals
                             stepTickBuffert[0, (int)player] = Vector2.Zero;
                         }
 
-                        if ((Math.Abs(GamePad.GetState((PlayerIndex)player).ThumbSticks.Right.X) > 0.14f) ||
-                       (Math.Abs(GamePad.GetState((PlayerIndex)player).ThumbSticks.Right.Y) > 0.14f))
+                        if ((Math.Abs(GamePad.GetState(player).ThumbSticks.Right.X) > ControlSense.ANALOG_BUFFERT) ||
+                       (Math.Abs(GamePad.GetState(player).ThumbSticks.Right.Y) > ControlSense.ANALOG_BUFFERT))
                         {
-                            Vector2 moveVal = GamePad.GetState((PlayerIndex)player).ThumbSticks.Right * passPadCalc;
+                            Vector2 moveVal = GamePad.GetState(player).ThumbSticks.Right * invertY;
 
                             evenHandler.Pad_Event(moveVal, false, intPindex, !pad[1, (int)player], stepTick(1, (int)player, moveVal));
 
@@ -360,24 +360,24 @@ namespace Brainimals
                         Vector2 DpadVal = new Vector2();
 
                         // Left wins over Right and Up wins over Down when both are held.
-                        if (GamePad.GetState((PlayerIndex)player).DPad.Left == ButtonState.Pressed)
+                        if (GamePad.GetState(player).DPad.Left == ButtonState.Pressed)
                         {
                             DpadVal.X = -1;
                         }
                         else
                         {
-                            if (GamePad.GetState((PlayerIndex)player).DPad.Right == ButtonState.Pressed)
+                            if (GamePad.GetState(player).DPad.Right == ButtonState.Pressed)
                             {
                                 DpadVal.X = 1;
                             }
                         }
-                        if (GamePad.GetState((PlayerIndex)player).DPad.Up == ButtonState.Pressed)
+                        if (GamePad.GetState(player).DPad.Up == ButtonState.Pressed)
                         {
                             DpadVal.Y = -1;
                         }
                         else
                         {
-                            if (GamePad.GetState((PlayerIndex)player).DPad.Down == ButtonState.Pressed)
+                            if (GamePad.GetState(player).DPad.Down == ButtonState.Pressed)
                             {
                                 DpadVal.Y = 1;
                             }
