@@ -484,7 +484,7 @@ namespace Brainimals
             // The typed name is read in GetText but never used.
             if (isKeyDown(Keys.RightWindows))
             {
-                Guide.BeginShowKeyboardInput(PlayerIndex.One, "Type your name", "", "Player5", GetText, (object)stateObj);
+                Guide.BeginShowKeyboardInput(PlayerIndex.One, "Type your name", "", "Player5", GetText, stateObj);
             }
 
             Vector2 DpadValKey = Vector2.Zero;
