@@ -26,7 +26,7 @@ namespace Game1.GamePlay
         {
             calcPart part = calcPart.NoPart;      
             calcPart lastPart = calcPart.NoPart;
-            calcPart lastOperationalDeletgateNumber = calcPart.NoPart;
+            calcPart previousPart = calcPart.NoPart;
             
             string stringNumber = "";
             double result = 0;
@@ -179,28 +179,28 @@ namespace Game1.GamePlay
                             {
                                 index--;
                             }
-                            string tempText = text;
+                            string restText = text;
                             if (index >= 0 && index < text.Length - 1)
                             {
-                                tempText = text.Remove(0, index + 1);
+                                restText = text.Remove(0, index + 1);
                             }
                             else if (index + 1 >= text.Length)
                             {
-                                tempText = "0";
+                                restText = "0";
                             }
 
-                            double temp2 = value(tempText);
+                            double restValue = value(restText);
                             index += read;
                             end = part != calcPart.LParentese;
 
                             switch (part)
                             {
                                 case calcPart.Add:
-                                    result += temp2;
+                                    result += restValue;
                                     break;
 
                                 case calcPart.Sub:
-                                    result += temp2;
+                                    result += restValue;
                                     break;
 
                                 case calcPart.LParentese:
@@ -209,26 +209,26 @@ namespace Game1.GamePlay
                                     // start the bracket is the running result. A number right
                                     // after the ')' is multiplied in.
                                     lastPart = calcPart.RParantese;
-                                    switch (lastOperationalDeletgateNumber)
+                                    switch (previousPart)
                                     {    
                                         case calcPart.NoPart:
-                                            result = temp2;
+                                            result = restValue;
                                             break;
 
                                         case calcPart.Add:
-                                            result += temp2;
+                                            result += restValue;
                                             break;
 
                                         case calcPart.Sub:
-                                            result -= temp2;
+                                            result -= restValue;
                                             break;
 
                                         case calcPart.Div:
-                                            result /= temp2;
+                                            result /= restValue;
                                             break;
 
                                         default:
-                                            result *= temp2;
+                                            result *= restValue;
                                             break;
                                     }            
                                     break;
@@ -245,7 +245,7 @@ namespace Game1.GamePlay
                 }
                 // Records this character's part, so that a following '(' knows which operator came
                 // before it.
-                lastOperationalDeletgateNumber = part;
+                previousPart = part;
 
                 index++;
             }
