@@ -54,32 +54,32 @@ namespace Game1.GamePlay
             Vector2 backSz = new Vector2(200, 100);
             Vector2 backPos = new Vector2(state.ScreenWidth * 0.04f + (backSz.X * 0.5f) - SLIDE_LENGTH, state.ScreenHeight * 0.95f - (backSz.Y * 0.5f));
 
-            int texturePos = 138;
+            int texturePos = (int)TilePos_Quizz.TimeChicken;
             ImageLayers layer = ImageLayers.Lay2;
             float rot45 = (float)Math.PI * 0.25f;
 
             backg.QuickInit(LoadedTexture.Quizz,
                 backPos,
                 backSz,
-                126,
+                (int)TilePos_Quizz.Eggbasket,
                 new Vector2(2, 1),
                 state,
                 true,
                 ImageLayers.Lay2,
                 true);
 
-            float absolute = 0;
+            float layerOffset = 0;
             // Paint layer goes down by 0.001 per egg for the first half and back up for the
             // second, so overlapping eggs stack in a set order.
             for (int i = 0; i < TIME_PARTS; i++)
             {
                 if (i < (TIME_PARTS / 2))
                 {
-                    absolute -= 0.001f;
+                    layerOffset -= 0.001f;
                 }
                 else
                 {
-                    absolute += 0.001f;
+                    layerOffset += 0.001f;
                 }
 
                 cImage part = new cImage();
@@ -94,22 +94,22 @@ namespace Game1.GamePlay
                     true);
 
 
-                // Eggs are 45 degrees apart; drr is offset by one step so the first egg sits at
+                // Eggs are 45 degrees apart; angle is offset by one step so the first egg sits at
                 // angle 0.
-                float drr = (rot45) * (i + 1) - (float)Math.PI * 0.25f;
+                float angle = (rot45) * (i + 1) - (float)Math.PI * 0.25f;
                 part.Rotation = rot45 * (i + 1);
                 part.Visible = false;
                 Vector2 p = backg.Position + new Vector2(
-                    (float)(Math.Cos(drr) * topR) - r,
-                    (float)(Math.Sin(drr) * topR) - r0
+                    (float)(Math.Cos(angle) * topR) - r,
+                    (float)(Math.Sin(angle) * topR) - r0
                     );
 
-                Egg temp = new Egg(
+                Egg egg = new Egg(
                     state,
                     p);
-                temp.PaintLayer += absolute;
+                egg.PaintLayer += layerOffset;
 
-                eggs.Add(temp);
+                eggs.Add(egg);
             }
 
             // Difficulty + 1, so the lowest difficulty still scores (multiplier 1, not 0).
@@ -163,8 +163,7 @@ namespace Game1.GamePlay
         /// </summary>
         public int CurrentValue()
         {
-            int timeGoal = timePart() * timePartValue * diffMulitiplier;
-            return timeGoal;
+            return timePart() * timePartValue * diffMulitiplier;
         }
 
         /// <summary>
@@ -226,20 +225,20 @@ namespace Game1.GamePlay
 
             int time = timePart();
 
-            // temp is the fraction used; the colour goes green to yellow over the first half and
-            // yellow to red over the second.
-            float temp = 1 - timeProcent();
-            if (temp < 0.5f)
+            // fractionUsed is the share of time used; the colour goes green to yellow over the
+            // first half and yellow to red over the second.
+            float fractionUsed = 1 - timeProcent();
+            if (fractionUsed < 0.5f)
             {
-                temp /= 0.5f;
-                color.R = Convert.ToByte(temp * 255);
+                fractionUsed /= 0.5f;
+                color.R = Convert.ToByte(fractionUsed * 255);
                 color.G = 255;
             }
             else
             {
-                temp = (temp - 0.5f) / 0.5f;
+                fractionUsed = (fractionUsed - 0.5f) / 0.5f;
                 color.R = 255;
-                color.G = Convert.ToByte(255 - (temp * 255));
+                color.G = Convert.ToByte(255 - (fractionUsed * 255));
             }
 
             // Returns true once, when time runs out, and turns the timer off; eggs are not updated
