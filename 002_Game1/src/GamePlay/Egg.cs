@@ -33,7 +33,7 @@ namespace Game1.GamePlay
             QuickInit(LoadedTexture.Quizz,
                 pos,
                 functions.V2(EGG_SZ),
-                128,
+                (int)TilePos_Quizz.TimeEgg,
                 Vector2.One,
                 state,
                 true,
@@ -48,7 +48,7 @@ namespace Game1.GamePlay
             particle.QuickInit(LoadedTexture.Quizz,
                 Vector2.Zero,
                 functions.V2(30),
-                128,
+                (int)TilePos_Quizz.TimeEgg,
                 Vector2.One,
                 state,
                 true,
@@ -85,14 +85,14 @@ namespace Game1.GamePlay
                 false);
         }
 
-        public void reset(int timePos)
+        public void reset(int crackDelay)
         {
-            crack.Set(timePos);
+            crack.Set(crackDelay);
             // The frame change comes 400 ms after the crack starts, once both shakes are over.
-            changeFrame.Set(timePos + 400);
+            changeFrame.Set(crackDelay + 400);
 
             NewFrame(
-                    new Vector2(128, 0));
+                    new Vector2((int)TilePos_Quizz.TimeEgg, 0));
             KillEdge(FacingDir.NORTH, 2);
         }
 
@@ -102,45 +102,45 @@ namespace Game1.GamePlay
             {
                 // Each shake stretches for 100 ms and springs back for 100 ms; shakes start
                 // CRACKTIME (200 ms) apart, so two shakes fill 0..400 ms.
-                int cracktime = 100;
+                int stretchTime = 100;
                 for (int i = 0; i < CRACKQTY; i++)
                 {
-                    cImageMotion pM = new cImageMotion();
-                    pM.InitMotion(
+                    cImageMotion stretch = new cImageMotion();
+                    stretch.InitMotion(
                         MotionType.SCALE,
                         currentState,
                         this,
                         new Vector2(0, STRETCH),
                         MotionRepeate.NO_REPEATE,
-                        cracktime,
+                        stretchTime,
                         false);
 
-                    cImageMotion pM1 = new cImageMotion();
-                    pM1.InitMotion(
+                    cImageMotion springBack = new cImageMotion();
+                    springBack.InitMotion(
                         MotionType.SCALE,
                         currentState,
                         this,
                         new Vector2(0, -STRETCH),
                         MotionRepeate.NO_REPEATE,
-                        cracktime,
+                        stretchTime,
                         false);
 
-                    Timer.MotionTrigger mt = new Timer.MotionTrigger(
+                    Timer.MotionTrigger stretchTrigger = new Timer.MotionTrigger(
                         currentState,
                         (i * CRACKTIME),
-                        pM);
+                        stretch);
 
-                    Timer.MotionTrigger mt1 = new Timer.MotionTrigger(
+                    Timer.MotionTrigger springBackTrigger = new Timer.MotionTrigger(
                         currentState,
-                        (i * CRACKTIME) + cracktime,
-                        pM1);
+                        (i * CRACKTIME) + stretchTime,
+                        springBack);
                 }
             }
 
             if (changeFrame.TimeUpdate(time))
             {
                 NewFrame(
-                    new Vector2(138, 0));
+                    new Vector2((int)TilePos_Quizz.TimeChicken, 0));
                 KillEdge(FacingDir.NORTH, 2);
 
                 // Turns emission on for a single 1 ms update and then off, giving one short burst
