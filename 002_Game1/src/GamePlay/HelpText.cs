@@ -213,23 +213,23 @@ namespace Game1.GamePlay
         /// </summary>
         private void Controller(ref Document helpDoc, int controlType)
         {
-            TilePos_Tiles cont =  TilePos_Tiles.Controller;
-            string cTxt = "Gamepad";
+            TilePos_Tiles icon =  TilePos_Tiles.Controller;
+            string label = "Gamepad";
             switch(controlType){
                 case 1:
-                    cont = TilePos_Tiles.BigButtonPad;
-                    cTxt = "Big Button Pad";
+                    icon = TilePos_Tiles.BigButtonPad;
+                    label = "Big Button Pad";
                     break;
                 case 2:
-                    cont = TilePos_Tiles.Keyboard;
-                    cTxt = "Keyboard";
+                    icon = TilePos_Tiles.Keyboard;
+                    label = "Keyboard";
                     break;
             }
             helpDoc.addTable(1, Align.Left);
             helpDoc.addCell(0.1f, Align.Left);
-            helpDoc.addImage(LoadedTexture.Tiles, 0.1f, (int)cont, Microsoft.Xna.Framework.Vector2.One, Align.Left);
+            helpDoc.addImage(LoadedTexture.Tiles, 0.1f, (int)icon, Microsoft.Xna.Framework.Vector2.One, Align.Left);
             helpDoc.addCell(0.0f, Align.Left);
-            helpDoc.addText(cTxt, Align.Left, TextStyle.HeadSmall);
+            helpDoc.addText(label, Align.Left, TextStyle.HeadSmall);
             helpDoc.EndTable();
         }
 
@@ -290,12 +290,12 @@ namespace Game1.GamePlay
                     break;
 
                 case GameState.Quizz.Section.Warmup:
-                    string ter = "We will start off with some easy questions. You will see a question and four possible answers. ";
+                    string warmupText = "We will start off with some easy questions. You will see a question and four possible answers. ";
                     if (!challenge)
                     {
-                        ter += "Everybody will get a chance to answer before the time goes out, so take your time.";
+                        warmupText += "Everybody will get a chance to answer before the time goes out, so take your time.";
                     }
-                    instIntro(ref helpDoc, "Warming up", ter, newdoc);
+                    instIntro(ref helpDoc, "Warming up", warmupText, newdoc);
                     break;
 
                 case GameState.Quizz.Section.Shopping:
@@ -351,11 +351,11 @@ namespace Game1.GamePlay
                 scoretype = "Challenge";
             }
 
-            SaveLoad sc = files[scorelist];
+            SaveLoad scoreFile = files[scorelist];
 
             // A zero first score means the list is empty, so zero serves as the marker for an
             // unused slot.
-            if(sc.data.Scores[0] == 0){
+            if(scoreFile.data.Scores[0] == 0){
                 text.addText("No " + scoretype + " score",Align.Left, TextStyle.HeadSmall);
                 text.addText("(No one has yet played this part of the game and saved a score.)", Align.Left, TextStyle.ImageText);
                 text.BR();
@@ -367,15 +367,15 @@ namespace Game1.GamePlay
                 // scores are packed from the front with no gaps.
                 for (int i = 0; i < 10; i++)
                 {
-                    if (sc.data.Scores[i] == 0) break;
+                    if (scoreFile.data.Scores[i] == 0) break;
                    
                     text.addTable(1.0f, Align.Left);
                     text.addCell(0.1f, Align.Left);
                     text.addText(Convert.ToString(i+1) + ".", Align.Left, TextStyle.ImageText);
                     text.addCell(0.4f, Align.Left);
-                    text.addText(Convert.ToString(sc.data.Scores[i]), Align.Left, TextStyle.Body);
+                    text.addText(Convert.ToString(scoreFile.data.Scores[i]), Align.Left, TextStyle.Body);
                     text.addCell(0.5f, Align.Left);
-                    text.addText(sc.data.Names[i], Align.Left, TextStyle.Body);
+                    text.addText(scoreFile.data.Names[i], Align.Left, TextStyle.Body);
 
                     text.EndTable();
                 }
