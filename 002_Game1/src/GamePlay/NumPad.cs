@@ -18,7 +18,7 @@ namespace Game1.GamePlay
         /// <summary>
         /// Indexed by (int)NumLetter for the 14 values 0 to 13 built in the constructor.
         /// </summary>
-        cImage[] buttons = new cImage[14];
+        cImage[] buttons = new cImage[(int)NumLetter.NUM];
         cImage pointer = new cImage();
         /// <summary>
         /// The pointer starts on the centre key, 5.
@@ -48,7 +48,7 @@ namespace Game1.GamePlay
             Vector2 size = Vector2.Zero;
             string strText = "";
 
-            for (int i = 0; i < 14;i++ )
+            for (int i = 0; i < (int)NumLetter.NUM;i++ )
             {
                 int frame = 0;
                 currentState = state;
@@ -56,10 +56,10 @@ namespace Game1.GamePlay
                 switch ((NumLetter)i)
                 {
                     case NumLetter.Minus:
-                        pos = new Vector2(0, buttonSize * 3); strText = "-";frame = 22;
+                        pos = new Vector2(0, buttonSize * 3); strText = "-";frame = (int)TilePos_Tiles.LT;
                         break;
                     case NumLetter.Num0:
-                        pos = new Vector2(buttonSize, buttonSize * 3); strText = "0"; frame = 16;
+                        pos = new Vector2(buttonSize, buttonSize * 3); strText = "0"; frame = (int)TilePos_Tiles.B;
                         break;
                     case NumLetter.Num1:
                         pos = new Vector2(0, 0);strText = "1";
@@ -89,13 +89,13 @@ namespace Game1.GamePlay
                         pos = new Vector2(buttonSize * 2, buttonSize * 2); strText = "9";
                         break;
                     case NumLetter.Dot:
-                        pos = new Vector2(buttonSize * 2, buttonSize * 3); strText = ".";frame = 18;
+                        pos = new Vector2(buttonSize * 2, buttonSize * 3); strText = ".";frame = (int)TilePos_Tiles.Y;
                         break;
                     case NumLetter.Enter:
-                        pos = new Vector2(buttonSize * 3, buttonSize * 3); strText = "=";frame = 23;
+                        pos = new Vector2(buttonSize * 3, buttonSize * 3); strText = "=";frame = (int)TilePos_Tiles.RT;
                         break;
                     case NumLetter.Back:
-                        pos = new Vector2(buttonSize * 3, 0); strText = "C";frame = 17;
+                        pos = new Vector2(buttonSize * 3, 0); strText = "C";frame = (int)TilePos_Tiles.X;
                         break;
                 }
 
@@ -182,7 +182,7 @@ namespace Game1.GamePlay
         /// </summary>
         void updateKeyDown()
         {
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < (int)NumLetter.NUM; i++)
             {
                 buttons[i].NewFrame(Vector2.Zero);
             }
@@ -196,18 +196,18 @@ namespace Game1.GamePlay
         /// <summary>
         /// Moves one key in the grid and wraps at the edges. Column 3 holds only Back and Enter, so
         /// the 4-5-6 and 7-8-9 rows wrap within the digits, and vertical moves in column 3 swap
-        /// between Back and Enter. When stepped is false, a move marked bMove is undone and the
+        /// between Back and Enter. When stepped is false, a move marked wrapMove is undone and the
         /// pointer image is left as it was.
         /// </summary>
         void movePointer(FacingDir dir, bool stepped)
         {
             NumLetter oldPos = pointerPos;
-         bool bMove = false;
+         bool wrapMove = false;
 
          switch (pointerPos)
          {
              case NumLetter.Enter:
-                 bMove = true;
+                 wrapMove = true;
                  switch (dir)
                  {
                      case FacingDir.WEST: pointerPos = NumLetter.Dot; break;
@@ -221,30 +221,30 @@ namespace Game1.GamePlay
                      case FacingDir.WEST: pointerPos = NumLetter.Num0; break;
                      case FacingDir.EAST: pointerPos = NumLetter.Enter; break;
                      case FacingDir.NORTH: pointerPos = NumLetter.Num9; break;
-                     case FacingDir.SOUTH: bMove = true; pointerPos = NumLetter.Num3; break;
+                     case FacingDir.SOUTH: wrapMove = true; pointerPos = NumLetter.Num3; break;
                  } break;
              case NumLetter.Back:
                  switch (dir)
                  {
-                     case FacingDir.WEST: bMove = true; pointerPos = NumLetter.Num3; break;
+                     case FacingDir.WEST: wrapMove = true; pointerPos = NumLetter.Num3; break;
                      case FacingDir.EAST: pointerPos = NumLetter.Num1; break;
-                     case FacingDir.NORTH: bMove = true; pointerPos = NumLetter.Enter; break;
+                     case FacingDir.NORTH: wrapMove = true; pointerPos = NumLetter.Enter; break;
                      case FacingDir.SOUTH: pointerPos = NumLetter.Enter; break;
                  } break;
              case NumLetter.Num0:
                  switch (dir)
                  {
-                     case FacingDir.WEST: bMove = true; pointerPos = NumLetter.Minus; break;
+                     case FacingDir.WEST: wrapMove = true; pointerPos = NumLetter.Minus; break;
                      case FacingDir.EAST: pointerPos = NumLetter.Dot; break;
                      case FacingDir.NORTH: pointerPos = NumLetter.Num8; break;
-                     case FacingDir.SOUTH: bMove = true; pointerPos = NumLetter.Num2; break;
+                     case FacingDir.SOUTH: wrapMove = true; pointerPos = NumLetter.Num2; break;
                  } break;
              case NumLetter.Num1:
                  switch (dir)
                  {
-                     case FacingDir.WEST: bMove = true; pointerPos = NumLetter.Back; break;
+                     case FacingDir.WEST: wrapMove = true; pointerPos = NumLetter.Back; break;
                      case FacingDir.EAST: pointerPos = NumLetter.Num2; break;
-                     case FacingDir.NORTH: bMove = true; pointerPos = NumLetter.Minus; break;
+                     case FacingDir.NORTH: wrapMove = true; pointerPos = NumLetter.Minus; break;
                      case FacingDir.SOUTH: pointerPos = NumLetter.Num4; break;
                  } break;
              case NumLetter.Num2:
@@ -252,21 +252,21 @@ namespace Game1.GamePlay
                  {
                      case FacingDir.WEST: pointerPos = NumLetter.Num1; break;
                      case FacingDir.EAST: pointerPos = NumLetter.Num3; break;
-                     case FacingDir.NORTH: bMove = true; pointerPos = NumLetter.Num0; break;
+                     case FacingDir.NORTH: wrapMove = true; pointerPos = NumLetter.Num0; break;
                      case FacingDir.SOUTH: pointerPos = NumLetter.Num5; break;
                  } break;
              case NumLetter.Num3:
                  switch (dir)
                  {
                      case FacingDir.WEST: pointerPos = NumLetter.Num2; break;
-                     case FacingDir.EAST: bMove = true; pointerPos = NumLetter.Back; break;
-                     case FacingDir.NORTH: bMove = true; pointerPos = NumLetter.Dot; break;
+                     case FacingDir.EAST: wrapMove = true; pointerPos = NumLetter.Back; break;
+                     case FacingDir.NORTH: wrapMove = true; pointerPos = NumLetter.Dot; break;
                      case FacingDir.SOUTH: pointerPos = NumLetter.Num6; break;
                  } break;
              case NumLetter.Num4:
                  switch (dir)
                  {
-                     case FacingDir.WEST: bMove = true; pointerPos = NumLetter.Num6; break;
+                     case FacingDir.WEST: wrapMove = true; pointerPos = NumLetter.Num6; break;
                      case FacingDir.EAST: pointerPos = NumLetter.Num5; break;
                      case FacingDir.NORTH: pointerPos = NumLetter.Num1; break;
                      case FacingDir.SOUTH: pointerPos = NumLetter.Num7; break;
@@ -283,14 +283,14 @@ namespace Game1.GamePlay
                  switch (dir)
                  {
                      case FacingDir.WEST: pointerPos = NumLetter.Num5; break;
-                     case FacingDir.EAST: bMove = true; pointerPos = NumLetter.Num4; break;
+                     case FacingDir.EAST: wrapMove = true; pointerPos = NumLetter.Num4; break;
                      case FacingDir.NORTH: pointerPos = NumLetter.Num3; break;
                      case FacingDir.SOUTH: pointerPos = NumLetter.Num9; break;
                  } break;
              case NumLetter.Num7:
                  switch (dir)
                  {
-                     case FacingDir.WEST: bMove = true; pointerPos = NumLetter.Num9; break;
+                     case FacingDir.WEST: wrapMove = true; pointerPos = NumLetter.Num9; break;
                      case FacingDir.EAST: pointerPos = NumLetter.Num8; break;
                      case FacingDir.NORTH: pointerPos = NumLetter.Num4; break;
                      case FacingDir.SOUTH: pointerPos = NumLetter.Minus; break;
@@ -307,7 +307,7 @@ namespace Game1.GamePlay
                  switch (dir)
                  {
                      case FacingDir.WEST: pointerPos = NumLetter.Num8; break;
-                     case FacingDir.EAST: bMove = true; pointerPos = NumLetter.Num7; break;
+                     case FacingDir.EAST: wrapMove = true; pointerPos = NumLetter.Num7; break;
                      case FacingDir.NORTH: pointerPos = NumLetter.Num6; break;
                      case FacingDir.SOUTH: pointerPos = NumLetter.Dot; break;
                  } break;
@@ -315,13 +315,13 @@ namespace Game1.GamePlay
                  switch (dir)
                  {
                      case FacingDir.WEST: pointerPos = NumLetter.Enter; break;
-                     case FacingDir.EAST: bMove = true; pointerPos = NumLetter.Num0; break;
+                     case FacingDir.EAST: wrapMove = true; pointerPos = NumLetter.Num0; break;
                      case FacingDir.NORTH: pointerPos = NumLetter.Num7; break;
                      case FacingDir.SOUTH: pointerPos = NumLetter.Num1; break;
                  } break;      
          }
 
-         if ((bMove) && (!stepped))
+         if ((wrapMove) && (!stepped))
          {
              pointerPos = oldPos;
          }
