@@ -14,7 +14,7 @@ namespace Game1.GamePlay
         public bool ChangedName = false;
         public bool Live = false;
         bool bigButtonPad = false;
-        float f;
+        float sensitivity;
 
         public bool SignedIn
         {
@@ -56,8 +56,8 @@ namespace Game1.GamePlay
 
         public float Sensitivity
         {
-            get => f;
-            set => f = value;
+            get => sensitivity;
+            set => sensitivity = value;
         }
 
         bool highRes = false;
