@@ -207,13 +207,13 @@ namespace Game1.GamePlay
         /// </summary>
         public double randomNumber(int diff)
         {
-            double answer = 0;
+            double number = 0;
 
             double Max_Number = 1;
             double Min_Number = 0;
             // Above 6 the number is a random double, so decimals appear; at 6 and below it is a
             // whole number.
-            bool divide = (diff > 6);
+            bool decimals = (diff > 6);
 
             switch (diff)
             {
@@ -275,32 +275,31 @@ namespace Game1.GamePlay
                     break;
             }
 
-            if (divide)
+            if (decimals)
             {
-                answer = RND.NextDouble() * (Max_Number - Min_Number);
+                number = RND.NextDouble() * (Max_Number - Min_Number);
             }
             else
             {
                 // Next(n) excludes n, so for diff 1 (2..20) the largest value is 19, never 20.
-                answer = RND.Next((int)(Max_Number - Min_Number));
+                number = RND.Next((int)(Max_Number - Min_Number));
             }
 
-            answer = Min_Number + answer;
+            number = Min_Number + number;
 
             // Min is at least 1 in every case, so 0 cannot occur here; the check only matters if a
             // range starting at 0 is added.
-            if (answer == 0)
+            if (number == 0)
             {
-                answer = 2; //cannot be 0;
+                number = 2; //cannot be 0;
             }
-            else if ((answer == 1)
+            else if ((number == 1)
                 && (diff > 2))
             {
-                answer = 10;
+                number = 10;
             }
 
-            answer = functions.TrimmDecimal(answer, 3);
-            return answer;
+            return functions.TrimmDecimal(number, 3);
         }
 
         public string rndNumberText(int diff)
@@ -362,12 +361,12 @@ namespace Game1.GamePlay
                     // and 3 give "36/3".
                     if (diffLevel < 5 || !allowDecimal)
                     {
-                        double divisor = randomNumber(diffLevel);
-                        double devitedWith = randomNumber(diffLevel - 2);
+                        double quotient = randomNumber(diffLevel);
+                        double divisor = randomNumber(diffLevel - 2);
 
-                        double div = divisor * devitedWith;
+                        double dividend = quotient * divisor;
 
-                        question = Convert.ToString(div) + '/' + Convert.ToString(devitedWith);
+                        question = Convert.ToString(dividend) + '/' + Convert.ToString(divisor);
                     }
                     else
                     {
@@ -405,19 +404,19 @@ namespace Game1.GamePlay
             {
                 max = 100;
             }
-            double AnswerPercent = RND.NextDouble() * max;
-            if (functions.HasDecimal(AnswerPercent) &&
+            double step = RND.NextDouble() * max;
+            if (functions.HasDecimal(step) &&
                 !functions.HasDecimal(answer))
             {
                 // Truncates so a whole answer never gets decimal distractors, e.g. 7 with step 3.6
                 // gives 3.
-                AnswerPercent = Convert.ToDouble((Int32)AnswerPercent);
+                step = Convert.ToDouble((Int32)step);
             }
-            if (AnswerPercent == 0)
+            if (step == 0)
             {
-                AnswerPercent = 1;
+                step = 1;
             }
-            wrongAnswer += add * AnswerPercent;
+            wrongAnswer += add * step;
         }
     }
 
