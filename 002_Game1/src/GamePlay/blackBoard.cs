@@ -18,7 +18,7 @@ namespace Game1.GamePlay
             Vector2 centerImage = new Vector2(size.X / 2, size.Y / 2);
 
             cImage mainImage = new cImage();
-            mainImage.QuickInit(LoadedTexture.Tiles, pos, centerImage, 33, spriteCount, state, false, ImageLayers.Lay8, true);
+            mainImage.QuickInit(LoadedTexture.Tiles, pos, centerImage, (int)TilePos_Tiles.BlackBoard, spriteCount, state, false, ImageLayers.Lay8, true);
             Image.InitParent(mainImage);
 
             Vector2 sidePlacePosition = Vector2.Zero;
@@ -49,7 +49,7 @@ namespace Game1.GamePlay
                 }
 
                 cImage sideImage = new cImage();
-                sideImage.ChildInit(LoadedTexture.Tiles, 33, spriteCount, state, false);
+                sideImage.ChildInit(LoadedTexture.Tiles, (int)TilePos_Tiles.BlackBoard, spriteCount, state, false);
                 // side * 2 gives child indices 0, 2 and 4.
                 Child sideChild = Image.AddChild(sideImage, sidePlacePosition, Vector2.One, sideImageRotation, side * 2, ChildType.PosSizeRotation);
                 // Each piece paints slightly above the main image and the one before it, in steps
