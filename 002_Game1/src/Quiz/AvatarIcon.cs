@@ -17,14 +17,14 @@ namespace Game1.Quiz {
         
         public AvatarIcon(Abs state, int myIndex, Vector2 pos, Vector2 size) {
             index = myIndex;
-            frame.QuickInit(LoadedTexture.Lobby, pos, size, 5, Vector2.One, state, false, ImageLayers.AvatarBack, true);
+            frame.QuickInit(LoadedTexture.Lobby, pos, size, (int)TilePos_Lobby.Frame, Vector2.One, state, false, ImageLayers.AvatarBack, true);
             cImage_Child image = new cImage_Child();
             image.Child_QuickInit(frame, Vector2.One, Vector2.Zero, 0f, LoadedTexture.Lobby, AvatarImage(), Vector2.One, state, false);
         }
 
         public int AvatarImage() {
             // Avatar tiles begin at tile 10 of the Lobby texture, so index 0 uses tile 10.
-            return 10 + index;
+            return (int)TilePos_Lobby.Animal1 + index;
         }
 
         public Vector2 Position() {

@@ -28,7 +28,7 @@ namespace Game1.Quiz
         {
             iconPos = icon;
             myIndex = index;
-            frame.QuickInit(LoadedTexture.Lobby, pos, size, 5, Vector2.One, state, false, ImageLayers.AvatarBack, true);
+            frame.QuickInit(LoadedTexture.Lobby, pos, size, (int)TilePos_Lobby.Frame, Vector2.One, state, false, ImageLayers.AvatarBack, true);
             // Nudges the frame's paint layer so the frame and its selected-avatar child do not
             // draw at the same depth.
             frame.PaintLayer -= 0.001f;
@@ -37,18 +37,18 @@ namespace Game1.Quiz
             frame.ColorAndAlfa = f.PlayerColor(index);
             
             // The pointer is sized from one avatar icon cell, so it covers exactly one icon.
-            pointer.QuickInit(LoadedTexture.Lobby, pos, iconPos.Size(), 4, Vector2.One, state, true, ImageLayers.PointerBack,true);
+            pointer.QuickInit(LoadedTexture.Lobby, pos, iconPos.Size(), (int)TilePos_Lobby.PlayerPointer, Vector2.One, state, true, ImageLayers.PointerBack,true);
             
             // Slots 0 to 3 get a tile pointer with an arrow turned per slot; higher slots show
             // their 1-based number instead.
             if (index < 4)
             {
-                Vector2 tileS = new Vector2(0.8f);
+                Vector2 tileSize = new Vector2(0.8f);
 
-                cImage_Child str = new cImage_Child();
+                cImage_Child guideBack = new cImage_Child();
                 cImage_Child arrow = new cImage_Child();
-                str.Child_QuickInit(pointer, tileS, Vector2.Zero, 0, LoadedTexture.Tiles, 1, Vector2.One, state, true);
-                str.Layer = ImageLayers.Pointer;
+                guideBack.Child_QuickInit(pointer, tileSize, Vector2.Zero, 0, LoadedTexture.Tiles, (int)TilePos_Tiles.PlayerIx_Backg, Vector2.One, state, true);
+                guideBack.Layer = ImageLayers.Pointer;
 
                 FacingDir dir = FacingDir.NORTH;
                 switch (index)
@@ -63,9 +63,9 @@ namespace Game1.Quiz
                         dir = FacingDir.SOUTH;
                         break;
                 }
-                arrow.Child_QuickInit(pointer, tileS, Vector2.Zero, f.FaceingToRotation(dir), LoadedTexture.Tiles, 2, Vector2.One, state, true);
+                arrow.Child_QuickInit(pointer, tileSize, Vector2.Zero, f.FaceingToRotation(dir), LoadedTexture.Tiles, (int)TilePos_Tiles.PlayerIx_Light, Vector2.One, state, true);
                 arrow.Layer = ImageLayers.PointerFront;
-                pointerChilds.Add(str);
+                pointerChilds.Add(guideBack);
                 pointerChilds.Add(arrow);
                 // Only this branch places the pointer right away; for slots 4 and up it stays at
                 // pos until SelectedAvatar runs.
@@ -73,14 +73,14 @@ namespace Game1.Quiz
             }
             else
             {
-                Vector2 temp = new Vector2(0.6f);
+                Vector2 labelSize = new Vector2(0.6f);
 
-                Text_Child pl = new Text_Child();
-                pl.Size_Relative = temp;
+                Text_Child label = new Text_Child();
+                label.Size_Relative = labelSize;
                 // The label is 1-based: slot 4 shows "5".
-                pl.InitMe(LoadedFont.TestFontArial, Vector2.One, Vector2.One, state, ObjCenter.CenterAll, Convert.ToString(index + 1), Color.White, ImageLayers.Pointer);
-                pointer.AddText(pl, true);
-                pointerChilds.Add(pl);
+                label.InitMe(LoadedFont.TestFontArial, Vector2.One, Vector2.One, state, ObjCenter.CenterAll, Convert.ToString(index + 1), Color.White, ImageLayers.Pointer);
+                pointer.AddText(label, true);
+                pointerChilds.Add(label);
             }
 
             ready.InitMe(LoadedFont.TestFontArial, Vector2.One, Vector2.One, state, ObjCenter.TopLeft, "Ready!", Color.LightGreen, ImageLayers.TopLayer);
@@ -121,7 +121,7 @@ namespace Game1.Quiz
         public void SelectedAvatar(int index)
         {
             // Avatar frames start at tile column 10, so avatar 3 uses frame (13, 0).
-            selected.NewFrame(new Vector2(10 + index, 0));
+            selected.NewFrame(new Vector2((int)TilePos_Lobby.Animal1 + index, 0));
             // Icons are laid out six per row; index 0 to 5 use the first row, 6 and up the second.
             if (index < 6)
             {
@@ -161,18 +161,18 @@ namespace Game1.Quiz
         /// </summary>
         public void Hide(Abs state, int time, int lenght, bool hide)
         {
-            Vector2 tt = new Vector2(lenght, 0);
+            Vector2 slide = new Vector2(lenght, 0);
 
             if (hide)
             {
-                tt.X = -lenght;
+                slide.X = -lenght;
             }
 
-            cImageMotion fixss = new cImageMotion();
-            fixss.InitMotion(MotionType.MOVE, state, frame, tt, MotionRepeate.NO_REPEATE, time, true);
+            cImageMotion frameSlide = new cImageMotion();
+            frameSlide.InitMotion(MotionType.MOVE, state, frame, slide, MotionRepeate.NO_REPEATE, time, true);
 
-            cImageMotion fixs = new cImageMotion();
-            fixs.InitMotion(MotionType.MOVE, state, pointer, tt, MotionRepeate.NO_REPEATE, time, true);
+            cImageMotion pointerSlide = new cImageMotion();
+            pointerSlide.InitMotion(MotionType.MOVE, state, pointer, slide, MotionRepeate.NO_REPEATE, time, true);
             
         }
     }
