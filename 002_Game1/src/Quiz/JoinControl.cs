@@ -65,9 +65,9 @@ namespace Game1.Quiz
 
             // Tile indices into LoadedTexture.Tiles for the button faces; panels 4 and 5 swap them
             // below.
-            int joinButton = 15;
-            int loginButton = 19;
-            int startButton = 17;
+            int joinTile = (int)TilePos_Tiles.A;
+            int loginTile = (int)TilePos_Tiles.Xbox_button;
+            int startTile = (int)TilePos_Tiles.X;
             float bSize = size.X * 0.5f;
             // Only the start button moves down by this step; join and sign in share the first row
             // and are never visible together.
@@ -75,19 +75,19 @@ namespace Game1.Quiz
             Vector2 ButtonPos = pos + new Vector2(-size.X * 0.7f, size.Y * 0.65f);
             
             
-            string loginText = "Sign In";
+            string loginLabel = "Sign In";
             // Panels 4 and 5 use other button tiles and labels, and get number overlays below
             // instead of the normal pad faces.
-            if(this.Index == 4 || this.Index == 5)
+            if(this.Index == PublicConstants.PLAYER_KEYBOARD || this.Index == PublicConstants.PLAYER_NUMPAD)
             {
-                joinButton = 29;
-                loginButton = 28;
-                startButton = 29;
-                loginText = "Name";
-                if (this.Index == 5)
+                joinTile = (int)TilePos_Tiles.Key_Empty;
+                loginTile = (int)TilePos_Tiles.Key_Win;
+                startTile = (int)TilePos_Tiles.Key_Empty;
+                loginLabel = "Name";
+                if (this.Index == PublicConstants.PLAYER_NUMPAD)
                 { 
                    // Panel 5 reads "+Shift: Name" where panel 4 reads "Name".
-                   loginText = "+Shift: Name";
+                   loginLabel = "+Shift: Name";
                 }
             }
 
@@ -97,34 +97,34 @@ namespace Game1.Quiz
             
             var TextSize = 0.8f;
             var TextSizeV2 = new Vector2(TextSize, TextSize);
-            join.QuickInit(LoadedTexture.Tiles, ButtonPos, new Vector2(bSize, bSize), joinButton, Vector2.One, state, true, ImageLayers.Button, true);
+            join.QuickInit(LoadedTexture.Tiles, ButtonPos, new Vector2(bSize, bSize), joinTile, Vector2.One, state, true, ImageLayers.Button, true);
             joinText.InitMe(LoadedFont.TestFontArial, ButtonPos + textOffset, TextSizeV2, state, ObjCenter.CenterHeight, "Join Game", Color.DarkGreen, ImageLayers.MenuText);
             
             joinBounce.InitMotion(MotionType.SCALE, state, join, bSize * new Vector2(0.3f, 0.3f), MotionRepeate.BACK_N_FORWARD, 300, true);
             
-            login.QuickInit(LoadedTexture.Tiles, ButtonPos , new Vector2(bSize, bSize), loginButton, Vector2.One, state, true, ImageLayers.Button, true);
+            login.QuickInit(LoadedTexture.Tiles, ButtonPos , new Vector2(bSize, bSize), loginTile, Vector2.One, state, true, ImageLayers.Button, true);
             // TextSizeV2 * 0.8 makes the sign-in label 0.64, smaller than the 0.8 of the other two
             // labels.
-            this.loginText.InitMe(LoadedFont.TestFontArial, ButtonPos + textOffset, TextSizeV2 * 0.8f, state, ObjCenter.CenterHeight, loginText, Color.Black, ImageLayers.MenuText);
+            this.loginText.InitMe(LoadedFont.TestFontArial, ButtonPos + textOffset, TextSizeV2 * 0.8f, state, ObjCenter.CenterHeight, loginLabel, Color.Black, ImageLayers.MenuText);
             ButtonPos.Y = ButtonPos.Y + moveY;
             
-            start.QuickInit(LoadedTexture.Tiles, ButtonPos, new Vector2(bSize, bSize), startButton, Vector2.One, state, true, ImageLayers.Button, true);
+            start.QuickInit(LoadedTexture.Tiles, ButtonPos, new Vector2(bSize, bSize), startTile, Vector2.One, state, true, ImageLayers.Button, true);
             startText.InitMe(LoadedFont.TestFontArial, ButtonPos + textOffset, TextSizeV2, state, ObjCenter.CenterHeight, "Start Game", Color.DarkGreen, ImageLayers.MenuText);
 
             // Must run after join and start are initialised, since the overlays are placed at
             // their positions.
-            if (this.Index == 4 || this.Index == 5)
+            if (this.Index == PublicConstants.PLAYER_KEYBOARD || this.Index == PublicConstants.PLAYER_NUMPAD)
             {
-                var relOffset = new Vector2(0.6f, 0.6f);
-                var j = new Game1.Graphics.Text_Child();
-                j.Size_Relative = relOffset;
-                j.InitMe(LoadedFont.TestFontArial, join.Position, new Vector2(2f), state, ObjCenter.CenterAll , "1", Color.White, ImageLayers.MenuText);
-                join.AddText(j, true);
+                var relSize = new Vector2(0.6f, 0.6f);
+                var joinKeyLabel = new Game1.Graphics.Text_Child();
+                joinKeyLabel.Size_Relative = relSize;
+                joinKeyLabel.InitMe(LoadedFont.TestFontArial, join.Position, new Vector2(2f), state, ObjCenter.CenterAll , "1", Color.White, ImageLayers.MenuText);
+                join.AddText(joinKeyLabel, true);
 
-                var k = new Game1.Graphics.Text_Child();
-                k.Size_Relative = relOffset;
-                k.InitMe(LoadedFont.TestFontArial, start.Position, new Vector2(2f), state, ObjCenter.CenterAll, "3", Color.White, ImageLayers.MenuText);
-                start.AddText(k, true);
+                var startKeyLabel = new Game1.Graphics.Text_Child();
+                startKeyLabel.Size_Relative = relSize;
+                startKeyLabel.InitMe(LoadedFont.TestFontArial, start.Position, new Vector2(2f), state, ObjCenter.CenterAll, "3", Color.White, ImageLayers.MenuText);
+                start.AddText(startKeyLabel, true);
             }
 
             joinGroup = new List<cCameraObject>();
@@ -155,10 +155,10 @@ namespace Game1.Quiz
                 }
                 hidden = true;
             }
-            cImageMotion hidectrller1 = new cImageMotion();
-            hidectrller1.InitMotion(MotionType.MOVE, state, controlImg, hideMove, MotionRepeate.NO_REPEATE, time, true);
-            cImageMotion hidectrller2 = new cImageMotion();
-            hidectrller2.InitMotion(MotionType.MOVE, state, nameText, hideMove, MotionRepeate.NO_REPEATE, time, true);
+            cImageMotion hideControlImg = new cImageMotion();
+            hideControlImg.InitMotion(MotionType.MOVE, state, controlImg, hideMove, MotionRepeate.NO_REPEATE, time, true);
+            cImageMotion hideName = new cImageMotion();
+            hideName.InitMotion(MotionType.MOVE, state, nameText, hideMove, MotionRepeate.NO_REPEATE, time, true);
         }
 
 
@@ -173,12 +173,12 @@ namespace Game1.Quiz
             {
                 nameText.TextString = name;
                 nameText.Centertext(ObjCenter.CenterAll, currentState);
-                // j, l and s pick which of join, sign in and start show: not connected shows none,
-                // connected but not joined shows join, joined shows start plus sign in when not
-                // signed in.
-                bool j = false;
-                bool l = false;
-                bool s = false;
+                // showJoin, showLogin and showStart pick which of join, sign in and start show: not
+                // connected shows none, connected but not joined shows join, joined shows start
+                // plus sign in when not signed in.
+                bool showJoin = false;
+                bool showLogin = false;
+                bool showStart = false;
 
                 controlImg.Update(connected, bigButtonPad, Index);
 
@@ -189,23 +189,23 @@ namespace Game1.Quiz
                     {
                         if(!signedIn)
                         {
-                            l = true;
+                            showLogin = true;
                         }
-                        s = true;
+                        showStart = true;
                     }
                     else
                     {
-                        j = true;
+                        showJoin = true;
                     }
 
                 }
 
-                join.Visible = j;
-                joinText.Visible = j;
-                login.Visible = l;
-                loginText.Visible = l;
-                start.Visible = s;
-                startText.Visible = s;
+                join.Visible = showJoin;
+                joinText.Visible = showJoin;
+                login.Visible = showLogin;
+                loginText.Visible = showLogin;
+                start.Visible = showStart;
+                startText.Visible = showStart;
 
                
             }
