@@ -104,35 +104,35 @@ namespace Game1.Quiz
                 PlayerIx = player.Index;
 
                 cImage podGround = new cImage();                                
-                podGround.QuickInit  (LoadedTexture.Quizz, new Vector2(posIndex, 2), Vector2.One, 10,new Vector2 (2,2), (GameState.Abs)state, false, ImageLayers.Lay8, false);
+                podGround.QuickInit  (LoadedTexture.Quizz, new Vector2(posIndex, 2), Vector2.One, (int)TilePos_Quizz.Pod,new Vector2 (2,2), state, false, ImageLayers.Lay8, false);
                 pod.InitParent(podGround);             
             
                 
-                cImage asChild = new cImage();
-                asChild.ChildInit(LoadedTexture.Quizz, 0, Vector2.One, (GameState.Abs)state, false);
-                avatarChild = pod.AddChild(asChild, Vector2.Zero, Vector2.One, 0, -2, ChildType.PositionSize);
+                cImage avatarImage = new cImage();
+                avatarImage.ChildInit(LoadedTexture.Quizz, 0, Vector2.One, state, false);
+                avatarChild = pod.AddChild(avatarImage, Vector2.Zero, Vector2.One, 0, -2, ChildType.PositionSize);
                 playerAvatar = avatar;
                 SetAvatarImg(0);
 
-                emotionParticle.QuickInit(LoadedTexture.Tiles, Vector2.Zero, new Vector2(0.35f, 0.35f), 31, Vector2.One, (GameState.Abs)state, true, ImageLayers.PointerBack, false);
-                Vector2 emotionPos = asChild.Position + new Vector2(asChild.Size.X * 0.5f, -asChild.Size.Y * 0.5f);
+                emotionParticle.QuickInit(LoadedTexture.Tiles, Vector2.Zero, new Vector2(0.35f, 0.35f), (int)TilePos_Tiles.IconHappy, Vector2.One, state, true, ImageLayers.PointerBack, false);
+                Vector2 emotionPos = avatarImage.Position + new Vector2(avatarImage.Size.X * 0.5f, -avatarImage.Size.Y * 0.5f);
                 float dir = 0.004f;                
-                emotionEmitter.Init_Emitter(emotionParticle, 0, (GameState.Abs)state, emotionPos, new Vector2(0.01f, 0.01f), 4, 8, true, 4000, new Vector2(-dir,-dir), new Vector2(dir, dir), false, new Vector2 (0,0), 200,300,20, new Vector2(0.2f,0.2f),0.2f,0.5f, 0, ImageLayers.PointerBack, ImageLayers.Lay9, true);
+                emotionEmitter.Init_Emitter(emotionParticle, 0, state, emotionPos, new Vector2(0.01f, 0.01f), 4, 8, true, 4000, new Vector2(-dir,-dir), new Vector2(dir, dir), false, new Vector2 (0,0), 200,300,20, new Vector2(0.2f,0.2f),0.2f,0.5f, 0, ImageLayers.PointerBack, ImageLayers.Lay9, true);
                 // The emitter comes off the state's emitter list straight after creation. The
                 // Emotion stage starts it, through ResetMe(4000).
                 currentState.listEmitters.Remove(emotionEmitter);
 
                 float lampS = 0.35f;
-                lamp.ChildInit(LoadedTexture.Quizz, 136, new Vector2(1, 2), (GameState.Abs)state, false);
+                lamp.ChildInit(LoadedTexture.Quizz, (int)TilePos_Quizz.LampOff, new Vector2(1, 2), state, false);
                 pod.AddChild(lamp, new Vector2(-0.05f, -0.67f), new Vector2(lampS, lampS * 2), 0, -4, ChildType.PositionSize);
                 cImage laptop = new cImage();
-                laptop.ChildInit(LoadedTexture.Quizz, 48, new Vector2(2, 1), (GameState.Abs)state, false);
+                laptop.ChildInit(LoadedTexture.Quizz, 48, new Vector2(2, 1), state, false);
                 pod.AddChild(laptop, new Vector2(0.0f, -0.1f), new Vector2(1f, 0.6f), 0, -1, ChildType.PosSizeRotation);
                 // In challenge mode the laptop and score are hidden, and the result thumbs show
                 // progress instead.
                 laptop.Visible = !challenge;
 
-                score.InitMe(LoadedFont.Digital, new Vector2(posIndex + 0.88f, 2.22f), new Vector2(0.4f, 0.4f), (GameState.Abs)state, ObjCenter.TopRight, "0", Color.LightGreen, ImageLayers.Lay7);
+                score.InitMe(LoadedFont.Digital, new Vector2(posIndex + 0.88f, 2.22f), new Vector2(0.4f, 0.4f), state, ObjCenter.TopRight, "0", Color.LightGreen, ImageLayers.Lay7);
                 score.InStaticCam = false;
                 score.Visible = !challenge;
                             
@@ -148,7 +148,7 @@ namespace Game1.Quiz
                               
                 cImage asAnswerChoice = new cImage();
                 Vector2 groupScale = new Vector2(1,2); //to get square
-                asAnswerChoice.QuickInit(LoadedTexture.Quizz, new Vector2(podGround.Xpos + podGround.Width * 0.9f, podGround.Ypos + podGround.Height * 0.05f), podGround.Size*0.5f*groupScale, 132, groupScale, (GameState.Abs)state, false, ImageLayers.Lay6, false);
+                asAnswerChoice.QuickInit(LoadedTexture.Quizz, new Vector2(podGround.Xpos + podGround.Width * 0.9f, podGround.Ypos + podGround.Height * 0.05f), podGround.Size*0.5f*groupScale, (int)TilePos_Quizz.SelectionSign, groupScale, state, false, ImageLayers.Lay6, false);
                 asAnswerChoice.PaintLayer = podGround.PaintLayer +0.004f;
                 asAnswerChoice.CenterRelative = new Vector2(0.5f,2);
                 asAnswerChoice.KillEdge(FacingDir.NORTH, 3);
@@ -173,40 +173,40 @@ namespace Game1.Quiz
                 { 
                     // Lays the 30 result thumbs out as 6 columns by 5 rows. Thumb 13 lands at row
                     // 2, column 1. With thumbSize 1/6 * 0.8 ≈ 0.133, its offset is (0.293, 0.367).
-                    int rowNr = (int)(tNr / 6);
+                    int rowNr = tNr / 6;
                     int colnr = tNr - 6 * rowNr;                    
-                    Thumb tightFit = new Thumb(state, 1, Vector2.Zero);                        
-                    pod.AddChild(tightFit, new Vector2(thumbSize * colnr + 0.16f, thumbSize * rowNr + 0.1f), gfxSize, 0, -2, ChildType.PositionSize);
-                    tightFit.Visible = false;
-                    thumbs.Add(tightFit);                    
+                    Thumb thumb = new Thumb(state, 1, Vector2.Zero);                        
+                    pod.AddChild(thumb, new Vector2(thumbSize * colnr + 0.16f, thumbSize * rowNr + 0.1f), gfxSize, 0, -2, ChildType.PositionSize);
+                    thumb.Visible = false;
+                    thumbs.Add(thumb);                    
                 }
 
 
-                ControlImage man = new ControlImage(state, Vector2.Zero, 1, false);
-                man.Update(true, player.BigButtonPad, PlayerIx);
-                pod.AddChild(man, new Vector2(0.6f, 0.7f), functions.V2(0.35f), 0, -4, ChildType.PositionSize);
-                man.UpdateChildren();
+                ControlImage controlImage = new ControlImage(state, Vector2.Zero, 1, false);
+                controlImage.Update(true, player.BigButtonPad, PlayerIx);
+                pod.AddChild(controlImage, new Vector2(0.6f, 0.7f), functions.V2(0.35f), 0, -4, ChildType.PositionSize);
+                controlImage.UpdateChildren();
 
                 //randoms
                 if (state.RND.NextDouble() > 0.5)
                 {
                     cImage tape = new cImage();
-                    tape.QuickInit(LoadedTexture.Quizz, new Vector2(podGround.Xpos + podGround.Width * 0.3f, podGround.Ypos + podGround.Height * 0.8f), podGround.Size * 0.58f, 12, Vector2.One, (GameState.Abs)state, false, ImageLayers.Lay7, false);
+                    tape.QuickInit(LoadedTexture.Quizz, new Vector2(podGround.Xpos + podGround.Width * 0.3f, podGround.Ypos + podGround.Height * 0.8f), podGround.Size * 0.58f, 12, Vector2.One, state, false, ImageLayers.Lay7, false);
                 }
                 if (state.RND.NextDouble() > 0.5)
                 {
                     cImage tape2 = new cImage();
-                    tape2.QuickInit(LoadedTexture.Quizz, new Vector2(podGround.Xpos + podGround.Width * 0.1f, podGround.Ypos + podGround.Height * 0.6f), podGround.Size * 0.5f, 12, Vector2.One, (GameState.Abs)state, false, ImageLayers.Lay7, false);
+                    tape2.QuickInit(LoadedTexture.Quizz, new Vector2(podGround.Xpos + podGround.Width * 0.1f, podGround.Ypos + podGround.Height * 0.6f), podGround.Size * 0.5f, 12, Vector2.One, state, false, ImageLayers.Lay7, false);
                 }
                 if (state.RND.NextDouble() > 0.5)
                 {
                     cImage card = new cImage();
-                    card.QuickInit(LoadedTexture.Quizz, new Vector2(podGround.Xpos + -podGround.Width * 0.0f, podGround.Ypos + podGround.Height * 0.0f), podGround.Size * 0.5f * new Vector2(1, 2), 13, new Vector2(1, 2), (GameState.Abs)state, false, ImageLayers.Lay9, false);
+                    card.QuickInit(LoadedTexture.Quizz, new Vector2(podGround.Xpos + -podGround.Width * 0.0f, podGround.Ypos + podGround.Height * 0.0f), podGround.Size * 0.5f * new Vector2(1, 2), 13, new Vector2(1, 2), state, false, ImageLayers.Lay9, false);
                 }
                 if (state.RND.NextDouble() > 0.5)
                 {
                     cImage book = new cImage();
-                    book.QuickInit(LoadedTexture.Quizz, new Vector2(podGround.Xpos + podGround.Width * 0.71f, podGround.Ypos + podGround.Height * 0.40f), podGround.Size * 0.5f, 22, Vector2.One, (GameState.Abs)state, false, ImageLayers.Avatar, false);
+                    book.QuickInit(LoadedTexture.Quizz, new Vector2(podGround.Xpos + podGround.Width * 0.71f, podGround.Ypos + podGround.Height * 0.40f), podGround.Size * 0.5f, 22, Vector2.One, state, false, ImageLayers.Avatar, false);
                 }
 
             }
@@ -214,8 +214,7 @@ namespace Game1.Quiz
 
         public cImage AvatarImg()
         {
-            cImage as2d = avatarChild.GetAsImage;
-            return as2d;
+            return avatarChild.GetAsImage;
         }
 
         public Vector2 Position()
@@ -253,7 +252,7 @@ namespace Game1.Quiz
         public Vector2 SetAvatarImg(int emotion)
         {
             Rectangle source = new Rectangle();
-            float weirdScale = 1f;
+            float scale = 1f;
             Vector2 relativeOff = Vector2.Zero;
             switch (playerAvatar)
             {
@@ -419,14 +418,14 @@ namespace Game1.Quiz
                     }
                     break;
             }
-            cImage as2d = avatarChild.GetAsImage;
-            as2d.SourcePos = source;
+            cImage avatarImage = avatarChild.GetAsImage;
+            avatarImage.SourcePos = source;
             // Anchors the frame at its bottom-left corner, so frames of different heights share
             // the same base line.
-            as2d.Center = new Vector2(0, source.Height);
+            avatarImage.Center = new Vector2(0, source.Height);
             // Relative size is source pixels / 300. A Hen frame of 102x256 gives 0.34 x 0.853.
-            avatarChild.Size_Relative.X = ((float)(source.Width) / 300f) * weirdScale;
-            avatarChild.Size_Relative.Y = ((float)(source.Height) / 300f) * weirdScale;
+            avatarChild.Size_Relative.X = (source.Width / 300f) * scale;
+            avatarChild.Size_Relative.Y = (source.Height / 300f) * scale;
             // Centres the avatar horizontally on the podium, on top of the per-avatar nudge. For a
             // width of 0.34, (1 - 0.34) * 0.5 adds 0.33.
             relativeOff.X = relativeOff.X + ((1 - avatarChild.Size_Relative.X) * 0.5f);
@@ -499,8 +498,8 @@ namespace Game1.Quiz
                             scorePartTime = 500;
                             if (wasCorrect)
                             {
-                                cImage asImg = avatarChild.GetAsImage;
-                                Vector2 effPos = asImg.Position + new Vector2(asImg.Size.X * 0.5f, asImg.Size.Y * 0.5f);
+                                cImage avatarImage = avatarChild.GetAsImage;
+                                Vector2 effPos = avatarImage.Position + new Vector2(avatarImage.Size.X * 0.5f, avatarImage.Size.Y * 0.5f);
                                 // The counter above is the only place PlayerScore grows, so the
                                 // score goes up only through this value.
                                 addScore = playingScore;                                                        
@@ -523,10 +522,10 @@ namespace Game1.Quiz
                             scorePartTime = 1000;
                             if (wasCorrect)
                             {                                
-                                emotionParticle.NewFrame(new Vector2(31, 0));
+                                emotionParticle.NewFrame(new Vector2((int)TilePos_Tiles.IconHappy, 0));
                                 SetAvatarImg(1);
                             }else{                              
-                                emotionParticle.NewFrame(new Vector2(30, 0));
+                                emotionParticle.NewFrame(new Vector2((int)TilePos_Tiles.IconSad, 0));
                                 SetAvatarImg(2);
                             }
 
@@ -608,7 +607,7 @@ namespace Game1.Quiz
                 // to the nearest whole number. The distance to the true total is taken either
                 // side, and a stop on it (or within a hair of it) gets the most a ushort holds,
                 // 65535, plus 20.
-                playingScore = Convert.ToUInt16(Math.Min(1 / Math.Abs(Buzzing - correct) * ((double)(multiply)) * 10 * (Buzzing / firstPress), ushort.MaxValue))+20;                
+                playingScore = Convert.ToUInt16(Math.Min(1 / Math.Abs(Buzzing - correct) * multiply * 10 * (Buzzing / firstPress), ushort.MaxValue))+20;                
             }            
         }
 
@@ -676,7 +675,7 @@ namespace Game1.Quiz
             if (pressed == numBUTTON.UNNOWN)
             {
                 pressed = button;
-                lamp.TilePos(137);
+                lamp.TilePos((int)TilePos_Quizz.LampOn);
                 playBuzzSound();
             }
             
@@ -701,7 +700,7 @@ namespace Game1.Quiz
         public void Reset()
         {            
             pressed = numBUTTON.UNNOWN;
-            lamp.TilePos(136);
+            lamp.TilePos((int)TilePos_Quizz.LampOff);
             Buzzing = 0;
         }
 
