@@ -54,21 +54,21 @@ namespace Game1.Character
         public void initChicken(Abs state, Vector2 startPos, float size, float slideDist, int slideTime, int player, float GoalPosX, int heightIx, float _speedAdd)
         {
             speedAdd = _speedAdd;
-            body.QuickInit(LoadedTexture.Lobby, startPos, functions.V2(size), 27, Vector2.One, state, true, ImageLayers.Avatar, true);
+            body.QuickInit(LoadedTexture.Lobby, startPos, functions.V2(size), (int)TilePos_Lobby.CBase, Vector2.One, state, true, ImageLayers.Avatar, true);
             // Raises each lane's body by 0.01 per height index so hens in lower lanes paint in
             // front of those above.
             body.PaintLayer -= 0.001f * heightIx * 10f;
             playerIx = player;
 
             InitParent(body);
-            Eyes.ChildInit(LoadedTexture.Lobby, 34, Vector2.One, state, true);
-            Mouth.ChildInit(LoadedTexture.Lobby, 32, Vector2.One, state, true);
-            Feet.ChildInit(LoadedTexture.Lobby, 30, Vector2.One, state, true);
+            Eyes.ChildInit(LoadedTexture.Lobby, (int)TilePos_Lobby.CEyesOpen, Vector2.One, state, true);
+            Mouth.ChildInit(LoadedTexture.Lobby, (int)TilePos_Lobby.CMouthClosed, Vector2.One, state, true);
+            Feet.ChildInit(LoadedTexture.Lobby, (int)TilePos_Lobby.CFeet, Vector2.One, state, true);
 
             for (int i = 0; i < 2; i++)
             {
                 Leg[i] = new cImage();
-                Leg[i].QuickInit(LoadedTexture.Lobby, Vector2.Zero, functions.V2(size), 22, Vector2.One, state, true, ImageLayers.AvatarBack, true);
+                Leg[i].QuickInit(LoadedTexture.Lobby, Vector2.Zero, functions.V2(size), (int)TilePos_Lobby.CLeg, Vector2.One, state, true, ImageLayers.AvatarBack, true);
                 Leg[i].Rotation -= 0.05f;
                 cImageMotion legMotion = new cImageMotion();
                 // Both legs swing back and forth over 600 ms; the second is held back by a trigger
@@ -82,7 +82,7 @@ namespace Game1.Character
                 Leg[i].Visible = false;
             }
 
-            Wings.ChildInit(LoadedTexture.Lobby, 28, Vector2.One, state, true);
+            Wings.ChildInit(LoadedTexture.Lobby, (int)TilePos_Lobby.CWingDown, Vector2.One, state, true);
 
             AddChild(Eyes, Vector2.Zero, Vector2.One, 0, -1, ChildType.PosSizeRotation);
             AddChild(Mouth, Vector2.Zero, Vector2.One, 0, -1, ChildType.PosSizeRotation);
@@ -155,29 +155,29 @@ namespace Game1.Character
                     speed = 0;
                     // A hen knocked down in mid-hop lands on its floor line first.
                     Ypos = floorY;
-                    Feet.TilePos(30);
+                    Feet.TilePos((int)TilePos_Lobby.CFeet);
                     currentMovePart = movePart.Falling;
                     showDetails(false, true);
-                    body.TilePos(25);
+                    body.TilePos((int)TilePos_Lobby.CFalling);
 
-                    cImageMotion centerMotion = new cImageMotion();
+                    cImageMotion spinMotion = new cImageMotion();
                     // Spins the whole hen during the 300 ms Falling phase; nextPartTime is set to
                     // that same 300 so Lying starts when the spin ends.
-                    centerMotion.InitMotion(MotionType.ROTATE, state, this, new Vector2(3, 0), MotionRepeate.NO_REPEATE, 300, true);
+                    spinMotion.InitMotion(MotionType.ROTATE, state, this, new Vector2(3, 0), MotionRepeate.NO_REPEATE, 300, true);
                     
                     nextPartTime = 300;
                 }
 
-                cImage mainImage = new cImage();
-                mainImage.QuickInit(LoadedTexture.Tiles, body.Position, body.Size * 0.5f, (int) tile, Vector2.One, state, true, ImageLayers.Lay0, true);
-                mainImage.PaintLayer = body.PaintLayer + 0.002f;
+                cImage icon = new cImage();
+                icon.QuickInit(LoadedTexture.Tiles, body.Position, body.Size * 0.5f, (int) tile, Vector2.One, state, true, ImageLayers.Lay0, true);
+                icon.PaintLayer = body.PaintLayer + 0.002f;
 
-                cImageMotion mainMotion = new cImageMotion();
+                cImageMotion iconMotion = new cImageMotion();
                 // The happy or sad icon rises up and to the right over 1000 ms and is removed by
                 // the terminator when that time runs out.
-                mainMotion.InitMotion(MotionType.MOVE, state, mainImage, new Vector2(4 * body.Width, -5 * body.Height), MotionRepeate.NO_REPEATE, 1000, true);
+                iconMotion.InitMotion(MotionType.MOVE, state, icon, new Vector2(4 * body.Width, -5 * body.Height), MotionRepeate.NO_REPEATE, 1000, true);
 
-                ImageTerminator imageTerm = new ImageTerminator(1000, mainImage, state);
+                ImageTerminator imageTerm = new ImageTerminator(1000, icon, state);
 
                 return true;
             }
@@ -198,12 +198,12 @@ namespace Game1.Character
 
                     if (eyesOpen)
                     {
-                        Eyes.TilePos(34);
+                        Eyes.TilePos((int)TilePos_Lobby.CEyesOpen);
                         blink.Set(100 + rnd.Next(3000));
                     }
                     else
                     {
-                        Eyes.TilePos(35);
+                        Eyes.TilePos((int)TilePos_Lobby.CEyesClosed);
                         blink.Set(100);
                     }
                 }
@@ -213,7 +213,7 @@ namespace Game1.Character
 
                     if (wingDown)
                     {
-                        Wings.TilePos(28);
+                        Wings.TilePos((int)TilePos_Lobby.CWingDown);
                         int newTime = 100 + rnd.Next(3000);
                         if (currentMovePart == movePart.Jumping)
                         {
@@ -225,7 +225,7 @@ namespace Game1.Character
                     }
                     else
                     {
-                        Wings.TilePos(29);
+                        Wings.TilePos((int)TilePos_Lobby.CWingUp);
                         wingFlap.Set(100 + rnd.Next(300));
                     }
                 }
@@ -235,12 +235,12 @@ namespace Game1.Character
 
                     if (mouthClosed)
                     {
-                        Mouth.TilePos(32);
+                        Mouth.TilePos((int)TilePos_Lobby.CMouthClosed);
                         talk.Set(200 + rnd.Next(1000));
                     }
                     else
                     {
-                        Mouth.TilePos(33);
+                        Mouth.TilePos((int)TilePos_Lobby.CmouthOpen);
                         talk.Set(100 + rnd.Next(100));
                     }
                 }
@@ -253,7 +253,7 @@ namespace Game1.Character
                     showDetails(false, false);
                     currentMovePart = movePart.Lying;
                     showLegs(true);
-                    body.TilePos(23);
+                    body.TilePos((int)TilePos_Lobby.CLying1);
                     // The lying animation starts from an open mouth, so the first talk tick closes
                     // it.
                     lyingMouthClosed = false;
@@ -270,12 +270,12 @@ namespace Game1.Character
 
                     if (!lyingMouthClosed)
                     {
-                        body.TilePos(24);
+                        body.TilePos((int)TilePos_Lobby.CLying2);
                         talk.Set(100 + rnd.Next(100));
                     }
                     else
                     {
-                        body.TilePos(23);
+                        body.TilePos((int)TilePos_Lobby.CLying1);
                         talk.Set(200 + rnd.Next(100));
                     }
                 }
@@ -286,7 +286,7 @@ namespace Game1.Character
                     currentMovePart = movePart.Sitting;
                     body.Ypos += yPortion;
                     Number.Ypos += yPortion;
-                    body.TilePos(26);
+                    body.TilePos((int)TilePos_Lobby.CSitting);
                     nextPartTime = 2000;
                 }
             }
@@ -299,7 +299,7 @@ namespace Game1.Character
                     Number.Ypos -= yPortion;
                     currentMovePart = movePart.Idle;
                     showDetails(true, true);
-                    body.TilePos(27);
+                    body.TilePos((int)TilePos_Lobby.CBase);
                 }
             }
             else if (currentMovePart == movePart.None)
@@ -324,7 +324,7 @@ namespace Game1.Character
                     if (Ypos >= floorY)
                     {
                         currentMovePart = movePart.Idle;
-                        Feet.TilePos(30);
+                        Feet.TilePos((int)TilePos_Lobby.CFeet);
                     }
                 }
                 else
@@ -339,7 +339,7 @@ namespace Game1.Character
                         // speed upward.
                         jumpSpeed = new Vector2(speed * 0.5f, -speed * 1.5f);
                         currentMovePart = movePart.Jumping;
-                        Feet.TilePos(31);
+                        Feet.TilePos((int)TilePos_Lobby.CFeetJump);
                         nextPartTime = 0;
                     }
                 }
