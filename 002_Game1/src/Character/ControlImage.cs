@@ -21,7 +21,7 @@ namespace Game1.Character
         public ControlImage(GameState.Abs state, Microsoft.Xna.Framework.Vector2 pos, float sz, bool staticCam)
         {
             control = new cImage();
-            control.QuickInit(LoadedTexture.Tiles, pos, functions.V2(sz), 0, Microsoft.Xna.Framework.Vector2.One, state, true, ImageLayers.Lay7, staticCam);
+            control.QuickInit(LoadedTexture.Tiles, pos, functions.V2(sz), (int)TilePos_Tiles.Controller, Microsoft.Xna.Framework.Vector2.One, state, true, ImageLayers.Lay7, staticCam);
             InitParent(control);
 
             bigPad.ChildInit(LoadedTexture.Tiles, (int)TilePos_Tiles.BigButtonPad, Microsoft.Xna.Framework.Vector2.One, state, true);
@@ -55,7 +55,7 @@ namespace Game1.Character
         public void Update(bool connected, bool bigButtonPad, int playerIx)
         {
             TilePos_Tiles spritePos = TilePos_Tiles.Controller;
-            if (playerIx == 5)
+            if (playerIx == PublicConstants.PLAYER_NUMPAD)
             {
                 spritePos = TilePos_Tiles.Numpad;
                 bigPad.Visible = false;
@@ -63,7 +63,7 @@ namespace Game1.Character
                 guideCol.Visible = false;
                 guideBack.Visible = false;
             }
-            else if (playerIx == 4)
+            else if (playerIx == PublicConstants.PLAYER_KEYBOARD)
             {
                 spritePos = TilePos_Tiles.Keyboard;
                 bigPad.Visible = false;

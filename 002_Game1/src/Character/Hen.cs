@@ -79,7 +79,7 @@ namespace Game1.Character
                 // how many ms to wait before showing each one.
                 if (henPositionDelays.Count==0)
                 {
-                    int s = 0;
+                    int repeats = 0;
                     // A mode that queues nothing, such as Jump, leaves the lists empty. After the
                     // hop lands, the next call picks a new mode.
                     time = 0;
@@ -87,8 +87,8 @@ namespace Game1.Character
                     switch (mode)
                     {
                         case henMode.Blinking:
-                            s = rnd.Next(2) + 1;
-                            for (int i = 0; i < s; i++)
+                            repeats = rnd.Next(2) + 1;
+                            for (int i = 0; i < repeats; i++)
                             {
                                 henPositions.Add((int)TilePos_Main.Hen);
                                 henPositionDelays.Add(50);
@@ -113,8 +113,8 @@ namespace Game1.Character
                             break;
 
                         case henMode.Talking:
-                            s = rnd.Next(3) + 1;
-                            for (int i = 0; i < s; i++)
+                            repeats = rnd.Next(3) + 1;
+                            for (int i = 0; i < repeats; i++)
                             {
                                 henPositions.Add((int)TilePos_Main.Hen);
                                 henPositionDelays.Add(200);
@@ -145,8 +145,8 @@ namespace Game1.Character
                             break;
 
                         case henMode.Picking:
-                            s = rnd.Next(4)+1;
-                            for (int i = 0; i < s; i++)
+                            repeats = rnd.Next(4)+1;
+                            for (int i = 0; i < repeats; i++)
                             {
                                 henPositions.Add((int)TilePos_Main.HenPickUp);
                                 henPositionDelays.Add(70);
