@@ -337,7 +337,7 @@ namespace Game1.GameState
 			return new Vector2(size.X * handler.Zoom.X, size.Y * handler.Zoom.Y);
 		}
 
-		public override void Cheat_Event(int ftagent)
+		public override void Cheat_Event(int code)
 		{
 		}
 
