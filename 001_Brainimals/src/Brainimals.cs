@@ -412,27 +412,27 @@ namespace Brainimals
 
             // Keyboard test keys: digit row and Space/Back/Enter act as control 4; numpad and
             // P/Q/W/E/R as control 5.
-            KeyCheck(Keys.D0, numBUTTON.BigButton, 4, evenHandler);
-            KeyCheck(Keys.D1, numBUTTON.A, 4, evenHandler);
-            KeyCheck(Keys.D2, numBUTTON.B, 4, evenHandler);
-            KeyCheck(Keys.D3, numBUTTON.X, 4, evenHandler);
-            KeyCheck(Keys.D4, numBUTTON.Y, 4, evenHandler);
+            KeyCheck(Keys.D0, numBUTTON.BigButton, PublicConstants.PLAYER_KEYBOARD, evenHandler);
+            KeyCheck(Keys.D1, numBUTTON.A, PublicConstants.PLAYER_KEYBOARD, evenHandler);
+            KeyCheck(Keys.D2, numBUTTON.B, PublicConstants.PLAYER_KEYBOARD, evenHandler);
+            KeyCheck(Keys.D3, numBUTTON.X, PublicConstants.PLAYER_KEYBOARD, evenHandler);
+            KeyCheck(Keys.D4, numBUTTON.Y, PublicConstants.PLAYER_KEYBOARD, evenHandler);
 
-            KeyCheck(Keys.NumPad0, numBUTTON.BigButton, 5, evenHandler);
-            KeyCheck(Keys.NumPad1, numBUTTON.A, 5, evenHandler);
-            KeyCheck(Keys.NumPad2, numBUTTON.B, 5, evenHandler);
-            KeyCheck(Keys.NumPad3, numBUTTON.X, 5, evenHandler);
-            KeyCheck(Keys.NumPad4, numBUTTON.Y, 5, evenHandler);
+            KeyCheck(Keys.NumPad0, numBUTTON.BigButton, PublicConstants.PLAYER_NUMPAD, evenHandler);
+            KeyCheck(Keys.NumPad1, numBUTTON.A, PublicConstants.PLAYER_NUMPAD, evenHandler);
+            KeyCheck(Keys.NumPad2, numBUTTON.B, PublicConstants.PLAYER_NUMPAD, evenHandler);
+            KeyCheck(Keys.NumPad3, numBUTTON.X, PublicConstants.PLAYER_NUMPAD, evenHandler);
+            KeyCheck(Keys.NumPad4, numBUTTON.Y, PublicConstants.PLAYER_NUMPAD, evenHandler);
 
-            KeyCheck(Keys.P, numBUTTON.BigButton, 5, evenHandler);
-            KeyCheck(Keys.Q, numBUTTON.A, 5, evenHandler);
-            KeyCheck(Keys.W, numBUTTON.B, 5, evenHandler);
-            KeyCheck(Keys.E, numBUTTON.X, 5, evenHandler);
-            KeyCheck(Keys.R, numBUTTON.Y, 5, evenHandler);
+            KeyCheck(Keys.P, numBUTTON.BigButton, PublicConstants.PLAYER_NUMPAD, evenHandler);
+            KeyCheck(Keys.Q, numBUTTON.A, PublicConstants.PLAYER_NUMPAD, evenHandler);
+            KeyCheck(Keys.W, numBUTTON.B, PublicConstants.PLAYER_NUMPAD, evenHandler);
+            KeyCheck(Keys.E, numBUTTON.X, PublicConstants.PLAYER_NUMPAD, evenHandler);
+            KeyCheck(Keys.R, numBUTTON.Y, PublicConstants.PLAYER_NUMPAD, evenHandler);
 
-            KeyCheck(Keys.Space, numBUTTON.A, 4, evenHandler);
-            KeyCheck(Keys.Back, numBUTTON.BACK, 4, evenHandler);
-            KeyCheck(Keys.Enter, numBUTTON.START, 4, evenHandler);
+            KeyCheck(Keys.Space, numBUTTON.A, PublicConstants.PLAYER_KEYBOARD, evenHandler);
+            KeyCheck(Keys.Back, numBUTTON.BACK, PublicConstants.PLAYER_KEYBOARD, evenHandler);
+            KeyCheck(Keys.Enter, numBUTTON.START, PublicConstants.PLAYER_KEYBOARD, evenHandler);
 
             // Only the first matching F key pressed this frame is handled.
             if (isKeyDown(Keys.F1))
@@ -516,13 +516,13 @@ namespace Brainimals
             // the step accumulator running.
             if (DpadValKey != Vector2.Zero)
             {
-                evenHandler.Dpad_Event(DpadValKey, 4, !Dpad[4], stepTick(2, 4, DpadValKey));
-                Dpad[4] = true;
+                evenHandler.Dpad_Event(DpadValKey, PublicConstants.PLAYER_KEYBOARD, !Dpad[PublicConstants.PLAYER_KEYBOARD], stepTick(2, PublicConstants.PLAYER_KEYBOARD, DpadValKey));
+                Dpad[PublicConstants.PLAYER_KEYBOARD] = true;
             }
             else
             {
-                Dpad[4] = false;
-                stepTickBuffert[2, 4] = Vector2.Zero;
+                Dpad[PublicConstants.PLAYER_KEYBOARD] = false;
+                stepTickBuffert[2, PublicConstants.PLAYER_KEYBOARD] = Vector2.Zero;
             }
 
 
@@ -554,13 +554,13 @@ namespace Brainimals
 
             if (DpadValKey2 != Vector2.Zero)
             {
-                evenHandler.Dpad_Event(DpadValKey2, 5, !Dpad[5], stepTick(2, 5, DpadValKey2));
-                Dpad[5] = true;
+                evenHandler.Dpad_Event(DpadValKey2, PublicConstants.PLAYER_NUMPAD, !Dpad[PublicConstants.PLAYER_NUMPAD], stepTick(2, PublicConstants.PLAYER_NUMPAD, DpadValKey2));
+                Dpad[PublicConstants.PLAYER_NUMPAD] = true;
             }
             else
             {
-                Dpad[5] = false;
-                stepTickBuffert[2, 5] = Vector2.Zero;
+                Dpad[PublicConstants.PLAYER_NUMPAD] = false;
+                stepTickBuffert[2, PublicConstants.PLAYER_NUMPAD] = Vector2.Zero;
             }
 
 
