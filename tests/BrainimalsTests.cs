@@ -52,7 +52,7 @@ namespace Tests
                 d.Frames(2);
                 Assert.Equal("Main", d.State.GetType().Name);
                 object sign = Get(d.State, "signG");
-                Assert.NotEmpty(((Model)Get(At(sign, "meshes", 0), "mech")).Meshes);
+                Assert.NotEmpty(((Model)Get(At(sign, "meshes", 0), "model")).Meshes);
                 float tilt = ((Vector3)Get(sign, "Rotation")).X;
                 d.Seconds(1);
                 Assert.NotEqual(tilt, ((Vector3)Get(sign, "Rotation")).X);

@@ -28,7 +28,7 @@ namespace Brainimals.Graphics.TreeD
             }
        
             Mesh tmpMesh = new Mesh();
-            tmpMesh.mech = content.Load<Model>(@"meshes\" + meshName);
+            tmpMesh.model = content.Load<Model>(@"meshes\" + meshName);
             tmpMesh.alive = true;
             tmpMesh.position = Vector3.Zero;
             // Each new mesh starts at the origin, alive, at scale 30.

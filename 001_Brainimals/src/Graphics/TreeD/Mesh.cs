@@ -5,7 +5,7 @@ namespace Brainimals.Graphics.TreeD
 {
     class Mesh
     {
-        public Model mech = null;
+        public Model model = null;
         public Vector3 position = Vector3.Zero;
         public Vector3 rotation = Vector3.Zero;
         public float scale = 1;
@@ -18,7 +18,7 @@ namespace Brainimals.Graphics.TreeD
         /// </summary>
         public virtual void Draw(SpriteBatch Batch, Matrix cameraProjectionMatrix, Matrix cameraViewMatrix, Vector3 relPos)
         {
-            foreach (ModelMesh mesh in mech.Meshes)
+            foreach (ModelMesh mesh in model.Meshes)
             {
                 foreach (BasicEffect effect in mesh.Effects)
                 {

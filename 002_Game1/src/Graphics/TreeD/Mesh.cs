@@ -5,7 +5,7 @@ namespace Game1.Graphics.TreeD
 {
     class Mesh
     {
-        public Model mech = null;
+        public Model model = null;
         public Vector3 position = Vector3.Zero;
         public Vector3 rotation = Vector3.Zero;
         public float scale = 1.0f;
@@ -13,13 +13,13 @@ namespace Game1.Graphics.TreeD
         public bool alive = false;
 
         /// <summary>
-        /// mech must be set. Every effect must be a BasicEffect, or the cast throws
+        /// model must be set. Every effect must be a BasicEffect, or the cast throws
         /// InvalidCastException. The world matrix applies rotation (yaw from rotation.Y, pitch X,
         /// roll Z), then scale, then translation to position plus relPos.
         /// </summary>
         public virtual void Draw(SpriteBatch Batch, Matrix cameraProjectionMatrix, Matrix cameraViewMatrix, Vector3 relPos)
         {
-            foreach (var mesh in mech.Meshes)
+            foreach (var mesh in model.Meshes)
             {
                 foreach (BasicEffect effect in mesh.Effects)
                 {
