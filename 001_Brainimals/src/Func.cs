@@ -160,7 +160,7 @@ namespace Brainimals
         /// <summary>
         /// Returns the sign of value as 1, 0 or -1; NaN falls through to -1.
         /// </summary>
-        public int FloatMoreThanZero(float value)
+        public int Sign(float value)
         {
             if (value == 0)
             { return 0; }

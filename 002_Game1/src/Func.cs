@@ -132,7 +132,7 @@ namespace Game1
             }
             return (FacingDir)result;
         }
-        public int FloatMoreThanZero(float value)
+        public int Sign(float value)
         {
             if (value == 0)
             {

@@ -142,9 +142,9 @@ namespace Brainimals.GameState
 			{
 				if (keyDownEvent)
 				{
-					// On the first press the stick direction is reduced through FloatMoreThanZero
+					// On the first press the stick direction is reduced through Sign
 					// before moving; while held, steppingTick gates repeats per axis.
-					move(new Vector2(functions.FloatMoreThanZero(MoveValue.X), functions.FloatMoreThanZero(MoveValue.Y)), ContolIx);
+					move(new Vector2(functions.Sign(MoveValue.X), functions.Sign(MoveValue.Y)), ContolIx);
 				}
 				else
 				{
@@ -152,11 +152,11 @@ namespace Brainimals.GameState
 					// steps both axes independently.
 					if (steppingTick[0])
 					{
-						move(new Vector2(functions.FloatMoreThanZero(MoveValue.X), 0), ContolIx);
+						move(new Vector2(functions.Sign(MoveValue.X), 0), ContolIx);
 					}
 					if (steppingTick[1])
 					{
-						move(new Vector2(0, functions.FloatMoreThanZero(MoveValue.Y)), ContolIx);
+						move(new Vector2(0, functions.Sign(MoveValue.Y)), ContolIx);
 					}
 				}
 			}

@@ -344,7 +344,7 @@ namespace Brainimals.GameState
                 {
                     // Only the first press or the first stepping tick moves the arrow, giving one
                     // step per repeat.
-                    int dir = functions.FloatMoreThanZero(MoveValue.X);
+                    int dir = functions.Sign(MoveValue.X);
                     moveArrow(dir);
                 }
             }

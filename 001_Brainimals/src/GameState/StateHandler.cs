@@ -475,7 +475,7 @@ namespace Brainimals.GameState
             // is held.
             if (keyDownEvent || steppingTick[1])
             {
-                moveEvent(functions.FloatMoreThanZero(MoveValue.Y));
+                moveEvent(functions.Sign(MoveValue.Y));
             }
         }
 

@@ -117,7 +117,7 @@ namespace Game1.GameState
             // Acts on the first press and on each repeat tick while held, not every frame.
             if (keyDownEvent || steppingTick[0] || steppingTick[1])
             {
-                move(new Vector2(functions.FloatMoreThanZero(MoveValue.X), functions.FloatMoreThanZero(MoveValue.Y)));
+                move(new Vector2(functions.Sign(MoveValue.X), functions.Sign(MoveValue.Y)));
             }
 
         }
@@ -126,7 +126,7 @@ namespace Game1.GameState
         {
             if (keyDownEvent || steppingTick[0] || steppingTick[1])
             {
-                move(new Vector2(functions.FloatMoreThanZero(MoveValue.X), functions.FloatMoreThanZero(MoveValue.Y)));
+                move(new Vector2(functions.Sign(MoveValue.X), functions.Sign(MoveValue.Y)));
             }
         }
     }

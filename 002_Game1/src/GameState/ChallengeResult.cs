@@ -313,7 +313,7 @@ namespace Game1.GameState
             {
                 int add = 0;
                 if (Math.Abs(addScore) > 5)
-                    add = 5 * functions.FloatMoreThanZero(addScore);
+                    add = 5 * functions.Sign(addScore);
                 else
                     add = addScore;
                 addScore -= add;

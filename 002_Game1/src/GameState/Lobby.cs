@@ -184,12 +184,12 @@ namespace Game1.GameState
                 // A fresh press moves once; while the stick is held, each axis moves only when its
                 // stepping tick fires, so holding gives a repeat instead of one move per frame.
                 if (keyDownEvent)
-                    move(new Vector2(functions.FloatMoreThanZero(MoveValue.X), functions.FloatMoreThanZero(MoveValue.Y)), ContolIx);
+                    move(new Vector2(functions.Sign(MoveValue.X), functions.Sign(MoveValue.Y)), ContolIx);
                 else
                 {
                     // use tick
-                    if (steppingTick[0]) move(new Vector2(functions.FloatMoreThanZero(MoveValue.X), 0), ContolIx);
-                    if (steppingTick[1]) move(new Vector2(0, functions.FloatMoreThanZero(MoveValue.Y)), ContolIx);
+                    if (steppingTick[0]) move(new Vector2(functions.Sign(MoveValue.X), 0), ContolIx);
+                    if (steppingTick[1]) move(new Vector2(0, functions.Sign(MoveValue.Y)), ContolIx);
 
                     
                 }
@@ -197,7 +197,7 @@ namespace Game1.GameState
         }
 
         /// <summary>
-        /// Same press-then-repeat rule as the left stick, without the FloatMoreThanZero conversion.
+        /// Same press-then-repeat rule as the left stick, without the Sign conversion.
         /// </summary>
         public override void Dpad_Event(Vector2 MoveValue, int ContolIx, bool keyDownEvent, bool[] steppingTick)
         {

@@ -541,7 +541,7 @@ namespace Game1.GameState
 				// This moves on the first press and on each repeat tick while the stick is held.
 				if (keyDownEvent || steppingTick[0])
 				{
-					int dir = functions.FloatMoreThanZero(MoveValue.X);
+					int dir = functions.Sign(MoveValue.X);
 					moveArrow(dir);
 				}
 			}

@@ -776,10 +776,10 @@ namespace Game1.GameState
                     option = null;
                     cImageMotion motion = new cImageMotion();
                     cImageMotion moText = new cImageMotion();
-                    // The panel moves a full screen width when moveX is positive, and zero
-                    // otherwise as far as FloatMoreThanZero allows.
-                    motion.InitMotion(MotionType.MOVE, this, flipAnswer, new Vector2(ScreenWidth * functions.FloatMoreThanZero(moveX), 0), MotionRepeate.NO_REPEATE, 200, true);
-                    moText.InitMotion(MotionType.MOVE, this, flipAnswerText, new Vector2(ScreenWidth * functions.FloatMoreThanZero(moveX), 0), MotionRepeate.NO_REPEATE, 200, true);
+                    // The panel moves a full screen width the way moveX points, or stays when
+                    // moveX is 0.
+                    motion.InitMotion(MotionType.MOVE, this, flipAnswer, new Vector2(ScreenWidth * functions.Sign(moveX), 0), MotionRepeate.NO_REPEATE, 200, true);
+                    moText.InitMotion(MotionType.MOVE, this, flipAnswerText, new Vector2(ScreenWidth * functions.Sign(moveX), 0), MotionRepeate.NO_REPEATE, 200, true);
                 }
                 else
                 {

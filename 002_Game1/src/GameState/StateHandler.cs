@@ -1183,7 +1183,7 @@ namespace Game1.GameState
             }
             else if (keyDownEvent || steppingTick[1])
             {
-                moveEvent(functions.FloatMoreThanZero(MoveValue.Y));
+                moveEvent(functions.Sign(MoveValue.Y));
 
             }
 
