@@ -35,7 +35,7 @@ namespace Brainimals.GamePlay
              
         }
 
-        public void JointC(JoinControl join)
+        public void JoinC(JoinControl join)
         {
             joinC = join;
             updateMe();

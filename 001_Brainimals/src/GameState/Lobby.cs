@@ -129,7 +129,7 @@ namespace Brainimals.GameState
 					ix++;
 				}
 			}
-			handler.AvtatarC(avatarControls);
+			handler.avatarControl(avatarControls);
 
 			difficult = new Difficult(this, ScreenWidth, (int)(ScreenHeight * 0.5f), handler);
 

@@ -124,11 +124,11 @@ namespace Brainimals.GameState
         {
             for (int i = 0; i < joinControllers.Count; i++)
             {
-                players[i].JointC(joinControllers[i]);
+                players[i].JoinC(joinControllers[i]);
             }
         }
 
-        public void AvtatarC(List<AvaterControl> controllers)
+        public void avatarControl(List<AvaterControl> controllers)
         {
             for (int i = 0; i < controllers.Count; i++)
             {

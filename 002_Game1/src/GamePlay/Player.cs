@@ -151,7 +151,7 @@ namespace Game1.GamePlay
 
         Quiz.JoinControl joinC = null;
         Quiz.AvaterControl avatarC = null;
-        public void JointC(Quiz.JoinControl join)
+        public void JoinC(Quiz.JoinControl join)
         {
             
             joinC = join;

@@ -146,7 +146,7 @@ namespace Game1.GameState
                 }
             }
 
-            handler.AvtatarC(avatarControls); // send reference to handler
+            handler.avatarControl(avatarControls); // send reference to handler
 
             
             // Difficult

@@ -524,10 +524,10 @@ namespace Game1.GameState
             // longer than six.
             for (int i = 0; i < joinControllers.Count; i++)
             {
-                players[i].JointC(joinControllers[i]);
+                players[i].JoinC(joinControllers[i]);
             }
         }
-        public void AvtatarC(List<AvaterControl> controllers)
+        public void avatarControl(List<AvaterControl> controllers)
         {
             for (int i = 0; i < controllers.Count; i++)
             {
