@@ -136,7 +136,7 @@ namespace Brainimals.GamePlay
                                 restValue=value(restText, currentPart == calcPart.Sub);
                                 stop += runner + 1;
    
-                                // The recursion has used the restText of the text up to the ')' that
+                                // The recursion has used the rest of the text up to the ')' that
                                 // closes this level, or the end, so after + or - this level stops
                                 // after combining its answer; after '(' it goes on past the ')'.
                                 CalcOver = currentPart != calcPart.LParentese;
