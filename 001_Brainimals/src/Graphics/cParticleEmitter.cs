@@ -237,10 +237,10 @@ namespace Brainimals.Graphics
 
                         // A size-change factor in the range [1, 1+RandomSizeChange) scales both
                         // axes together.
-                        float fltchange = 1 + Convert.ToSingle(currentState.RND.NextDouble()) * RandomSizeChange;
+                        float sizeFactor = 1 + Convert.ToSingle(currentState.RND.NextDouble()) * RandomSizeChange;
 
-                        newSpeed.X = SizeChange.X * fltchange;
-                        newSpeed.Y = SizeChange.Y * fltchange;
+                        newSpeed.X = SizeChange.X * sizeFactor;
+                        newSpeed.Y = SizeChange.Y * sizeFactor;
 
                         newParticle.InitParticle(randomVec2(speedMin,speedAdd),
                         Acceleration, newSpeed,
