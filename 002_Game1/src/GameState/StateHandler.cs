@@ -279,10 +279,10 @@ namespace Game1.GameState
             Text t = new Text();
             t.InitMe(LoadedFont.TestFontArial, new Vector2(ScreenWidth * 0.15f, ScreenHeight * 0.85f), HalfVector, this, ObjCenter.CenterAll, "SAVING", Color.Black, ImageLayers.Lay2);
             cImage c = new cImage(), c2 = new cImage();
-            c.QuickInit(LoadedTexture.Tiles, t.Position, new Vector2(100, 100), 37, Vector2.One, this, true, ImageLayers.Lay3, true);
+            c.QuickInit(LoadedTexture.Tiles, t.Position, new Vector2(100, 100), (int)TilePos_Tiles.Loading, Vector2.One, this, true, ImageLayers.Lay3, true);
             c.FlipImage = SpriteEffects.FlipHorizontally;
 
-            c2.QuickInit(LoadedTexture.Tiles, t.Position, new Vector2(130, 130), 38, Vector2.One, this, true, ImageLayers.Lay4, true);
+            c2.QuickInit(LoadedTexture.Tiles, t.Position, new Vector2(130, 130), (int)TilePos_Tiles.WhiteCirkle, Vector2.One, this, true, ImageLayers.Lay4, true);
             cImageMotion cm = new cImageMotion();
             // Only the first tile spins, one full turn (TwoPi) every 700 ms, looping; the text and
             // the second tile stay still.
@@ -295,9 +295,9 @@ namespace Game1.GameState
             saving.Add(t); saving.Add(c); saving.Add(c2);
             
                 cImage back=new cImage(), black= new cImage(), p= new cImage();
-                back.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth*0.35f, ScreenHeight*0.78f), new Vector2(100, 100), 13, Vector2.One, this, false, ImageLayers.Lay1, true);
-                black.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.45f, ScreenHeight*0.82f), new Vector2(100, 100), 39, Vector2.One, this, false, ImageLayers.Lay1, true);
-                p.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.35f, ScreenHeight * 0.82f), new Vector2(250, 150), 38, Vector2.One, this, false, ImageLayers.Lay2, true);
+                back.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth*0.35f, ScreenHeight*0.78f), new Vector2(100, 100), (int)TilePos_Tiles.Back, Vector2.One, this, false, ImageLayers.Lay1, true);
+                black.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.45f, ScreenHeight*0.82f), new Vector2(100, 100), (int)TilePos_Tiles.HelpMenu, Vector2.One, this, false, ImageLayers.Lay1, true);
+                p.QuickInit(LoadedTexture.Tiles, new Vector2(ScreenWidth * 0.35f, ScreenHeight * 0.82f), new Vector2(250, 150), (int)TilePos_Tiles.WhiteCirkle, Vector2.One, this, false, ImageLayers.Lay2, true);
                 helpMenu = new Parent();
                 helpMenu.InitParent(back);
                 helpMenu.AddChild(black, new Vector2(0.8f, 0), Vector2.One, 0, 0, ChildType.PositionOnly);
@@ -905,14 +905,14 @@ namespace Game1.GameState
                 {
                     c.Visible = true;
                     c.Transparensy = 0;
-                    cImageMotion cim1 = new cImageMotion(), cim2 = new cImageMotion();
+                    cImageMotion fadeIn = new cImageMotion(), fadeOut = new cImageMotion();
                     // Fades in over 300 ms; the fade-out is prepared but not started, and the
                     // trigger launches it after 2300 ms, so the notice is gone about 2.6 s after
                     // it appears.
-                    cim1.InitMotion(MotionType.TRANSPARENSY, this, c, Vector2.One, MotionRepeate.NO_REPEATE, 300, true);
-                    cim2.InitMotion(MotionType.TRANSPARENSY, this, c, new Vector2(-1, 0), MotionRepeate.NO_REPEATE, 300, false);
+                    fadeIn.InitMotion(MotionType.TRANSPARENSY, this, c, Vector2.One, MotionRepeate.NO_REPEATE, 300, true);
+                    fadeOut.InitMotion(MotionType.TRANSPARENSY, this, c, new Vector2(-1, 0), MotionRepeate.NO_REPEATE, 300, false);
 
-                    MotionTrigger mt = new MotionTrigger(this, 2300, cim2);
+                    MotionTrigger mt = new MotionTrigger(this, 2300, fadeOut);
                 }
             }
         }
@@ -988,14 +988,14 @@ namespace Game1.GameState
                         buttext = "Cancel";
                         break;
                 }
-                cImage fc = new cImage();
-                fc.QuickInit(LoadedTexture.Tiles, pos + new Vector2(30, bsize * i), new Vector2(bsize, bsize), ix, Vector2.One, this, true, ImageLayers.Button, true);
-                diaButtons.Add(fc);
+                cImage buttonImage = new cImage();
+                buttonImage.QuickInit(LoadedTexture.Tiles, pos + new Vector2(30, bsize * i), new Vector2(bsize, bsize), ix, Vector2.One, this, true, ImageLayers.Button, true);
+                diaButtons.Add(buttonImage);
 
-                Text f = new Text();
-                f.InitMe(LoadedFont.TestFontArial, fc.Position + new Vector2(fc.Width * 0.8f, 0), Vector2.One, this, ObjCenter.CenterHeight, buttext, Color.Black, ImageLayers.MenuText);
+                Text buttonLabel = new Text();
+                buttonLabel.InitMe(LoadedFont.TestFontArial, buttonImage.Position + new Vector2(buttonImage.Width * 0.8f, 0), Vector2.One, this, ObjCenter.CenterHeight, buttext, Color.Black, ImageLayers.MenuText);
 
-                diaText.Add(f);
+                diaText.Add(buttonLabel);
             }
 
 
