@@ -109,7 +109,7 @@ namespace Game1.GameState
 			mathquizzSign.Center = new Vector2(250, 451 * 0.5f);
 			mathquizzSign.Rotation = -0.1f;
 
-			pressStart.ChildInit(LoadedTexture.MainTiles, 38, new Vector2(2, 1), this, true);
+			pressStart.ChildInit(LoadedTexture.MainTiles, (int)TilePos_Main.PressStart, new Vector2(2, 1), this, true);
 
 			Graphics.Relation.Parent signParent = new Graphics.Relation.Parent();
 			signParent.InitParent(mathquizzSign);
@@ -198,7 +198,7 @@ namespace Game1.GameState
 				if (showLock)
 				{
 					cImage lockImage = new cImage();
-					lockImage.QuickInit(LoadedTexture.Tiles, image.Position + new Vector2(20, 20), functions.V2(BoxWidth * 0.45f), 86, Vector2.One, this, false, ImageLayers.Lay2, true);
+					lockImage.QuickInit(LoadedTexture.Tiles, image.Position + new Vector2(20, 20), functions.V2(BoxWidth * 0.45f), (int)TilePos_Tiles.Lock, Vector2.One, this, false, ImageLayers.Lay2, true);
 					locks.Add(lockImage);
 				}
 			}
@@ -281,7 +281,7 @@ namespace Game1.GameState
 			practiceMenu.NewFrame(new Vector2(0, 2));
 			practiceMenu.Visible = false;
 
-			arrow.QuickInit(LoadedTexture.MainTiles, Vector2.Zero, imageSize(new Vector2(128, 128)), 4, Vector2.One, this, true, ImageLayers.Lay3, true);
+			arrow.QuickInit(LoadedTexture.MainTiles, Vector2.Zero, imageSize(new Vector2(128, 128)), (int)TilePos_Main.Arrow, Vector2.One, this, true, ImageLayers.Lay3, true);
 			Graphics.cImageMotion motionArrow = new Graphics.cImageMotion();
 			motionArrow.InitMotion(Graphics.MotionType.SCALE, this, arrow, new Vector2(10, 10), Graphics.MotionRepeate.BACK_N_FORWARD, 400, true);
 
