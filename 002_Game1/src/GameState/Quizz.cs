@@ -113,7 +113,7 @@ namespace Game1.GameState
         void wall(float xpos)
         {
             cImage wallImage = new cImage();
-            wallImage.QuickInit(LoadedTexture.Tiles, new Vector2(xpos, -10), new Vector2(4, 15), 74, new Vector2(1, 2), this, false, ImageLayers.Backg0, false);
+            wallImage.QuickInit(LoadedTexture.Tiles, new Vector2(xpos, -10), new Vector2(4, 15), (int)TilePos_Tiles.Wall, new Vector2(1, 2), this, false, ImageLayers.Backg0, false);
         }
         public override void Init_GameState(Microsoft.Xna.Framework.Content.ContentManager Content, Viewport defaultView, GraphicsDeviceManager graphics, StateHandler handlerLink)
         {
@@ -1199,15 +1199,15 @@ namespace Game1.GameState
 
         bool rndBool(ref string text)
         {
-            bool uppSign = true;
+            bool ret = true;
             if (RND.Next(100) < 50)
             {
-                uppSign = false;
+                ret = false;
                 text = "0";
             }
             else
                 text = "1";
-            return uppSign;
+            return ret;
         }
 
         /// <summary>

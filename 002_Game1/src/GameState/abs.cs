@@ -330,15 +330,15 @@ namespace Game1.GameState
         public void AddImageToRenderList(object img, bool add)
         {
             // The cast throws InvalidCastException for anything that is not a cImage.
-            cImage cast = (cImage)img;
+            cImage image = (cImage)img;
             List<cImage> list = RenderListStatic;
             if (add)
             {
-                list.Add(cast);
+                list.Add(image);
             }
             else
             {
-                list.Remove(cast);
+                list.Remove(image);
             }
         }
 
