@@ -56,13 +56,13 @@ namespace Game1
         /// Indexed [stick, player], where stick 0 is left and 1 is right. It records whether the
         /// stick was outside the dead zone last frame, so press and release events fire only once.
         /// </summary>
-        bool[,] pad = new bool[2, 6];
-        bool[] Dpad = new bool[6];
+        bool[,] pad = new bool[2, PublicConstants.MAX_PLAYERS];
+        bool[] Dpad = new bool[PublicConstants.MAX_PLAYERS];
         /// <summary>
         /// Indexed [source, player]. Source 0 is the left stick, 1 the right stick, 2 the D-pad or
         /// keyboard. Players 0-3 are gamepads and 4-5 are the two keyboard players.
         /// </summary>
-        Vector2[,] stepTickBuffert = new Vector2[3, 6];
+        Vector2[,] stepTickBuffert = new Vector2[3, PublicConstants.MAX_PLAYERS];
         /// <summary>
         /// Per-player repeat sensitivity; every entry starts at 1, the normal sensitivity that
         /// stepTick's timing assumes.
