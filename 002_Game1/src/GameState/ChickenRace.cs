@@ -124,7 +124,7 @@ namespace Game1.GameState
             questionPad.QuickInit(LoadedTexture.Tiles,
                 new Vector2(ScreenWidth * 0.3f, ScreenHeight * 0.87f),
                 functions.V2(80), 
-                15, 
+                (int)TilePos_Tiles.A, 
                 Vector2.One, this, true, ImageLayers.Backg0);
             var pressHint = new Game1.Graphics.Text();
             pressHint.InitMe(LoadedFont.TimesS, questionPad.Position + new Vector2(50,0), functions.V2(0.9f), this, ObjCenter.CenterHeight, "Press when it's true", Color.Black, ImageLayers.Backg0);
