@@ -28,7 +28,7 @@ namespace Game1.Graphics
         protected bool visible = true;
 
         // z-Ebene
-        protected float layer = (float)1;
+        protected float layer = 1;
 
 
         #endregion

@@ -234,11 +234,11 @@ namespace Game1.Graphics
         /// </summary>
         public void AddFrame(int Add)
         {
-            Vector2 add = Vector2.Zero;
-            add.X = SourcePos.X / MasterImage_SquareW + Add;
-            add.Y = SourcePos.Y / MasterImage_SquareH;
+            Vector2 pos = Vector2.Zero;
+            pos.X = SourcePos.X / MasterImage_SquareW + Add;
+            pos.Y = SourcePos.Y / MasterImage_SquareH;
 
-            NewFrame(add);
+            NewFrame(pos);
         }
 
         /// <summary>
