@@ -33,8 +33,8 @@ namespace Game1.Quiz
             // draw at the same depth.
             frame.PaintLayer -= 0.001f;
             selected.Child_QuickInit(frame, Vector2.One, Vector2.Zero, 0, LoadedTexture.Lobby, 0, Vector2.One, state, false);
-            Func f = new Func();
-            frame.ColorAndAlfa = f.PlayerColor(index);
+            Func func = new Func();
+            frame.ColorAndAlfa = func.PlayerColor(index);
             
             // The pointer is sized from one avatar icon cell, so it covers exactly one icon.
             pointer.QuickInit(LoadedTexture.Lobby, pos, iconPos.Size(), (int)TilePos_Lobby.PlayerPointer, Vector2.One, state, true, ImageLayers.PointerBack,true);
@@ -63,7 +63,7 @@ namespace Game1.Quiz
                         dir = FacingDir.SOUTH;
                         break;
                 }
-                arrow.Child_QuickInit(pointer, tileSize, Vector2.Zero, f.FaceingToRotation(dir), LoadedTexture.Tiles, (int)TilePos_Tiles.PlayerIx_Light, Vector2.One, state, true);
+                arrow.Child_QuickInit(pointer, tileSize, Vector2.Zero, func.FaceingToRotation(dir), LoadedTexture.Tiles, (int)TilePos_Tiles.PlayerIx_Light, Vector2.One, state, true);
                 arrow.Layer = ImageLayers.PointerFront;
                 pointerChilds.Add(guideBack);
                 pointerChilds.Add(arrow);
@@ -85,7 +85,7 @@ namespace Game1.Quiz
 
             ready.InitMe(LoadedFont.TestFontArial, Vector2.One, Vector2.One, state, ObjCenter.TopLeft, "Ready!", Color.LightGreen, ImageLayers.TopLayer);
             // Shadow sits 3 pixels right and down from the label; ShowReady keeps that offset.
-            readyShadow.InitMe(LoadedFont.TestFontArial, ready.Position + f.V2(3f), Vector2.One, state, ObjCenter.TopLeft, "Ready!", Color.Black, ImageLayers.Lay0);
+            readyShadow.InitMe(LoadedFont.TestFontArial, ready.Position + func.V2(3f), Vector2.One, state, ObjCenter.TopLeft, "Ready!", Color.Black, ImageLayers.Lay0);
             ready.Rotation = 0.1f;
             readyShadow.Rotation = 0.1f;
             ready.Visible = false;
