@@ -90,10 +90,8 @@ namespace Game1.GamePlay
                     helpDoc.addText("The Challenge", Align.Left, TextStyle.HeadMed);
                     helpDoc.addText("Challenge yourself and see if you can beat the highscore. The score is determined by three things:", Align.Left, TextStyle.Body);
                     helpDoc.addText("1. You will battle against time, every second will lower your score.", Align.Left, TextStyle.Body);
-                    // The 100 point miss penalty and level bonus are written directly into the
-                    // text, so they have to be kept in step with the scoring by hand.
-                    helpDoc.addText("2. Be careful to not makes any wrong answers, every miss will get " + Convert.ToString(100) + "points drawn from your score.",Align.Left, TextStyle.Body);
-                    helpDoc.addText("3. For each difficult level you will get " + Convert.ToString(100) + "points in bonus.", Align.Left, TextStyle.Body);
+                    helpDoc.addText("2. Be careful to not makes any wrong answers, every miss will get " + Convert.ToString(PublicConstants.CHALLENGE_MISS_DRAW) + "points drawn from your score.",Align.Left, TextStyle.Body);
+                    helpDoc.addText("3. For each difficult level you will get " + Convert.ToString(PublicConstants.CHALLENGE_DIFF_BONUS) + "points in bonus.", Align.Left, TextStyle.Body);
                     helpDoc.BR();
                     helpDoc.BR();
                     break;
